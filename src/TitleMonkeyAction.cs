@@ -1,0 +1,85 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TitleMonkeyAction : MonoBehaviour {
+
+	private int state = 0;
+	private float initialHeight;
+	private float lerpFactor =0;
+	private CapsuleCollider myCollider;
+
+	
+	public void Start () {
+		animation["Dance"].speed = 0.8f;
+		animation["Dance"].normalizedTime = 0.94f;
+		initialHeight = transform.position.y;
+		// Starts 5 units below its resting height so that state 3 can raise it back.
+		float temp28 = transform.position.y-5;
+		Vector3 tempPos =  transform.position;
+		tempPos.y = temp28;
+		transform.position = tempPos ;
+		myCollider = (CapsuleCollider) GetComponent(typeof(CapsuleCollider));
+	}
+	
+	public  void Update () {
+
+		// One-frame state that starts the hit animation and then moves straight on to state 2.
+		if (state == 1) {//triggered to be hit
+			animation.CrossFade("Hit", 0.1f);
+			animation["Hit"].speed = 0.75f;
+			DdFn.PlayAnySound("LevelEnterDialogueYesOut", 0.9f, 1.2f);
+			state =2;
+		}
+
+		if (state == 2) {
+			// Two bobs of height 2 over one hit cycle, returning to initialHeight at 0 and 1
+			// normalized time.
+			var temp31 =Mathf.Sin(animation["Hit"].normalizedTime*Mathf.PI*2)*2+initialHeight;
+			Vector3 tempPos2 =  transform.position;
+			tempPos2.y = temp31;
+			transform.position = tempPos2 ;
+		}
+		
+		if (state == 3) {//rise fron below
+			// At 3 per second the rise lasts about a third of a second, after which the jiggle
+			// settles on initialHeight.
+			lerpFactor += 3*Time.deltaTime;
+			if (lerpFactor < 1) {
+				var temp32 =Mathf.Lerp(initialHeight-5, initialHeight, lerpFactor);
+				var tempPos3 =transform.position;
+				tempPos3.y = temp32;
+				transform.position = tempPos3 ;
+			}
+			if (lerpFactor >= 1) {
+				var temp33  =DdFn.JiggleLerp(initialHeight+1,initialHeight-1, initialHeight, lerpFactor, 2, 0.50f);
+				var tempPos4 =transform.position;
+				tempPos4.y = temp33;
+				transform.position = tempPos4 ;
+			}
+		}
+	}
+	
+	public virtual void SetState(int inty) {
+		state = inty;
+	}
+	
+	/// <summary>
+	/// Turns the collider off so further punches are ignored while it reacts.
+	/// </summary>
+	public virtual void ApplyDamage(Vector4 damage) {//punch reaction
+		TitleScreenAction.state = 9;
+		state = 1;
+		
+		if (PlayerPrefs.GetInt("VibrationLevel") >= 1) Handheld.Vibrate();
+		myCollider.enabled = false; //turn off colliders
+		DdFn.PlayAnySound("AngryMonkeyI", 2f, 1.0f); //sound
+		if (TitleScreenAction.chimpyIntroAudioSrcA != null) DdFn.FadeSound(TitleScreenAction.chimpyIntroAudioSrcA, 1, 1); //quieten
+		if (TitleScreenAction.chimpyIntroAudioSrcB != null) DdFn.FadeSound(TitleScreenAction.chimpyIntroAudioSrcB, 1, 0); //quieten
+
+	}
+
+	public virtual void Main () {
+
+
+	}
+}

@@ -1,0 +1,172 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[System.Serializable]
+public class UISpinnerDotAction : MonoBehaviour {
+
+	private int state = 3;
+	public RectTransform rect ;
+	private float lerpFactor= 1;
+	private float textLerp= 1;
+	private int textState =0;
+	public Text spinCountText;
+	private float dragCounter =10f;
+	private float lastPos;
+	
+	public void Start () {
+		rect = (RectTransform)gameObject.GetComponent(typeof(RectTransform));
+		spinCountText.text ="x"+PlayerPrefs.GetInt("CurrentSpins");
+		if (PlayerPrefs.GetInt("CurrentSpins") <= 0) spinCountText.color = new Color(0.96f, 0.019f, 0.019f, 1f); //red
+	}
+	
+	public  void Update () {
+
+		if(state == 0) {//tick down
+			lerpFactor += 7* Time.unscaledDeltaTime;
+			var temp8 =DdFn.JiggleLerp(0.2f,  3, 1, lerpFactor, 2, 0.50f);
+			var  tempScale =  transform.localScale;
+			tempScale.x = temp8;
+			transform.localScale = tempScale;
+			// Y is set to the inverse of X so the squash keeps the area roughly constant.
+			temp8 = 1/transform.localScale.x;
+			tempScale =  transform.localScale;
+			tempScale.y = temp8;
+			transform.localScale = tempScale;
+		}
+		if(state == 1) {//held down
+			lastPos = transform.position.y;
+			var temp9 =  Input.mousePosition.y;
+			var tempPOS = transform.position;
+			  tempPOS.y = temp9;
+			transform.position = tempPOS;
+			// The drag is clamped to between 25% and 60% of screen height.
+			var temp10 =Mathf.Clamp(transform.position.y, Screen.height*0.25f,Screen.height*0.6f);
+			 tempPOS =  transform.position;
+			tempPOS.y = temp10;
+			transform.position = tempPOS;
+
+			if (lastPos > transform.position.y+0.001f) {
+				dragCounter +=  1f * Time.deltaTime;
+				// A crank sound plays at most once every 0.15 s of downward drag.
+				if (dragCounter > 0.15f) { //CrankDown
+					DdFn.PlayAnySound("CrankDown", 0.7f, 1.0f);
+					dragCounter = 0;
+				}
+			}
+		}
+		if(state == 3) {//floaty boi
+			// Moves up fast, then the clamp below stops it at 60% of screen height, which leads
+			// back to the idle state.
+			var temp11 =transform.position.y + 5000 * Time.unscaledDeltaTime;
+			var tempPos2 = transform.position;
+			tempPos2.y = temp11;
+			transform.position = tempPos2;
+			if (GameManager.spinnerSpinning == false) {
+				var tempScale = transform.localScale.x - 10 * Time.unscaledDeltaTime;
+				var tempScale2 = transform.localScale;
+				tempScale2.x = tempScale;
+				transform.localScale = tempScale2;
+				if (transform.position.y >= Screen.height*0.6f) {
+					state = 0;
+					lerpFactor = 1;
+				}
+			}
+			if (GameManager.spinnerSpinning == true) if (transform.position.y >= Screen.height*0.6f) {
+				state = 0;
+				// A lerpFactor of 10 starts the jiggle far along its curve, so the jiggle is
+				// small.
+				lerpFactor = 10;
+			}
+		}
+		
+		//set stationary position
+		var temp13 =Screen.width*0.75f;
+		var tempPOS3= transform.position;
+		tempPOS3.x = temp13;
+		transform.position = tempPOS3;
+		var temp14  =Mathf.Clamp(transform.position.y, Screen.height*0.25f,Screen.height*0.6f);
+		var tempPOS4 =  transform.position;
+		tempPOS4.y = temp14 ;
+		transform.position = tempPOS4;
+		
+		if (textState == 1) {
+			textLerp += 7 * Time.unscaledDeltaTime;
+			var temp15 =DdFn.JiggleLerp(0.30f,  2, 1, textLerp, 2, 0.50f);
+			var tempScale3 =  spinCountText.gameObject.transform.localScale;
+			tempScale3.x = temp15;
+			 spinCountText.gameObject.transform.localScale = tempScale3;
+			temp15 = 1/ spinCountText.gameObject.transform.localScale.x ;
+			tempScale3 =  spinCountText.gameObject.transform.localScale;
+			 tempScale3.y = temp15;
+			 spinCountText.gameObject.transform.localScale = tempScale3;
+		}
+	}
+	
+	public virtual void PressMe() {
+		if (state == 0 && GameManager.spinnerSpinning == false) {
+			state = 1;
+			var temp20 =1f;
+			var tempScale3 =  transform.localScale;
+			tempScale3.x = temp20;
+			 transform.localScale = tempScale3;
+			temp20 = 1f;
+			tempScale3 =  transform.localScale;
+			tempScale3.y = temp20;
+			transform.localScale = tempScale3;
+		}
+	}
+	
+	public virtual void ReleaseMe() {
+		state = 3;
+		var temp21 =1f;
+		var tempScale3 = transform.localScale;
+		tempScale3.x = temp21;
+		 transform.localScale = tempScale3;
+		temp21 = 1f;
+		tempScale3 =  transform.localScale;
+		tempScale3.y = temp21;
+		transform.localScale = tempScale3;
+		
+		DdFn.PlayAnySound("CrankRelease", 1f, 1.0f);
+
+		// A pull counts only if it is released below 35% of screen height; with no spins left it
+		// still refreshes the red counter but does not spin.
+		if (transform.position.y <= Screen.height*0.35f && GameManager.spinnerSpinning == false) { //PULL BEHAVIOR
+			if (PlayerPrefs.GetInt("CurrentSpins") > 0) {
+				DdFn.PlayAnySound("SpinnerSpinning", 0.9f, 1.0f);
+				GameManager.spinnerSpinning =true;
+				DdFn.FadeSound(GameManager.currentMusic, 10f, 0);
+			}
+			var temp17 =PlayerPrefs.GetInt("CurrentSpins");
+			// The counter never goes below zero.
+			if (temp17 > 0) PlayerPrefs.SetInt("CurrentSpins",temp17-1);
+			
+		
+			if (PlayerPrefs.GetInt("CurrentSpins") <= 0) {
+				textState = 1;
+				textLerp = 1;
+				spinCountText.color = new Color(0.96f, 0.019f, 0.019f, 1f);
+			}
+			spinCountText.text = "x" + PlayerPrefs.GetInt("CurrentSpins");
+		}
+	}
+	
+	public virtual void UpdateSpinText() {
+		var temp18 =PlayerPrefs.GetInt("CurrentSpins");
+		if (temp18 <= 0) {
+			textState  = 1;
+			textLerp = 1;
+			spinCountText.color = new Color(0.96f, 0.019f, 0.019f, 1f);
+		}
+		if (temp18 > 0) spinCountText.color = new Color(0.98f, 0.831f, 0.305f, 1f); //yellow
+		spinCountText.text = "x" +temp18;
+	}
+	
+	public virtual void FreezeSelf() {
+		state = -1;
+	}
+
+	public virtual void Main () {
+
+	}
+}

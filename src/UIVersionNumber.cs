@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[System.Serializable]
+public class UIVersionNumber : MonoBehaviour {
+
+	public Text myTxt;
+
+
+
+	public void Start () {
+	}
+	
+	public  void Update () {
+	}
+
+	public virtual void Main () {
+
+	}
+}
