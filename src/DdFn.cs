@@ -134,7 +134,14 @@ public static class DdFn
 
 	public static GameObject FindClosestGameObject(GameObject[] GOList, Vector3 position)
 	{
-		return null;
+		GameObject closest = null;
+		float closestDistance = Mathf.Infinity;
+		for (int i = 0; i < GOList.Length; i++)
+		{
+			float distance = Vector3.Distance(GOList[i].transform.position, position);
+			if (distance < closestDistance) { closest = GOList[i]; closestDistance = distance; }
+		}
+		return closest;
 	}
 
 	/// <summary>
@@ -260,7 +267,7 @@ public static class DdFn
 	public static string OrdinalString(int num) {
 		string oS = "th";
 		string NS = num.ToString();
-		string tenP = NS;
+		string tenP = "0";
 		if (NS.Length > 1)
 		{
 			tenP = NS.Substring( NS.Length-2,1);

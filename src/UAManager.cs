@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class UAManager : MonoBehaviour
+{
+	public void DDRunAd () {
+	}
+}
