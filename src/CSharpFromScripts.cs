@@ -221,6 +221,8 @@ public class Almighty : MonoBehaviour
 				GameManager.monkeyDefeatTarget = (int) (GameManager.allMonkeysInMatch * 0.9f);
 				if(GameManager.gameMode == 1){ GameManager.monkeyDefeatTarget = (int) (GameManager.allMonkeysInMatch * 0.8f); }
 				
+				GameObject objectives = Instantiate (Resources.Load ("UIObjectives"), Vector3.zero, Quaternion.identity) as GameObject;
+				objectives.SendMessage("GetCreator", gameObject);
 				didCountBananas = true;
 			}
 			bananaCountTimer++;
@@ -348,6 +350,11 @@ public class Almighty : MonoBehaviour
 	
 	
 	// ################################
+	
+	// Sent by UIObjectivesAction once the objectives are tapped away: the countdown starts the match.
+	public virtual void IncrementState () {
+		Instantiate (Resources.Load ("UICountDown"), Vector3.zero, Quaternion.identity);
+	}
 	
 	public virtual void EndMatch (bool wonIt) {
 	  

@@ -95,6 +95,7 @@ public class MonkeyAction : MonoBehaviour {
 		// Paired with the decrement in DestroyMe, so every monkey that starts must leave through
 		// DestroyMe.
 		GameManager.monkeyCount ++;
+		GameManager.allMonkeysInMatch ++;
 		
 		
 		// Only kinds 0, 1, 2 and 4 schedule poo, and each schedules it once at a random delay.

@@ -29,6 +29,8 @@ public class UICountDown : MonoBehaviour
 			randomS = Random.Range(1,3);
 			// The stored volume is an integer, scaled by 0.43.
 			GameManager.currentMusic = DdFn.PlayAnySoundNoTime("CPLevel"+randomS+"Theme",PlayerPrefs.GetInt("MusicVolume")*0.43f,1,true);
+			GameManager.matchStarted = true;
+			GameManager.disableCoconuts = false;
 			// Removes the whole countdown object once the animation has finished.
 			Destroy(transform.parent.gameObject);
 		}
