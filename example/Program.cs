@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 // The start: plays the engine's part for one level, built in code, and prints what happens.
 public static class Program
@@ -10,8 +11,50 @@ public static class Program
 		UnityEngine.Random.InitState(1);
 		Host.AddScene("Level0101", BuildLevel);
 		Application.LoadLevel("Level0101");
-		for (int i = 0; i < 200; i++) Host.Frame();
-		Console.WriteLine("Level " + Application.loadedLevelName + " ran 200 frames; monkeys " + GameManager.monkeyCount + ", bananas " + GameManager.bananaCount);
+
+		// The objectives come in; a tap sends them away and the countdown starts the match.
+		UIObjectivesAction objectives = null;
+		while (objectives == null) { Host.Frame(); objectives = (UIObjectivesAction)UnityEngine.Object.FindObjectOfType(typeof(UIObjectivesAction)); }
+		Frames(100);
+		Text[] texts = objectives.GetComponentsInChildren<Text>();
+		Console.WriteLine("Objectives: " + texts[0].text + " / " + texts[1].text);
+		Tap(Vector3.zero);
+		int frames = 0;
+		while (!GameManager.matchStarted) { Host.Frame(); frames++; }
+		Console.WriteLine("Match started after the countdown (" + frames + " frames)");
+
+		// Tap where the monkeys are until the match ends.
+		while (!GameManager.matchEnded)
+		{
+			GameObject[] monkeys = GameObject.FindGameObjectsWithTag("Monkey");
+			if (monkeys.Length > 0) Tap(Camera.main.WorldToScreenPoint(monkeys[0].transform.position + Vector3.up * 0.5f));
+			Frames(15);
+		}
+		Console.WriteLine((GameManager.matchLost ? "Lost" : "Won") + ": score " + GameManager.matchScore + ", bananas kept " + GameManager.bananaCount
+			+ ", monkeys defeated " + GameManager.monkeysDefeated + "/" + GameManager.monkeysTotal + ", coconuts thrown " + GameManager.coconutsThrown + ", hits " + GameManager.coconutMonkeyHitCount);
+
+		// The end screens; taps skip the tally and leave for the overworld.
+		while (Application.loadedLevelName == "Level0101")
+		{
+			Frames(25);
+			Tap(Vector3.zero);
+		}
+		Console.WriteLine("Final score " + GameManager.matchScore + ", achievements: " + string.Join(", ", GameManager.lastPlayAchievements));
+		Console.WriteLine("Saved: LevelBeaten0101 " + PlayerPrefs.GetInt("LevelBeaten0101") + ", HighScore0101 " + PlayerPrefs.GetInt("HighScore0101")
+			+ ", BananasTaken0101 " + PlayerPrefs.GetInt("BananasTaken0101"));
+		Console.WriteLine("Loaded " + Application.loadedLevelName);
+	}
+
+	static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++) Host.Frame();
+	}
+
+	static void Tap(Vector3 screen)
+	{
+		Host.MouseDown(screen);
+		Host.Frame();
+		Host.MouseUp();
 	}
 
 	static void BuildLevel()
