@@ -320,7 +320,6 @@ public class Almighty : MonoBehaviour
 		{
 			GameManager.lastPlayAchievements = new string[1];
 			GameManager.lastPlayAchievements[0] = "lose";
-			Instantiate (Resources.Load ("UILose"), Vector3.zero, Quaternion.identity);
 			GameManager.matchEnded = true;
 			EndMatch(false);
 		}

@@ -1,63 +1,115 @@
-using Action = System.Action;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Action = System.Action;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
+
+// Records ApplyTouch, as clouds, the sun and bushes receive it.
+public class TouchRecorder : MonoBehaviour
+{
+	public int touches;
+	void ApplyTouch(Vector4 v) { touches++; }
+}
 
 public class LevelTests
 {
-	static Almighty almighty;
+	static MonkPlayerControl player;
 
-	// A level scene with a camera, ground, bananas and an Almighty; extra builds the rest.
-	static void Level(int mode, int bananas, Action extra = null, string name = "Level0101")
+	// Level0101: camera, ground, two escape points, bananas, then extra, then the Almighty with its rules set before Awake.
+	static void Level(int mode, int bananas, Action extra = null, System.Action<Almighty> rules = null)
 	{
 		Host.Reset();
 		Random.InitState(3);
-		Host.AddScene(name, () =>
+		GameManager.metalMonkeyMode = GameManager.perfectPlayerActive = GameManager.isNuking = false;
+		MonkPlayerControl.currentAmmo = new int[7];
+		MonkPlayerControl.currentCoconut = 0;
+		MonkPlayerControl.fireRecover = 0;
+		Host.AddScene("Level0101", () =>
 		{
 			var cam = new GameObject("Main Camera");
 			cam.tag = "MainCamera";
 			cam.AddComponent<Camera>();
 			cam.transform.position = new Vector3(0, 12, -14);
 			cam.transform.LookAt(Vector3.zero);
-			var ground = new GameObject("Ground");
-			ground.AddComponent<Collider>();
-			ground.transform.localScale = new Vector3(40, 1, 40);
-			ground.transform.position = new Vector3(0, -0.5f, 0);
-			almighty = new GameObject("Almighty").AddComponent<Almighty>();
-			almighty.gameMode = mode;
-			for (int i = 0; i < bananas; i++)
-			{
-				var banana = new GameObject("Banana");
-				banana.tag = "Banana";
-				banana.transform.position = new Vector3(i - 1, 0.5f, 0);
-				banana.AddComponent<Collider>().isTrigger = true;
-				banana.AddComponent<BananaGoal>();
-			}
+			Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(40, 1, 40));
+			Box("Escape", new Vector3(-15, 0, 10), Vector3.one).tag = "Escape";
+			Box("Escape", new Vector3(15, 0, 10), Vector3.one).tag = "Escape";
+			for (int i = 0; i < bananas; i++) Banana(new Vector3(i - 1, 0.5f, 0));
+			new GameObject("InputPlus").AddComponent<InputPlus>();
+			var p = new GameObject("Player");
+			p.transform.position = new Vector3(0, 2, -8);
+			player = p.AddComponent<MonkPlayerControl>();
 			extra?.Invoke();
+			var go = new GameObject("Almighty");
+			go.SetActive(false);
+			var almighty = go.AddComponent<Almighty>();
+			almighty.gameMode = mode;
+			rules?.Invoke(almighty);
+			go.SetActive(true);
 		});
-		Application.LoadLevel(name);
+		Application.LoadLevel("Level0101");
+	}
+
+	static GameObject Box(string name, Vector3 at, Vector3 size)
+	{
+		var go = new GameObject(name);
+		go.transform.position = at;
+		go.transform.localScale = size;
+		go.AddComponent<Collider>();
+		return go;
+	}
+
+	static BananaGoal Banana(Vector3 at)
+	{
+		var banana = Box("Banana", at, Vector3.one * 0.5f);
+		banana.tag = "Banana";
+		banana.collider.isTrigger = true;
+		banana.AddComponent<Rigidbody>().isKinematic = true;
+		banana.AddComponent<Renderer>();
+		return banana.AddComponent<BananaGoal>();
 	}
 
 	static MonkeyAction Monkey(Vector3 at, int type = 0)
 	{
-		var monkey = new GameObject("Monkey");
+		var monkey = Box("Monkey", at, Vector3.one);
 		monkey.tag = "Monkey";
-		monkey.transform.position = at;
 		monkey.AddComponent<Animation>();
 		monkey.AddComponent<Rigidbody>();
-		monkey.AddComponent<Collider>();
 		var body = new GameObject("Body");
 		body.AddComponent<Renderer>();
+		body.AddComponent<MonkeySquash>();
 		body.transform.parent = monkey.transform;
+		monkey.SetActive(false);
 		var m = monkey.AddComponent<MonkeyAction>();
 		m.monkeyType = type;
+		monkey.SetActive(true);
 		return m;
 	}
 
 	static void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(); }
+
+	static void Tap(Vector3 screen) { Host.MouseDown(screen); Host.Frame(); Host.MouseUp(); }
+
+	// Taps the objectives away and waits out the countdown.
+	static void StartMatch()
+	{
+		Frames(90);
+		Tap(Vector3.zero);
+		for (int i = 0; i < 300 && !GameManager.matchStarted; i++) Host.Frame();
+		Assert.True(GameManager.matchStarted);
+		Host.Frame();
+	}
+
+	static void Throw(int type, Vector3 at)
+	{
+		MonkPlayerControl.currentCoconut = type;
+		MonkPlayerControl.currentAmmo[type] = 5;
+		Tap(Camera.main.WorldToScreenPoint(at));
+	}
+
+	static T[] All<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
 
 	static void NoErrors() { foreach (string l in Host.Log) if (l.StartsWith("Error")) Assert.Fail(l); }
 
@@ -68,19 +120,182 @@ public class LevelTests
 		Graphic white = GameObject.Find("ScreenWhitePanel").GetComponent<Image>();
 		Frames(10);
 		Assert.Equal(1f, white.color.a);
-		var objectives = Object.FindObjectsOfType<UIObjectivesAction>().Single();
+		var objectives = All<UIObjectivesAction>().Single();
 		Assert.StartsWith("Banana", objectives.transform.GetChild(0).GetChild(0).GetComponent<Text>().text);
 		Assert.Equal("Defend  the  bananas!", objectives.transform.GetChild(0).GetChild(1).GetComponent<Text>().text);
 		Frames(100);
 		Assert.True(white.color.a < 0.01f);
-		Host.MouseDown(Vector3.zero); Host.MouseUp();
+		Assert.Equal(-1f, All<MonkeyAction>()[0].state);
+		Tap(Vector3.zero);
 		Frames(150);
 		Assert.False(GameManager.matchStarted);
-		Assert.Single(Object.FindObjectsOfType<UICountDown>());
+		Assert.Single(All<UICountDown>());
 		Frames(60);
 		Assert.True(GameManager.matchStarted);
 		Assert.False(GameManager.disableCoconuts);
-		Assert.Empty(Object.FindObjectsOfType<UICountDown>());
+		Assert.Empty(All<UICountDown>());
 		NoErrors();
+	}
+
+	[Fact]
+	public void ObjectivesTellTheRulesAndShowTheSparedMonkey()
+	{
+		Level(2, 0, () => { for (int i = 0; i < 10; i++) Monkey(new Vector3(i - 5, 0.5f, 8)); }, a => { a.isTimed = true; a.matchTimer = 60; a.spareThisMonkey = 1; });
+		GameManager.metalMonkeyMode = true;
+		Frames(10);
+		Text[] texts = All<UIObjectivesAction>()[0].GetComponentsInChildren<Text>();
+		Assert.Equal("Primate Punishment! (On The Clock)", texts[0].text);
+		Assert.Equal("Defeat  9  monkeys  in  60  seconds!\nBut  DON'T  hit:                     !\nMetal  Monkey  Mode!", texts[1].text);
+		Assert.Equal(3f, All<MonkeyAction>()[0].health);
+		Frames(80);
+		Assert.Single(All<NoKillMonkAction>());
+		Tap(Vector3.zero);
+		Frames(60);
+		Assert.Empty(All<NoKillMonkAction>());
+		NoErrors();
+	}
+
+	[Fact]
+	public void DefeatTargetAndBananaTotalAreSetOnTheFifthFrame()
+	{
+		Level(0, 3, () => { for (int i = 0; i < 10; i++) Monkey(new Vector3(i - 5, 0.5f, 8)); });
+		Frames(4);
+		Assert.Equal(0, PlayerPrefs.GetInt("AllBananasInLevel0101"));
+		Host.Frame();
+		Assert.Equal(3, PlayerPrefs.GetInt("AllBananasInLevel0101"));
+		Assert.Equal(9, GameManager.monkeyDefeatTarget);
+		Level(1, 0, Holes(() => { for (int i = 0; i < 10; i++) Monkey(Vector3.zero); }));
+		Frames(6);
+		Assert.Equal(8, GameManager.monkeyDefeatTarget);
+		Assert.Equal("Holey Monkeys!", All<UIObjectivesAction>()[0].GetComponentsInChildren<Text>()[0].text);
+	}
+
+	static Action Holes(Action then)
+	{
+		return () =>
+		{
+			for (int i = 0; i < 3; i++) Box("Hole", new Vector3(i * 4 - 4, 2, 2), Vector3.one * 0.6f).tag = "Hole";
+			then();
+		};
+	}
+
+	[Fact]
+	public void ProtectBananasIsLostWhenTheBananasAreGone()
+	{
+		Level(0, 2, () => Monkey(new Vector3(8, 0.5f, 8)));
+		Frames(6);
+		All<MonkeyAction>()[0].DestroyMe(true);
+		foreach (var b in All<BananaGoal>()) b.BananaLost(0);
+		Host.Frame();
+		Assert.True(GameManager.matchLost);
+		Assert.Equal(new[] { "lose" }, GameManager.lastPlayAchievements);
+		Assert.Single(All<UILoseAction>());
+		Assert.Single(All<UISineAction>());
+		Assert.Equal(0, PlayerPrefs.GetInt("LevelBeaten0101"));
+		Assert.Equal(0, PlayerPrefs.GetInt("HighScore0101"));
+		Assert.Equal(0, PlayerPrefs.GetInt("BananasTaken0101"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ProtectBananasIsWonWhenTheMonkeysAreGoneAndSavesProgress()
+	{
+		Level(0, 3, () => Monkey(new Vector3(8, 0.5f, 8)));
+		PlayerPrefs.SetInt("BananasTaken0101", 1);
+		PlayerPrefs.SetInt("AllBananasTaken", 5);
+		PlayerPrefs.SetInt("HighScore0101", 5);
+		Frames(6);
+		Assert.Equal(2, GameManager.yellowBananaCount);
+		All<MonkeyAction>()[0].DestroyMe(true);
+		Host.Frame();
+		Assert.False(GameManager.matchLost);
+		Assert.True(GameManager.matchEnded);
+		Assert.Single(All<UIWinAction>());
+		Assert.Equal(1, PlayerPrefs.GetInt("LevelBeaten0101"));
+		Assert.Equal(10, PlayerPrefs.GetInt("HighScore0101"));
+		Assert.Equal(3, PlayerPrefs.GetInt("BananasTaken0101"));
+		Assert.Equal(7, PlayerPrefs.GetInt("AllBananasTaken"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TimedProtectBananasIsWonWhenTheClockRunsOut()
+	{
+		Level(0, 1, () => Monkey(new Vector3(8, 0.5f, 8)), a => { a.isTimed = true; a.matchTimer = 1; });
+		StartMatch();
+		Frames(40);
+		Assert.False(GameManager.matchEnded);
+		Frames(20);
+		Assert.Equal(0f, GameManager.matchTimer);
+		Assert.True(GameManager.matchEnded && !GameManager.matchLost);
+		Assert.Equal(1, GameManager.monkeyCount);
+	}
+
+	[Theory]
+	[InlineData(false, 2, true)]
+	[InlineData(false, 1, false)]
+	[InlineData(true, 2, true)]
+	[InlineData(true, 1, false)]
+	public void DefeatMonkeysNeedsTheTarget(bool timed, int kills, bool won)
+	{
+		Level(2, 0, () => { for (int i = 0; i < 3; i++) Monkey(new Vector3(i * 3 - 3, 0.5f, 8)); }, a => { a.isTimed = timed; a.matchTimer = 1; });
+		Frames(6);
+		Assert.Equal(2, GameManager.monkeyDefeatTarget);
+		MonkeyAction[] monkeys = All<MonkeyAction>();
+		for (int i = 0; i < kills; i++) monkeys[i].DestroyMe(true);
+		if (!timed) for (int i = kills; i < 3; i++) monkeys[i].DestroyMe(false);
+		else StartMatch();
+		Frames(60);
+		Assert.True(GameManager.matchEnded);
+		Assert.Equal(!won, GameManager.matchLost);
+		Assert.Equal(won ? 1 : 0, PlayerPrefs.GetInt("LevelBeaten0101"));
+	}
+
+	[Fact]
+	public void HoleyMonkeysHopBetweenHolesAndEscape()
+	{
+		Level(1, 0, Holes(() => { for (int i = 0; i < 5; i++) Monkey(Vector3.zero); }));
+		StartMatch();
+		MonkeyAction m = All<MonkeyAction>()[0];
+		Assert.Equal(15f, m.state);
+		Frames(20);
+		Assert.True(m.transform.position.y > 2.5f);
+		Frames(100);
+		Assert.Equal(0, GameManager.monkeyCount);
+		Assert.Equal(0, GameManager.monkeysDefeated);
+		Assert.True(GameManager.matchLost);
+		NoErrors();
+	}
+
+	[Fact]
+	public void HittingTheSparedMonkeyLosesTheMatch()
+	{
+		Level(2, 0, () => { Monkey(new Vector3(-3, 0.5f, 8), 1); Monkey(new Vector3(3, 0.5f, 8)); }, a => a.spareThisMonkey = 1);
+		StartMatch();
+		MonkeyAction spared = All<MonkeyAction>().First(m => m.monkeyType == 1);
+		spared.gameObject.SendMessage("ApplyDamage", new Vector4(10, 0, 0, 0));
+		for (int i = 0; i < 300 && !GameManager.matchEnded; i++) Host.Frame();
+		Assert.Equal(-2, GameManager.spareThisMonkey);
+		Assert.True(GameManager.matchLost);
+		Assert.Single(All<UILoseAction>());
+		Assert.Equal(0, GameManager.matchScore);
+		Assert.Equal(0, GameManager.monkeysTotal);
+		NoErrors();
+	}
+
+	[Fact]
+	public void KillsOfTheSameTypeDoubleTheScoreUpToFourTimes()
+	{
+		Level(2, 0, () => { for (int i = 0; i < 7; i++) Monkey(new Vector3(i - 3, 0.5f, 8), i < 6 ? 2 : 0); });
+		Frames(6);
+		int[] expected = { 70, 140, 280, 560, 1120, 1120, 10 };
+		MonkeyAction[] monkeys = All<MonkeyAction>();
+		for (int i = 0; i < 7; i++)
+		{
+			int before = GameManager.matchScore;
+			monkeys[i].DestroyMe(true);
+			Assert.Equal(expected[i], GameManager.matchScore - before);
+		}
+		Assert.Equal(7, GameManager.monkeysDefeated);
 	}
 }
