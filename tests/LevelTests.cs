@@ -46,6 +46,7 @@ public class LevelTests
 			go.SetActive(false);
 			var almighty = go.AddComponent<Almighty>();
 			almighty.gameMode = mode;
+			almighty.pooRateMin = almighty.pooRateMax = 100;
 			rules?.Invoke(almighty);
 			go.SetActive(true);
 		});
@@ -297,5 +298,172 @@ public class LevelTests
 			Assert.Equal(expected[i], GameManager.matchScore - before);
 		}
 		Assert.Equal(7, GameManager.monkeysDefeated);
+	}
+
+	static MonkeyAction ReadyMonkey(Vector3 at)
+	{
+		Level(0, 1, () => Monkey(at));
+		StartMatch();
+		Frames(30);
+		return All<MonkeyAction>()[0];
+	}
+
+	[Fact]
+	public void ATapThrowsACoconutThatHitsTheMonkey()
+	{
+		MonkeyAction m = ReadyMonkey(new Vector3(0, 0.5f, 4));
+		Tap(Camera.main.WorldToScreenPoint(m.transform.position));
+		Assert.Single(All<MonkCoconutControl>());
+		Assert.Equal(1, GameManager.coconutsThrown);
+		Assert.Equal(-1, MonkPlayerControl.currentAmmo[0]);
+		Frames(10);
+		Assert.Empty(All<MonkCoconutControl>());
+		Assert.Equal(1f, m.health);
+		Assert.Equal(1, GameManager.coconutMonkeyHitCount);
+		Tap(Camera.main.WorldToScreenPoint(m.transform.position));
+		Tap(Camera.main.WorldToScreenPoint(m.transform.position));
+		Assert.Equal(2, GameManager.coconutsThrown);
+		for (int i = 0; i < 200 && GameManager.monkeyCount > 0; i++) Host.Frame();
+		Assert.Equal(0, GameManager.monkeyCount);
+		Assert.Equal(1, GameManager.monkeysDefeated);
+		NoErrors();
+	}
+
+	[Fact]
+	public void CoconutTypesKeepTheirRulesOfFire()
+	{
+		MonkeyAction m = ReadyMonkey(new Vector3(0, 0.5f, 4));
+		Throw(2, Vector3.zero);
+		MonkPlayerControl.currentAmmo[2] = 0;
+		Frames(5);
+		MonkPlayerControl.currentCoconut = 2;
+		Tap(Camera.main.WorldToScreenPoint(Vector3.zero));
+		Assert.Equal(0, MonkPlayerControl.currentCoconut);
+		Assert.Equal(2, GameManager.coconutsThrown);
+		Frames(5);
+		MonkPlayerControl.currentCoconut = 1;
+		MonkPlayerControl.currentAmmo[1] = 10;
+		Host.MouseDown(Camera.main.WorldToScreenPoint(Vector3.zero));
+		Frames(20);
+		Host.MouseUp();
+		int held = GameManager.coconutsThrown - 2;
+		Assert.True(held > 2);
+		Assert.Equal(10 - held, MonkPlayerControl.currentAmmo[1]);
+		Frames(5);
+		Throw(3, Vector3.zero);
+		Host.Frame();
+		Assert.Equal(4, All<MonkCoconutControl>().Count(c => c.transform.localScale.x == 0.8f));
+		Assert.Equal(4, MonkPlayerControl.currentAmmo[3]);
+		Frames(160);
+		GameManager.isNuking = true;
+		Throw(6, new Vector3(5, 0, 5));
+		Assert.Empty(All<MonkCoconutControl>());
+		Assert.Equal(5, MonkPlayerControl.currentAmmo[6]);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TapsOnCloudsAndTheSunThrowNothing()
+	{
+		TouchRecorder cloud = null, sun = null, bush = null;
+		Level(0, 1, () =>
+		{
+			Monkey(new Vector3(8, 0.5f, 8));
+			(cloud = Box("Cloud", new Vector3(-4, 4, 0), Vector3.one).AddComponent<TouchRecorder>()).tag = "Cloud";
+			(sun = Box("Sun", new Vector3(4, 4, 0), Vector3.one).AddComponent<TouchRecorder>()).tag = "Sun";
+			(bush = Box("Bush", new Vector3(0, 0.5f, -3), Vector3.one).AddComponent<TouchRecorder>()).tag = "Bush";
+		});
+		StartMatch();
+		foreach (var t in new[] { cloud, sun, bush })
+		{
+			Frames(5);
+			Tap(Camera.main.WorldToScreenPoint(t.transform.position));
+			Assert.Equal(1, t.touches);
+		}
+		Assert.Equal(1, GameManager.coconutsThrown);
+		Assert.Single(All<MonkCoconutControl>());
+	}
+
+	[Fact]
+	public void ThePerfectPlayerAimsAndThrowsByItself()
+	{
+		MonkeyAction m = ReadyMonkey(new Vector3(3, 0.5f, 4));
+		GameManager.perfectPlayerActive = true;
+		Frames(60);
+		Assert.True(GameManager.coconutsThrown > 1);
+		Assert.True(GameManager.coconutMonkeyHitCount > 0);
+		Assert.Equal(1, GameManager.monkeysDefeated);
+	}
+
+	[Fact]
+	public void TheRockonutRollsAndHurtsAroundItOnItsFirstCollision()
+	{
+		MonkeyAction m = ReadyMonkey(new Vector3(0, 0.5f, -3));
+		Throw(2, m.transform.position);
+		MonkCoconutControl c = All<MonkCoconutControl>()[0];
+		for (int i = 0; i < 50 && c.state == 0; i++) Host.Frame();
+		Assert.Equal(1f, c.state);
+		Assert.True(c.transform.GetChild(0).gameObject.activeSelf && c.transform.GetChild(1).gameObject.activeSelf);
+		Assert.True(m.health < 0);
+		Vector3 v = c.rigidbody.velocity;
+		Assert.Equal(7f, new Vector3(v.x, 0, v.z).magnitude, 3);
+	}
+
+	[Fact]
+	public void TheElectronutChainsToMonkeysOfTheSameName()
+	{
+		Level(2, 0, () => { for (int i = 0; i < 3; i++) Monkey(new Vector3(i * 3 - 3, 0.5f, 4)); });
+		StartMatch();
+		Frames(30);
+		MonkeyAction[] monkeys = All<MonkeyAction>();
+		Throw(4, monkeys[1].transform.position);
+		MonkCoconutControl c = All<MonkCoconutControl>()[0];
+		for (int i = 0; i < 20 && c.state == 0; i++) Host.Frame();
+		Assert.Equal(2f, c.state);
+		Frames(30);
+		Assert.All(monkeys, m => Assert.True(m.health <= 0));
+		Assert.False(c);
+	}
+
+	[Fact]
+	public void TheExplonutMakesAFriendlyExplosion()
+	{
+		MonkeyAction m = ReadyMonkey(new Vector3(0, 0.5f, 4));
+		Throw(5, m.transform.position);
+		Frames(10);
+		Assert.True(All<MonkExplosion>().Single().isFriendly);
+		Assert.True(m.health < 0);
+		Assert.Equal(0, GameManager.coconutMonkeyHitCount);
+		Assert.Equal(0, GameManager.coconutsThrown);
+		Assert.Equal(1, GameManager.bananaCount);
+	}
+
+	[Fact]
+	public void TheNukonutAimsAtTheCentreAndNukesEveryMonkey()
+	{
+		Level(2, 0, () => { Monkey(new Vector3(-6, 0.5f, 8)); Monkey(new Vector3(6, 0.5f, 8)); }, a => { a.isTimed = true; a.matchTimer = 60; });
+		StartMatch();
+		Throw(6, new Vector3(9, 0, 9));
+		MonkCoconutControl c = All<MonkCoconutControl>()[0];
+		Assert.Equal(-new Vector3(0, 2.4f, -8).normalized, c.shootDir);
+		for (int i = 0; i < 100 && !GameManager.isNuking; i++) Host.Frame();
+		Host.Frame();
+		Assert.True(GameManager.isNuking);
+		Assert.All(All<MonkeyAction>(), m => Assert.True(m.health < 0));
+		Frames(350);
+		Assert.False(GameManager.isNuking);
+		Assert.Empty(All<NukeExplosionAction>());
+		Assert.Equal(2, GameManager.monkeysDefeated);
+	}
+
+	[Fact]
+	public void ACatcherPlantCatchesTheCoconut()
+	{
+		Level(0, 1, () => { Monkey(new Vector3(8, 0.5f, 8)); Box("Plant", new Vector3(0, 1, -3), Vector3.one).tag = "CatcherPlant"; });
+		StartMatch();
+		Throw(0, new Vector3(0, 1, -3));
+		Frames(10);
+		Assert.Equal(10f, All<MonkCoconutControl>().Single().state);
+		Assert.Equal(0, GameManager.coconutMonkeyHitCount);
 	}
 }
