@@ -38,9 +38,6 @@ public class CosmonkeyAction : MonoBehaviour
 		if(!GameManager.matchStarted)
 		{
 			state = -1 ;
-			// A deactivated object gets no Update calls, so the reactivation check below has to be
-			// reached some other way.
-			gameObject.SetActive(false) ;
 		}
 		
 		//Base scale
