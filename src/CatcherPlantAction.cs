@@ -47,7 +47,7 @@ public class CatcherPlantAction : MonoBehaviour
 		//and it's easier to just write the extra code here than fix the model
 
 		//Debug stuff
-		bool debugConstantDeath = true ;
+		bool debugConstantDeath = false ;
 
 		//By default it tracks its head position to 0.1f
 		if(state == 0)

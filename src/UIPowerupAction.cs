@@ -6,6 +6,7 @@ public class UIPowerupAction : MonoBehaviour {
 	public bool isTimewarp;
 	// Use this for initialization
 	public virtual void  Start () {
+		GameManager.powerUpGO = gameObject;
 		animation.Play("JigglePowerUp");
 		// Speed 0 parks the clip; LateUpdate advances it by hand on unscaled time, so it plays
 		// even while the game is frozen.
