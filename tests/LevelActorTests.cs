@@ -72,4 +72,98 @@ public class LevelActorTests
 			Assert.Equal("+10000", GameObject.Find("RisingTextPrefab(Clone)").transform.Find("Canvas/Text").GetComponent<Text>().text);
 		}
 	}
+
+	[Fact]
+	public void CatcherPlantEatsACoconutLowersItsHeadAndDiesOnlyOnLiftingDamage()
+	{
+		Level();
+		var plant = Obj("CatcherPlant", Vector3.zero, "CatcherPlant", typeof(Animation), typeof(Collider), typeof(CatcherPlantAction));
+		var head = Obj("BoneHead", Vector3.zero);
+		head.transform.parent = Obj("BoneMaster", Vector3.zero).transform;
+		head.transform.parent.parent = Obj("CatcherPlantMaster", Vector3.zero).transform;
+		head.transform.parent.parent.parent = plant.transform;
+		var coconut = Obj("Coconut", new Vector3(0, 2, 0));
+		Host.Frame();
+		plant.SendMessage("GetCoconut", coconut);
+		Run(0.2f);
+		Assert.Equal(2f, head.transform.position.y, 3);
+		Assert.Same(head.transform, coconut.transform.parent);
+		Run(1);
+		Assert.True(coconut == null);
+		Assert.Equal(0.1f, head.transform.position.y, 3);
+		Run(2);
+		plant.SendMessage("ApplyDamage", new Vector4(5, 0, 0, 0));
+		Run(2);
+		Assert.True(plant != null);
+		Assert.Equal(0, GameManager.matchScore);
+		plant.SendMessage("ApplyDamage", new Vector4(5, 1, 0, 0));
+		Assert.False(plant.collider.enabled);
+		Run(0.8f);
+		Assert.True(plant != null);
+		Run(0.4f);
+		Assert.True(plant == null);
+		Assert.Equal(500, GameManager.matchScore);
+	}
+
+	class Runner : MonoBehaviour
+	{
+		public float boost;
+		void SpeedBoost(float zoom) { boost = zoom; }
+	}
+
+	// Turns end one lerp step short of the target, so within about 18 degrees.
+	static void Near(Vector3 want, Vector3 got)
+	{
+		Assert.True(Vector3.Dot(want, got) > 0.95f, $"want ({want.x}, {want.y}, {want.z}) got ({got.x}, {got.y}, {got.z})");
+	}
+
+	static GameObject Arrow(string named)
+	{
+		var arrow = Obj("Arrow", Vector3.zero, "Untagged", typeof(Renderer), typeof(Collider));
+		arrow.GetComponent<Collider>().isTrigger = true;
+		arrow.AddComponent<SpeedBoostAction>().pointToNamed = named;
+		// The arrow model is imported Z-up, under a root turned -90 on x.
+		arrow.transform.parent = Obj("ArrowModel", Vector3.zero).transform;
+		arrow.transform.parent.rotation = Quaternion.Euler(-90, 0, 0);
+		return arrow;
+	}
+
+	static Runner RunThrough(Vector3 facing)
+	{
+		var monkey = Obj("Monkey", new Vector3(0, 0, -5), "Monkey", typeof(Collider), typeof(Rigidbody), typeof(Runner));
+		monkey.rigidbody.isKinematic = true;
+		monkey.transform.forward = facing;
+		Host.Frame();
+		monkey.transform.position = Vector3.zero;
+		Host.Frame();
+		Object.Destroy(monkey);
+		return monkey.GetComponent<Runner>();
+	}
+
+	[Fact]
+	public void SpeedBoostArrowPointsAtItsTargetBoostsAndFlips()
+	{
+		Level();
+		GameManager.speedBoostSwitchTimer = 0.5f;
+		Obj("Banana", new Vector3(10, 0, 0), "Banana");
+		Obj("Goal", new Vector3(0, 0, 10));
+		var toBanana = Arrow("");
+		var arrow = Arrow("Goal");
+		Host.Frame();
+		Near(Vector3.right, toBanana.transform.right);
+		Near(Vector3.forward, arrow.transform.right);
+		toBanana.transform.parent.position = new Vector3(0, 0, 50);
+
+		arrow.SendMessage("ApplyDamage", new Vector4(1, 0, 0, 0));
+		Run(0.3f);
+		Near(Vector3.back, arrow.transform.right);
+		Assert.Equal(-2f, RunThrough(Vector3.forward).boost);
+		Run(2);
+		Near(Vector3.forward, arrow.transform.right);
+
+		Assert.Equal(2f, RunThrough(Vector3.right).boost);
+		Run(0.3f);
+		Near(Vector3.right, arrow.transform.right);
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
+	}
 }
