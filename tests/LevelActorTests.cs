@@ -166,4 +166,89 @@ public class LevelActorTests
 		Near(Vector3.right, arrow.transform.right);
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
 	}
+
+	static void Tap(GameObject target)
+	{
+		Host.MouseDown(Camera.main.WorldToScreenPoint(target.transform.position));
+		Host.Frame();
+		Host.MouseUp();
+		Host.Frame();
+	}
+
+	static void TapLevel()
+	{
+		Level();
+		Obj("InputPlus", Vector3.zero, "Untagged", typeof(InputPlus));
+		Obj("Player", new Vector3(0, 2, -8), "Untagged", typeof(MonkPlayerControl));
+		GameManager.disableCoconuts = false;
+		GameManager.coconutsThrown = 0;
+		MonkPlayerControl.currentCoconut = 0;
+		MonkPlayerControl.fireRecover = 0;
+	}
+
+	[Fact]
+	public void TappedCloudJigglesAndTakesTheTapInsteadOfACoconut()
+	{
+		TapLevel();
+		var cloud = Obj("Cloud", new Vector3(3, 4, 0), "Cloud", typeof(Collider), typeof(CloudAction));
+		cloud.transform.localScale = new Vector3(2, 1, 1);
+		cloud.GetComponent<CloudAction>().givePrize = 3;
+		Run(0.1f);
+		Assert.Equal(2f, cloud.transform.localScale.x);
+		Tap(cloud);
+		Assert.NotEqual(2f, cloud.transform.localScale.x);
+		Assert.Equal(-1, cloud.GetComponent<CloudAction>().givePrize);
+		Assert.Equal(0, GameManager.coconutsThrown);
+		Run(0.6f);
+		Assert.Equal(2f, cloud.transform.localScale.x);
+	}
+
+	[Fact]
+	public void TappedSunDimsForEightSecondsOnlyWhenBright()
+	{
+		foreach (float bright in new[] { 3f, 2f })
+		{
+			TapLevel();
+			GameManager.maxSunBrightness = bright;
+			var sun = Obj("Sun", new Vector3(-3, 5, 2), "Sun", typeof(Collider), typeof(SunAction));
+			var flare = Obj("SunOverFlareQuad", sun.transform.position, "Untagged", typeof(Renderer), typeof(SunOverFlare));
+			flare.transform.parent = sun.transform;
+			Run(1);
+			Assert.Equal(1 + 0.6f * bright, flare.transform.localScale.x, 3);
+			Tap(sun);
+			Run(1);
+			Assert.Equal(bright > 2 ? 1.36f : 2.2f, flare.transform.localScale.x, 3);
+			Run(6.5f);
+			Assert.Equal(bright > 2 ? 1.36f : 2.2f, flare.transform.localScale.x, 3);
+			Run(4);
+			Assert.Equal(1 + 0.6f * bright, flare.transform.localScale.x, 3);
+			var cover = Obj("Tree", Vector3.Lerp(sun.transform.position, Camera.main.transform.position, 0.5f), "Untagged", typeof(Collider));
+			Run(1);
+			Assert.Equal(1f, flare.transform.localScale.x, 3);
+			Assert.Equal(0, GameManager.coconutsThrown);
+		}
+	}
+
+	[Fact]
+	public void WebParksOffScreenOutsideHoleyMonkeysAndResetButtonLoadsTheFirstScene()
+	{
+		foreach (int mode in new[] { 1, 0 })
+		{
+			Level();
+			GameManager.gameMode = mode;
+			GameManager.offScreenHeight = 20;
+			var web = Obj("Web", new Vector3(1, 3, 0), "Untagged", typeof(WebAction));
+			Run(0.1f);
+			Assert.Equal(mode == 1 ? 3f : 20f, web.transform.position.y);
+		}
+		Host.Reset();
+		Host.AddScene("Title", () => Obj("TitleThing", Vector3.zero));
+		Host.AddScene("Level0101", () => Obj("ResetButton", Vector3.zero, "Untagged", typeof(_ResetButton)));
+		Application.LoadLevel("Level0101");
+		Host.Frame();
+		GameObject.Find("ResetButton").SendMessage("ApplyDamage", new Vector4(1, 0, 0, 0));
+		Host.Frame();
+		Assert.Equal("Title", Application.loadedLevelName);
+		Assert.NotNull(GameObject.Find("TitleThing"));
+	}
 }
