@@ -251,4 +251,114 @@ public class LevelActorTests
 		Assert.Equal("Title", Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find("TitleThing"));
 	}
+
+	[Fact]
+	public void ExplosionShakeJittersTheCameraThenSettles()
+	{
+		Level();
+		var cam = Camera.main.transform;
+		Host.Frame();
+		Vector3 still = cam.localEulerAngles;
+		MonkCamControl.shaking = MonkCamControl.shaking + new Vector2(0.5f, 2f);
+		Run(0.2f);
+		Assert.NotEqual(still, cam.localEulerAngles);
+		Run(0.4f);
+		Assert.Equal(still, cam.localEulerAngles);
+	}
+
+	[Fact]
+	public void ScoreCountsTowardTheMatchScoreBothWays()
+	{
+		Level();
+		var score = Obj("Score", Vector3.zero, "Untagged", typeof(Animation), typeof(Text), typeof(UIScore));
+		score.GetComponent<UIScore>().textGO = score.GetComponent<Text>();
+		GameManager.matchScore = 300;
+		Run(0.1f);
+		Assert.InRange(score.GetComponent<UIScore>().scoreDisplay, 60, 140);
+		Assert.True(score.animation.IsPlaying("JiggleScore"));
+		Run(0.3f);
+		Assert.Equal("Score:  300", score.GetComponent<Text>().text);
+		GameManager.matchScore = 250;
+		Run(0.1f);
+		Assert.Equal("Score:  250", score.GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void TimerHudRoundsUpTurnsRedAndTurnsTheNub()
+	{
+		Level();
+		GameManager.isTimed = false;
+		var untimed = Obj("Timer", Vector3.zero, "Untagged", typeof(UITimerAction));
+		Host.Frame();
+		Assert.False(untimed.activeSelf);
+		GameManager.isTimed = true;
+		var timer = Obj("Timer", Vector3.zero, "Untagged", typeof(UITimerAction), typeof(Text), typeof(TextTimerAction));
+		var nub = Obj("Nub", Vector3.zero, "Untagged", typeof(Image), typeof(TimerNubAction));
+		GameManager.matchTimer = 20.25f;
+		Host.Frame();
+		Assert.True(timer.activeSelf);
+		Assert.Equal("21", timer.GetComponent<Text>().text);
+		Assert.Equal(1f, timer.GetComponent<Text>().color.g);
+		Vector2 at = nub.GetComponent<Image>().rectTransform.anchoredPosition;
+		Assert.Equal(55 - 32, at.x, 3);
+		Assert.Equal(0, at.y, 3);
+		GameManager.matchTimer = 9.2f;
+		Host.Frame();
+		Assert.Equal("10", timer.GetComponent<Text>().text);
+		Assert.Equal(new Color(1, 0.15f, 0.15f, 1), timer.GetComponent<Text>().color);
+	}
+
+	[Fact]
+	public void CoconutHudShowsTheCurrentTypeAndFlipsInWithTheMatch()
+	{
+		Level();
+		var hud = Obj("Coco", Vector3.zero, "Untagged", typeof(UICocoAction));
+		Obj("Icon", Vector3.zero, "Untagged", typeof(Image)).transform.parent = hud.transform;
+		Obj("Amount", Vector3.zero, "Untagged", typeof(Text)).transform.parent = hud.transform;
+		MonkPlayerControl.currentCoconut = 0;
+		MonkPlayerControl.currentAmmo[0] = -1;
+		Run(0.1f);
+		Assert.Equal(180f, hud.transform.localEulerAngles.z, 3);
+		Assert.Equal("0", hud.transform.GetChild(1).GetComponent<Text>().text);
+		GameManager.matchStarted = true;
+		MonkPlayerControl.currentCoconut = 2;
+		MonkPlayerControl.currentAmmo[2] = 5;
+		Run(0.3f);
+		Assert.Equal(0f, hud.transform.localEulerAngles.z, 3);
+		Assert.Equal("CoconutIcon2", hud.transform.GetChild(0).GetComponent<Image>().sprite.name);
+		Assert.Equal("5", hud.transform.GetChild(1).GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void RisingTextTakesTextAndGoldness()
+	{
+		Level();
+		var text = ((GameObject)Object.Instantiate(Resources.Load("RisingTextPrefab"))).transform.Find("Canvas/Text").gameObject;
+		text.SendMessage("ChangeText", "+500");
+		text.SendMessage("ChangeGoldness", new Vector4(4, 0, 0, 0));
+		Assert.Equal("+500", text.GetComponent<Text>().text);
+		Assert.Equal(new Color(1, 0.85f, 0, 1), text.GetComponent<QGradient>().vertex2);
+		text.SendMessage("ChangeGoldness", new Vector4(2, 0, 0, 0));
+		Assert.Equal(3f, text.transform.localScale.x, 4);
+		Assert.Equal(new Color(0.8f, 0.85f, 0.5f, 1), text.GetComponent<QGradient>().vertex2);
+	}
+
+	[Fact]
+	public void NoKillMonkFitsItsCutoutAndPauseDarkFollowsThePauseClip()
+	{
+		Level();
+		var cutout = Obj("CutoutCam", Vector3.zero, "Untagged", typeof(Camera));
+		var nokill = Obj("NoKillMonk", Vector3.zero, "Untagged", typeof(Animation));
+		nokill.AddComponent<NoKillMonkAction>().myCutoutCam = cutout.GetComponent<Camera>();
+		var bg = Obj("PauseBG", Vector3.zero, "Untagged", typeof(Animation));
+		var dark = Obj("PauseDark", Vector3.zero, "Untagged", typeof(Animation));
+		dark.AddComponent<UIPauseDarkAction>().childGO = bg;
+		bg.animation.Play("UIPauseBGIn");
+		Run(0.5f);
+		Assert.True(nokill.animation.IsPlaying("Idle"));
+		Assert.Equal(2.0548f, cutout.GetComponent<Camera>().orthographicSize, 3);
+		// Copied in Update, a frame behind the clip it follows.
+		Assert.Equal(bg.animation["UIPauseBGIn"].normalizedTime, dark.animation["UIPauseDark"].normalizedTime, 1);
+		Assert.InRange(dark.animation["UIPauseDark"].normalizedTime, 0.4f, 0.6f);
+	}
 }
