@@ -361,4 +361,65 @@ public class LevelActorTests
 		Assert.Equal(bg.animation["UIPauseBGIn"].normalizedTime, dark.animation["UIPauseDark"].normalizedTime, 1);
 		Assert.InRange(dark.animation["UIPauseDark"].normalizedTime, 0.4f, 0.6f);
 	}
+
+	static GameObject PowerUp(bool warp)
+	{
+		var go = Obj("UIPowerup", Vector3.zero, "Untagged", typeof(Animation));
+		go.AddComponent<UIPowerupAction>().isTimewarp = warp;
+		return go;
+	}
+
+	static void SlowLevel()
+	{
+		Level();
+		GameManager.disablePause = false;
+		GameManager.isTimeWarping = false;
+		GameManager.levelBaseTimeScale = 1;
+		GameManager.levelSlowTimeScale = 0.5f;
+	}
+
+	[Fact]
+	public void PowerUpSlowsTimeAndTheNewestOneTakesOver()
+	{
+		SlowLevel();
+		Obj("TimeStepManager", Vector3.zero, "Untagged", typeof(TimeStepManager));
+		var first = PowerUp(false);
+		Run(0.3f);
+		Assert.Equal(0.1f, Time.timeScale);
+		Assert.True(GameManager.disablePause);
+		Run(0.3f);
+		Assert.Equal(0.005f, Time.fixedDeltaTime, 5);
+		var second = PowerUp(false);
+		Run(0.3f);
+		Assert.True(first == null);
+		Assert.Equal(0.1f, Time.timeScale);
+		Run(1.2f);
+		Assert.True(second == null);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(GameManager.disablePause);
+		Run(0.6f);
+		Assert.Equal(0.02f, Time.fixedDeltaTime, 5);
+	}
+
+	[Fact]
+	public void TimeWarpKeepsTheSlowScaleUntilTimeSlowEasesBack()
+	{
+		SlowLevel();
+		PowerUp(true);
+		Run(1.5f);
+		Assert.Equal(0.5f, Time.timeScale);
+		Assert.True(GameManager.isTimeWarping);
+		PowerUp(false);
+		Run(1.5f);
+		Assert.Equal(0.5f, Time.timeScale);
+		var slow = Obj("TimeSlow", Vector3.zero, "Untagged", typeof(TimeSlowAction));
+		slow.SendMessage("SetDuration", 1f);
+		Run(1.1f);
+		Assert.InRange(Time.timeScale, 0.55f, 0.95f);
+		Run(0.2f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(GameManager.isTimeWarping);
+		Assert.True(slow == null);
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
+	}
 }
