@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animation, AnimationState, AnimationClip and WrapMode (every clip is a blank 1 s placeholder).
+// Stand-in for the Unity engine: Animation, AnimationState, AnimationClip and WrapMode (every clip is a blank placeholder, 1 s long unless the host gives its length).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -15,7 +15,7 @@ namespace UnityEngine
 		public float time;
 		public float speed = 1f;
 		public WrapMode wrapMode;
-		public float length { get { return 1f; } }
+		public float length { get { return Animation.Length(name); } }
 		public float normalizedTime { get { return time / length; } set { time = value * length; } }
 	}
 
@@ -23,6 +23,9 @@ namespace UnityEngine
 	{
 		public AnimationClip clip;
 		List<AnimationState> states = new List<AnimationState>();
+		internal static readonly Dictionary<string, float> lengths = new Dictionary<string, float>();
+		static Animation() { Host.Resetting += lengths.Clear; }
+		internal static float Length(string clip) { return lengths.TryGetValue(clip, out float l) ? l : 1f; }
 
 		public AnimationState this[string name] { get { return State(name); } }
 		public bool isPlaying { get { return states.Any(s => s.playing); } }

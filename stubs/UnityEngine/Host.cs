@@ -57,6 +57,9 @@ namespace UnityEngine
 			else scenes[index].Value();
 		}
 
+		// The length of the art's clip of that name (every clip is 1 s long unless given here).
+		public static void ClipLength(string clip, float seconds) { Animation.lengths[clip] = seconds; }
+
 		public static void MouseDown(Vector3 screen) { mousePosition = screen; nextMouseDown = true; mouseHeld = true; }
 		public static void MouseUp() { nextMouseUp = true; mouseHeld = false; }
 		public static void KeyDown(KeyCode key) { nextKeysDown.Add(key); }
