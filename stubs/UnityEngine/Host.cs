@@ -61,6 +61,7 @@ namespace UnityEngine
 		public static void ClipLength(string clip, float seconds) { Animation.lengths[clip] = seconds; }
 
 		public static void MouseDown(Vector3 screen) { mousePosition = screen; nextMouseDown = true; mouseHeld = true; }
+		public static void MouseMove(Vector3 screen) { mousePosition = screen; }
 		public static void MouseUp() { nextMouseUp = true; mouseHeld = false; }
 		public static void KeyDown(KeyCode key) { nextKeysDown.Add(key); }
 
