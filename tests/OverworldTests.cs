@@ -309,4 +309,24 @@ public class OverworldTests
 		Assert.Equal("Level0101", Application.loadedLevelName);
 		Assert.Equal(101, PlayerPrefs.GetInt("CurrentLevel"));
 	}
+
+	[Theory]
+	[InlineData(0, 40, false, "WORLD  LOCKED! \nYou  must  WIN  more  levels  and  collect  40  BANANAS")]
+	[InlineData(1, 39, false, "WORLD  STILL  LOCKED! \nYou  must  collect  40  BANANAS")]
+	[InlineData(1, 40, true, "UNDER CONSTRUCTION!")]
+	public void TheExitOpensOnItsLevelAndTheWorldOnBananas(int beaten, int bananas, bool endOfGame, string notice)
+	{
+		Setup();
+		PlayerPrefs.SetInt("LevelBeaten0104", beaten);
+		PlayerPrefs.SetInt("AllBananasTaken", bananas);
+		Load();
+		Assert.Equal(beaten, PlayerPrefs.GetInt("ExitNodeUnlocked1"));
+		Assert.Equal(bananas == 40 ? beaten : 0, PlayerPrefs.GetInt("WorldUnlocked2"));
+		GameObject.Find("OWLevelExit").GetComponent<EnterExitNodeAction>().isEndOfGame = endOfGame;
+		Run(2);
+		Tap(40);
+		Assert.StartsWith(notice, Notice());
+		Run(2);
+		Assert.Equal("Overworld01", Application.loadedLevelName);
+	}
 }
