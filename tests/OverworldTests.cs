@@ -84,8 +84,10 @@ public class OverworldTests
 	{
 		Application.LoadLevel(scene);
 		Host.Frame();
-		return Object.FindObjectsOfType<OWPlayerAction>()[0];
+		return Player();
 	}
+
+	static OWPlayerAction Player() { return Object.FindObjectsOfType<OWPlayerAction>()[0]; }
 
 	static void Run(float seconds) { for (float t = 0; t < seconds; t += 0.02f) Host.Frame(); }
 
