@@ -277,6 +277,8 @@ public class OverworldTests
 		Assert.Equal("World - 1\n Level - 2\n      -  4/10", GameObject.Find("LevelWorldText").GetComponent<Text>().text);
 		Assert.Equal("High Score : \n1234", GameObject.Find("LevelHighScoreText").GetComponent<Text>().text);
 		Assert.Equal("LevelScreenCap0102", GameObject.Find("LevelScreenCap").GetComponent<Image>().sprite.name);
+		Assert.True(GameObject.Find("ImageYellowSine").animation.IsPlaying("YellowSineClose"));
+		Assert.True(Dialogue().animation.IsPlaying("UILevelEnterIntro"));
 		Assert.True(OverWorldManager.cinemaing);
 		AssertNear(new Vector3(10, 7, 0), player.targetPos, 0.01f);
 		// Out of lives, an unbeaten level is blocked.
@@ -305,7 +307,8 @@ public class OverworldTests
 		Run(1);
 		Dialogue().ApplyYestro(1);
 		Run(0.9f);
-		Assert.True(Camera.main.fieldOfView < 60);
+		// Zooming from the 60 fitted to the screen down to 1.
+		Assert.InRange(Camera.main.fieldOfView, 10, 59);
 		Assert.True(GameObject.Find("ScreenWhitePanel").GetComponent<Image>().color.a > 0);
 		Run(0.5f);
 		Assert.Equal("Level0101", Application.loadedLevelName);
