@@ -147,6 +147,14 @@ public static class GameManager
 		PlayerPrefs.SetInt("CurrentSpins", PlayerPrefs.GetInt("CurrentSpins") + n);
 	}
 
+	// A cloud's prize is announced as an ad reward is (WatermarkAction.AdRewards), with an amount of 1.
 	public static void TouchPrize (int prize, Vector3 position) {
+		UIItemListAction.ForceEnter();
+		GameObject prizeRewardGO = UnityEngine.Object.Instantiate(Resources.Load("UIPrizeAnnounce", typeof(GameObject)), Vector3.zero, Quaternion.identity) as GameObject;
+		((UIPrizeAnnounceAction) prizeRewardGO.GetComponent(typeof(UIPrizeAnnounceAction))).SetSprite(prize, 1);
+		PauseItemAction.noTouchie = true;
+
+		if (prize == 22) AddLives(1);
+		if (prize == 23) AddLives(3);
 	}
 }
