@@ -427,4 +427,5 @@ public class EconomyTests
 		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLives"));
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
 	}
+
 }
