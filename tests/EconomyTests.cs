@@ -427,5 +427,4 @@ public class EconomyTests
 		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLives"));
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
 	}
-
 }
