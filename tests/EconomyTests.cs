@@ -234,7 +234,9 @@ public class EconomyTests
 		dot.ReleaseMe();
 		Assert.True(GameManager.spinnerSpinning);
 		Assert.Equal(1, PlayerPrefs.GetInt("CurrentSpins"));
-		Run(2.8f);
+		Run(2.6f);
+		Assert.True(GameManager.spinnerSpinning);
+		Run(0.2f);
 		Assert.False(GameManager.spinnerSpinning);
 		Assert.True(UIPrizeAnnounceAction.isSpinnerPrize);
 		Assert.NotEqual("", Announce().prizeText.text);
