@@ -50,8 +50,7 @@ public class LevelNodePlusAction : MonoBehaviour
 		string s = "This  is  where  you  can  restore  your  old  in-app  purchase  of  Chimpy  POP  Plus. \nPress \"Restore\" to restore old purchases. \nOtherwise, press \"Exit.\"";
 		newGenericNotice.SendMessage("SetText", s, SendMessageOptions.DontRequireReceiver);
 
-		// The restore button is handed the notice object, presumably so it can close it. That
-		// relies on a GetCreator receiver.
+		// The restore button (ProductAction) is handed the notice object so it can close it.
 		GameObject newNoticeButtonRestore = Instantiate(Resources.Load("RestoreChimpyPopPlus"), Vector3.zero, Quaternion.identity) as GameObject;
 		newNoticeButtonRestore.SendMessage("GetCreator", newGenericNotice, SendMessageOptions.DontRequireReceiver);
 	}
