@@ -128,4 +128,72 @@ public class TitleAndEffectsTests
 		Assert.Equal(0f, g.GetComponent<AudioSource>().volume);
 		NoErrors();
 	}
+
+	// Options
+
+	[Fact]
+	public void MusicButtonCyclesZeroToThreeAndSetsThePlayingMusicVolume()
+	{
+		Host.Reset();
+		PlayerPrefs.SetInt("MusicVolume", 2);
+		GameManager.currentMusic = Go("Theme", typeof(AudioSource)).GetComponent<AudioSource>();
+		GameObject b = Go("Music", typeof(Animation));
+		MusicButtonAction m = b.AddComponent<MusicButtonAction>();
+		m.imageVol = Images(4);
+		Frames(1);
+		Assert.Equal(new[] { false, false, true, false }, m.imageVol.Select(i => i.enabled));
+		m.PressMe();
+		Assert.Equal(3, PlayerPrefs.GetInt("MusicVolume"));
+		Assert.Equal(0.999f, GameManager.currentMusic.volume, 4);
+		Assert.Equal(new[] { false, false, false, true }, m.imageVol.Select(i => i.enabled));
+		Assert.True(b.animation.IsPlaying("SoundButtonJiggle"));
+		m.PressMe();
+		Assert.Equal(0, PlayerPrefs.GetInt("MusicVolume"));
+		Assert.Equal(0f, GameManager.currentMusic.volume);
+		Assert.True(m.imageVol[0].enabled && !m.imageVol[3].enabled);
+		NoErrors();
+	}
+
+	[Fact]
+	public void VibrationButtonTogglesAndVibratesWhenSwitchedOn()
+	{
+		Host.Reset();
+		VibrationButtonAction v = Go("Vib", typeof(Animation)).AddComponent<VibrationButtonAction>();
+		v.imageVol = Images(2);
+		Frames(1);
+		Assert.True(v.imageVol[0].enabled && !v.imageVol[1].enabled);
+		v.PressMe();
+		Assert.Equal(1, PlayerPrefs.GetInt("VibrationLevel"));
+		Assert.Equal(1, GameManager.vibrationLevel);
+		Assert.Equal(1, Host.Vibrations);
+		Assert.True(v.imageVol[1].enabled && !v.imageVol[0].enabled);
+		v.PressMe();
+		Assert.Equal(0, PlayerPrefs.GetInt("VibrationLevel"));
+		Assert.Equal(0, GameManager.vibrationLevel);
+		Assert.Equal(1, Host.Vibrations);
+		NoErrors();
+	}
+
+	[Fact]
+	public void OptionsPanelSlidesInAndOutAndIgnoresPressesWhileMoving()
+	{
+		Host.Reset();
+		GameObject panel = Go("Options", typeof(Animation), typeof(OptionsParentAction));
+		GameObject button = Go("OptionsButton", typeof(Animation), typeof(OptionButtonAction));
+		System.Action press = () => { button.SendMessage("PressMe"); panel.SendMessage("PressMe"); };
+		Frames(2);
+		Assert.False(panel.animation.isPlaying);
+		press();
+		Assert.True(panel.animation.IsPlaying("UIOptionsIn") && button.animation.IsPlaying("UIOptionsJiggle"));
+		Frames(10);
+		press();
+		Assert.True(panel.animation.IsPlaying("UIOptionsIn"));
+		Frames(60);
+		press();
+		Assert.True(panel.animation.IsPlaying("UIOptionsOut") && button.animation.IsPlaying("UIOptionsJiggle"));
+		Frames(60);
+		press();
+		Assert.True(panel.animation.IsPlaying("UIOptionsIn"));
+		NoErrors();
+	}
 }
