@@ -34,8 +34,9 @@ public class ddSpriteAnimatorUI : MonoBehaviour
 
 		findex += 1*Time.deltaTime* framesPerSecond ;
 
-		// Wraps at 24 whatever the grid size, so only sheets of 25 tiles play every frame.
-		if (findex > 24) findex= 0;
+		// Wraps at 24 whatever the grid size, so only sheets of 25 tiles play every frame; without
+		// looping it runs on to the end below.
+		if (findex > 24 && doesLoop) findex= 0;
 		//Calculate index
 		int index = (int) findex;
 

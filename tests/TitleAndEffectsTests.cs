@@ -196,4 +196,160 @@ public class TitleAndEffectsTests
 		Assert.True(panel.animation.IsPlaying("UIOptionsIn"));
 		NoErrors();
 	}
+
+	// Effects (frames of 0.25 s keep the times exact)
+
+	static void Near(Vector3 e, Vector3 a) { Assert.True(Vector3.Distance(e, a) < 0.001f, e + " != " + a); }
+
+	static Material Mat(GameObject g) { return g.GetComponent<Renderer>().material; }
+
+	[Fact]
+	public void MaterialEffectsChangeTheirMaterials()
+	{
+		Host.Reset();
+		GameObject col = Go("Col", typeof(Renderer));
+		Mat(col).SetColor("_TintColor", new Color(0.5f, 0.25f, 0.5f, 1));
+		Mat(col).SetFloat("_Cutoff", 0.2f);
+		ChangeMatColor c = col.AddComponent<ChangeMatColor>();
+		c.colorName = "_TintColor"; c.startColorSameAsMaterial = true; c.startColorBoost = new Vector4(2, 2, 2, 1); c.colorSpeed = 1;
+		ChangeMatFloat f = col.AddComponent<ChangeMatFloat>();
+		f.floatName = "_Cutoff"; f.startFloatSameAsMaterial = true; f.floatEnd = 1; f.floatSpeed = 1; f.floatDelay = 0.5f;
+		GameObject blink = Go("Blink", typeof(Renderer));
+		BlinkMatColor b = blink.AddComponent<BlinkMatColor>();
+		b.colorName = "_Color"; b.blinkColor = new Color(1, 0, 0, 1); b.blinkDuration = 0.5f;
+		GameObject uv = Go("UV", typeof(Renderer), typeof(MatUVOffset));
+		uv.GetComponent<MatUVOffset>().speedX = 0.5f;
+		var reds = new System.Collections.Generic.List<float>();
+		for (int i = 0; i < 3; i++) { Host.Frame(0.25f); reds.Add(Mat(blink).color.r); }
+		Assert.Equal(new Color(0.5f, 0.25f, 0.5f, 0.5f), Mat(col).GetColor("_TintColor"));
+		Assert.Equal(0.4f, Mat(col).GetFloat("_Cutoff"), 4);
+		Assert.Equal(new Vector2(0.375f, -0.1875f), Mat(uv).GetTextureOffset("_MainTex"));
+		uv.GetComponent<Renderer>().material = new Material();
+		uv.SendMessage("UpdateMat");
+		for (int i = 0; i < 6; i++) { Host.Frame(0.25f); reds.Add(Mat(blink).color.r); }
+		Assert.Equal(new Vector2(0.125f, -0.5625f), Mat(uv).GetTextureOffset("_MainTex"));
+		Assert.Equal(1f, Mat(col).GetFloat("_Cutoff"), 4);
+		Assert.Contains(1f, reds);
+		Assert.Contains(0.5f, reds);
+		NoErrors();
+	}
+
+	[Fact]
+	public void SharedMaterialScrollsOnUnscaledTimeOnlyWhenTimeProof()
+	{
+		Host.Reset();
+		Material proof = new Material(), plain = new Material();
+		Go("A", typeof(MatUVOffsetSelect)).GetComponent<MatUVOffsetSelect>().theMat = proof;
+		MatUVOffsetSelect s = Go("B", typeof(MatUVOffsetSelect)).GetComponent<MatUVOffsetSelect>();
+		s.theMat = proof; s.speedY = 0.5f; s.timeProof = true;
+		Go("C", typeof(MatUVOffsetSelect)).GetComponent<MatUVOffsetSelect>().theMat = plain;
+		Time.timeScale = 0;
+		Frames(3, 0.25f);
+		Assert.Equal(new Vector2(0.75f, 0.375f), proof.mainTextureOffset);
+		Assert.Equal(new Vector2(0, 0), plain.mainTextureOffset);
+	}
+
+	[Fact]
+	public void SpriteAnimatorsStepThroughTheSheetAndEndUnlessLooping()
+	{
+		Host.Reset();
+		GameObject once = Go("Once", typeof(Renderer));
+		ddSpriteAnimator a = once.AddComponent<ddSpriteAnimator>();
+		a.framesPerSecond = 4; a.doesLoop = false;
+		Material sheet = new Material(), sheetB = new Material();
+		ddSpriteAnimatorUI ui = Go("UI").AddComponent<ddSpriteAnimatorUI>();
+		ui.theMat = sheet; ui.framesPerSecond = 4;
+		ddSpriteAnimatorUI uiOnce = Go("UIOnce").AddComponent<ddSpriteAnimatorUI>();
+		uiOnce.theMat = sheetB; uiOnce.framesPerSecond = 10; uiOnce.doesLoop = false;
+		Frames(8, 0.25f);
+		Assert.Equal(new Vector2(0.2f, 0.2f), Mat(once).GetTextureScale("_MainTex"));
+		Assert.Equal(new Vector2(0.4f, 0.6f), Mat(once).GetTextureOffset("_MainTex"));
+		Assert.Equal(new Vector2(0.6f, 0.6f), sheet.GetTextureOffset("_MainTex"));
+		Frames(2, 0.25f);
+		Assert.True(uiOnce == null);
+		Frames(15, 0.25f);
+		Assert.True(once == null);
+		Assert.Equal(new Vector2(0, 0.8f), sheet.GetTextureOffset("_MainTex"));
+		Assert.True(ui != null);
+	}
+
+	[Fact]
+	public void TransformEffectsFollowParentAndPlace()
+	{
+		Host.Reset();
+		GameObject cam = Go("Cam", typeof(Camera));
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 0, -10);
+		GameObject iris = Go("Iris", typeof(Animation), typeof(IrisWipeAction));
+		Near(new Vector3(0, 0, -11), iris.transform.position);
+		Assert.True(iris.animation.IsPlaying("IrisWipe"));
+		GameObject target = Go("Target");
+		target.transform.position = new Vector3(1, 2, 3);
+		GameObject follower = Go("Follower", typeof(DdAttach));
+		follower.SendMessage("Follow", target);
+		GameObject parent = Go("Parent");
+		GameObject leaver = Go("Leaver", typeof(DeParent)), stayer = Go("Stayer", typeof(DestroyIfNoParent));
+		leaver.GetComponent<DeParent>().unparentTime = 0.5f;
+		leaver.transform.parent = stayer.transform.parent = parent.transform;
+		GameObject looker = Go("Looker", typeof(EditModeLookAt));
+		looker.transform.position = new Vector3(3, 0, 0);
+		Frames(2, 0.25f);
+		Assert.Equal(parent.transform, leaver.transform.parent);
+		cam.transform.position = new Vector3(5, 0, 0);
+		cam.transform.forward = Vector3.right;
+		target.transform.position = new Vector3(4, 4, 4);
+		Frames(1, 0.25f);
+		Assert.Null(leaver.transform.parent);
+		Near(new Vector3(4, 0, 0), iris.transform.position);
+		Near(Vector3.left, iris.transform.forward);
+		Near(target.transform.position, follower.transform.position);
+		Near(Vector3.left, looker.transform.forward);
+		Object.Destroy(target);
+		stayer.transform.parent = null;
+		Frames(2, 0.25f);
+		Assert.True(stayer == null && follower != null);
+		Frames(4, 0.25f);
+		Assert.True(follower == null);
+		NoErrors();
+	}
+
+	[Fact]
+	public void RayPlaceSitsOnTheGroundAndPositionToCameraKeepsTheViewportPoint()
+	{
+		Host.Reset();
+		GameObject cam = Go("Cam", typeof(Camera));
+		cam.tag = "MainCamera";
+		GameObject ground = Go("Ground", typeof(Collider));
+		ground.transform.position = new Vector3(0, -0.5f, 20);
+		ground.transform.localScale = new Vector3(10, 1, 10);
+		GameObject g = Go("Thing");
+		g.transform.position = new Vector3(2, 3, 20);
+		DdFn.RayPlace(g, 0.5f);
+		Near(new Vector3(2, 0.5f, 20), g.transform.position);
+		g.transform.position = new Vector3(1, 1, 10);
+		Near(new Vector3(0.5f, 0.5f, 5), DdFn.PositionToCamera(g, 5));
+	}
+
+	[Fact]
+	public void TestComponentsDoWhatTheySay()
+	{
+		Host.Reset();
+		GUI.labels.Clear();
+		GameManager.monkeyCount = 4;
+		GameObject cam = Go("Cam", typeof(Camera), typeof(TestGUI));
+		GameObject display = Go("Display", typeof(Renderer));
+		cam.AddComponent<RenderGrabber>().display = display.GetComponent<Renderer>();
+		GameObject runner = Go("Runner", typeof(Animation), typeof(ddTestAnimPlay));
+		GameObject part = Go("Part", typeof(ParticleSystem), typeof(TestPart));
+		Host.Frame(0.25f);
+		Assert.Equal(1.25f, runner.animation["RunA"].speed);
+		Assert.Equal(0f, part.GetComponent<ParticleSystem>().emissionRate);
+		Assert.Equal(128, Mat(display).mainTexture.width);
+		Assert.Equal(new[] { "FPS: 0", "MonkeysOnScreen: 4" }, GUI.labels);
+		Mat(display).mainTexture = null;
+		Frames(100, 0.25f);
+		Assert.Null(Mat(display).mainTexture);
+		Assert.Contains("FPS: 0.25", GUI.labels);
+		NoErrors();
+	}
 }
