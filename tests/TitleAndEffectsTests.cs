@@ -352,4 +352,161 @@ public class TitleAndEffectsTests
 		Assert.Contains("FPS: 0.25", GUI.labels);
 		NoErrors();
 	}
+
+	// Title screen and watermark
+
+	static GameObject heli, ambience, titleScreen, titleMonkey;
+
+	static WatermarkAction Watermark()
+	{
+		GameObject g = new GameObject("Watermark");
+		g.SetActive(false);
+		g.tag = "Watermark";
+		WatermarkAction w = g.AddComponent<WatermarkAction>();
+		w.myImage = g.AddComponent<Image>();
+		GameObject plus = Go("Plus");
+		plus.transform.parent = g.transform;
+		for (int i = 0; i < 3; i++) { GameObject k = Go("Part" + i); k.transform.parent = plus.transform; k.SetActive(i == 0); }
+		g.SetActive(true);
+		return w;
+	}
+
+	static void BuildTitle()
+	{
+		GameObject cam = Go("Main Camera", typeof(Camera), typeof(Animation));
+		cam.tag = "MainCamera";
+		GameObject intro = Go("Intro");
+		heli = Go("Heli", typeof(Animation), typeof(AudioSource));
+		heli.animation.clip = new AnimationClip { name = "MonkeyAttack" };
+		ambience = Go("Ambience", typeof(AudioSource), typeof(AudioVolumeLock));
+		ambience.GetComponent<AudioVolumeLock>().eventualAudioVolume = 0.3f;
+		ambience.GetComponent<AudioVolumeLock>().fadeIn = true;
+		heli.transform.parent = ambience.transform.parent = intro.transform;
+		titleScreen = Go("TitleCanvas", typeof(Animation));
+		titleMonkey = Go("TitleMonkey", typeof(Animation), typeof(CapsuleCollider), typeof(TitleMonkeyAction));
+		titleMonkey.transform.position = new Vector3(0, 2, 0);
+		TitleScreenAction t = Go("Title").AddComponent<TitleScreenAction>();
+		t.heliGO = heli;
+		t.mankGOA = Go("MankA", typeof(Animation));
+		t.mankGOE = Go("MankE", typeof(Animation));
+		t.titleScreenGO = titleScreen;
+		t.titleMonkeyGO = titleMonkey;
+		t.treesRepeatParent = Go("Trees");
+		Watermark();
+	}
+
+	static void LoadTitle()
+	{
+		Host.AddScene("TitleScreen", BuildTitle);
+		Host.AddScene("Overworld01", () => { });
+		TitleScreenAction.state = 5;
+		Application.LoadLevel("TitleScreen");
+		Frames(1);
+	}
+
+	static readonly string[] Seeded = { "SoundVolume", "MusicVolume", "VibrationLevel", "CurrentSpins", "CurrentLives", "CurrentWorld", "CurrentLevel", "ItemID0", "ItemID1", "ItemID2" };
+
+	[Fact]
+	public void TitleSeedsTheFirstPlayThenATapSkipsTheIntroAndAPunchLoadsTheOverworld()
+	{
+		Host.Reset();
+		LoadTitle();
+		Assert.Equal(new[] { 3, 3, 1, 5, 9, 1, 1, -1, -1, -1 }, Seeded.Select(PlayerPrefs.GetInt));
+		Assert.Equal(3f, GameManager.soundVolume);
+		Assert.False(GameManager.isProMode);
+		Assert.True(GameManager.disableCoconuts && !titleScreen.activeSelf && heli.animation.IsPlaying("MonkeyAttack"));
+		Frames(10);
+		Host.MouseDown(new Vector3(600, 300, 0));
+		Frames(2);
+		Host.MouseUp();
+		Assert.True(heli.GetComponent<AudioSource>().volume < 1);
+		Frames(97);
+		Assert.False(titleScreen.activeSelf);
+		Frames(2);
+		Assert.True(titleScreen.activeSelf && titleScreen.animation.IsPlaying("TitleScreenEnter"));
+		Assert.True(titleMonkey.transform.position.y < -2);
+		Frames(60);
+		Assert.False(GameManager.disableCoconuts || heli.activeSelf);
+		Assert.Equal(0f, ambience.GetComponent<AudioSource>().volume);
+		Assert.Equal(2f, titleMonkey.transform.position.y, 3);
+		AudioSource music = TitleScreenAction.chimpyIntroAudioSrcB;
+		Assert.True(music.loop && music.isPlaying);
+		Assert.Equal(1.9f * 3 * 0.3f, music.volume, 4);
+		WatermarkAction w = Object.FindObjectsOfType<WatermarkAction>().Single();
+		Assert.Equal(0f, w.myImage.color.a);
+		titleMonkey.SendMessage("ApplyDamage", new Vector4(1, 0, 0, 0));
+		Assert.Equal(1, Host.Vibrations);
+		Assert.False(titleMonkey.GetComponent<CapsuleCollider>().enabled);
+		Frames(2);
+		Assert.True(Camera.main.animation.IsPlaying("CameraOut"));
+		Assert.NotEqual(2f, titleMonkey.transform.position.y);
+		Frames(40);
+		Assert.Equal("TitleScreen", Application.loadedLevelName);
+		Frames(20);
+		Assert.Equal("Overworld01", Application.loadedLevelName);
+		Assert.True(w.myImage.color.a > 0 && w.myImage.color.a < 0.5f);
+		Assert.True(music != null && music.volume < 1.7f);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TitleSeedsOnlyOnceReadsTheSettingsAndFollowsThePlusFlag()
+	{
+		Host.Reset();
+		PlayerPrefs.SetInt("NotFirstPlay", 1);
+		PlayerPrefs.SetInt("CurrentLives", 2);
+		PlayerPrefs.SetInt("MusicVolume", 1);
+		PlayerPrefs.SetInt("SoundVolume", 2);
+		PlayerPrefs.SetInt("GotMonkeyPopPlus", 1);
+		LoadTitle();
+		Assert.Equal(new[] { 2, 1, 0, 0, 2, 0, 0, 0, 0, 0 }, Seeded.Select(PlayerPrefs.GetInt));
+		Assert.Equal(1f, GameManager.musicVolume);
+		Assert.Equal(2f, GameManager.soundVolume);
+		Assert.True(GameManager.isProMode);
+		Frames(45);
+		Assert.True(heli.GetComponent<AudioSource>().volume < 1);
+	}
+
+	[Fact]
+	public void WatermarkShowsOutsideTheTitleWithPlusForOwners()
+	{
+		Host.Reset();
+		PlayerPrefs.SetInt("GotMonkeyPopPlus", 1);
+		PlayerPrefs.SetInt("CurrentLives", 2);
+		WatermarkAction w = Watermark();
+		Assert.Equal(1f, w.myImage.color.a);
+		Frames(1);
+		Assert.Equal(0.5f, w.myImage.color.a);
+		Assert.Equal("WatermarkPlus", w.myImage.sprite.name);
+		Assert.True(w.transform.GetChild(0).GetChild(2).gameObject.activeSelf);
+		Assert.Equal(11, PlayerPrefs.GetInt("CurrentLives"));
+		Frames(5);
+		Assert.Equal(11, PlayerPrefs.GetInt("CurrentLives"));
+	}
+
+	[Fact]
+	public void WatermarkInTheTitleWaitsForKickOffThenFadesToHalfOnUnscaledTime()
+	{
+		Host.Reset();
+		PlayerPrefs.SetInt("CurrentLives", 2);
+		Host.AddScene("TitleScreen", () => Watermark());
+		Application.LoadLevel("TitleScreen");
+		WatermarkAction w = Object.FindObjectsOfType<WatermarkAction>().Single();
+		Time.timeScale = 0;
+		Host.KeyDown(KeyCode.M);
+		Host.KeyDown(KeyCode.W);
+		Frames(10);
+		Assert.Equal(0f, w.myImage.color.a);
+		Assert.Equal(0, PlayerPrefs.GetInt("GotMonkeyPopPlus"));
+		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLives"));
+		w.SendMessage("KickOff");
+		Application.LoadLevel("Overworld01");
+		Frames(50);
+		Assert.Equal(0.15f, w.myImage.color.a, 3);
+		Assert.Null(w.myImage.sprite);
+		Assert.False(w.transform.GetChild(0).GetChild(1).gameObject.activeSelf);
+		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLives"));
+		Frames(150);
+		Assert.Equal(0.5f, w.myImage.color.a);
+	}
 }
