@@ -238,6 +238,7 @@ public class OverworldTests
 		AssertNear(new Vector3(-20, 5.6f, 10), ring.transform.position, 0.01f);
 		Run(3);
 		AssertNear(new Vector3(-20, 7, 10), player.transform.position, 0.1f);
+		AssertNear(player.transform.position, GameObject.Find("CamParent").transform.position, 0.1f);
 		Assert.Empty(Object.FindObjectsOfType<TapProjectorAction>());
 		// The pointer dragged from x 40 to 60 moves the target 10: the ground point stops at the bound 50.
 		Vector3 start = player.transform.position;
