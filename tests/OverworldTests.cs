@@ -335,4 +335,31 @@ public class OverworldTests
 		Run(2);
 		Assert.Equal("Overworld01", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void AnOpenExitFliesToTheNextWorldAndItsEntryLeadsBack()
+	{
+		Setup();
+		PlayerPrefs.SetInt("LevelBeaten0104", 1);
+		PlayerPrefs.SetInt("AllBananasTaken", 40);
+		Load();
+		Run(2);
+		Tap(40);
+		Assert.True(OverWorldManager.cinemaing);
+		for (int i = 0; i < 500 && Application.loadedLevelName == "Overworld01"; i++) Host.Frame();
+		Assert.Equal("Overworld02", Application.loadedLevelName);
+		Assert.Equal(2, PlayerPrefs.GetInt("CurrentWorld"));
+		Assert.Equal(-2, PlayerPrefs.GetInt("CurrentLevel"));
+		Assert.Equal(1f, Time.timeScale);
+		Host.Frame();
+		AssertNear(new Vector3(-10, 7, 0), Player().transform.position, 0.01f);
+		Assert.Equal(1, PlayerPrefs.GetInt("LevelUnlocked0201"));
+		Run(2);
+		Tap(-10);
+		for (int i = 0; i < 500 && Application.loadedLevelName == "Overworld02"; i++) Host.Frame();
+		Assert.Equal(1, PlayerPrefs.GetInt("CurrentWorld"));
+		Assert.Equal(-1, PlayerPrefs.GetInt("CurrentLevel"));
+		Host.Frame();
+		AssertNear(new Vector3(40, 7, 0), Player().transform.position, 0.01f);
+	}
 }
