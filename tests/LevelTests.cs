@@ -34,8 +34,8 @@ public class LevelTests
 			cam.transform.position = new Vector3(0, 12, -14);
 			cam.transform.LookAt(Vector3.zero);
 			Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(40, 1, 40));
-			Box("Escape", new Vector3(-15, 0, 10), Vector3.one).tag = "Escape";
-			Box("Escape", new Vector3(15, 0, 10), Vector3.one).tag = "Escape";
+			new GameObject("Escape") { tag = "Escape" }.transform.position = new Vector3(-3, 0.75f, 4);
+			new GameObject("Escape") { tag = "Escape" }.transform.position = new Vector3(1, 0.75f, 4);
 			for (int i = 0; i < bananas; i++) Banana(new Vector3(i - 1, 0.5f, 0));
 			new GameObject("InputPlus").AddComponent<InputPlus>();
 			var p = new GameObject("Player");
@@ -465,5 +465,155 @@ public class LevelTests
 		Frames(10);
 		Assert.Equal(10f, All<MonkCoconutControl>().Single().state);
 		Assert.Equal(0, GameManager.coconutMonkeyHitCount);
+	}
+
+	static void Until(System.Func<bool> done, int max = 1500)
+	{
+		for (int i = 0; i < max && !done(); i++) Host.Frame();
+		Assert.True(done());
+	}
+
+	[Fact]
+	public void AMonkeyGrowsInRunsToABananaAndCarriesItOff()
+	{
+		Level(0, 1, () => Monkey(new Vector3(-1, 0.5f, 3)));
+		MonkeyAction m = All<MonkeyAction>()[0];
+		BananaGoal banana = All<BananaGoal>()[0];
+		Frames(5);
+		Assert.Equal(0.2f, m.transform.localScale.x);
+		StartMatch();
+		Frames(30);
+		Assert.Equal(1.5f, m.transform.localScale.x);
+		Until(() => banana.tag == "StolenBanana");
+		Until(() => GameManager.matchEnded);
+		Assert.False(banana);
+		Assert.Equal(0, GameManager.bananaCount);
+		Assert.Equal(0, GameManager.monkeyCount);
+		Assert.Equal(0, GameManager.monkeysDefeated);
+		Assert.Equal(1, GameManager.monkeysTotal);
+		Assert.True(GameManager.matchLost && GameManager.bananaGotTouched);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ADroppedBananaIsKeptForTheSmallerBonus()
+	{
+		Level(0, 2, () => Monkey(new Vector3(0, 0.5f, 2)));
+		StartMatch();
+		Until(() => GameObject.FindGameObjectsWithTag("StolenBanana").Length == 1);
+		MonkeyAction m = All<MonkeyAction>()[0];
+		m.ApplyDamage(new Vector4(5, 0, 0, 0));
+		Frames(2);
+		Assert.Equal(10f, m.state);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("StolenBanana"));
+		Until(() => GameManager.matchEnded);
+		Frames(2);
+		Assert.Equal(2, GameManager.bananaCount);
+		Assert.Equal(10 + 250 + 500, GameManager.matchScore);
+	}
+
+	[Fact]
+	public void TheSpiderMonkeyCarriesTheBunchOff()
+	{
+		Level(0, 0, () =>
+		{
+			var bunch = new GameObject("Bunch") { tag = "BananaBunch" };
+			bunch.AddComponent<BananaParent>();
+			bunch.transform.position = new Vector3(0, 0.5f, 0);
+			for (int i = 0; i < 2; i++) Banana(new Vector3(i * 0.3f, 0.5f, 0)).transform.parent = bunch.transform;
+			Monkey(new Vector3(4, 0.5f, 4), 5).rigidbody.isKinematic = true;
+		});
+		Host.Frame();
+		MonkeyAction spider = All<MonkeyAction>()[0];
+		Assert.Equal(14f, spider.transform.position.y, 3);
+		StartMatch();
+		Until(() => spider.state == 8);
+		Assert.Equal(spider.transform, GameObject.Find("Bunch").transform.parent);
+		Until(() => GameManager.matchEnded);
+		Assert.True(GameManager.matchLost);
+		Assert.Equal(0, GameManager.bananaCount);
+		Assert.Equal(0, GameManager.monkeyCount);
+		NoErrors();
+	}
+
+	[Fact]
+	public void MonkeysPooAndKickedMonkeysFlyOffWithATrail()
+	{
+		Level(2, 0, () => { Monkey(new Vector3(-3, 0.5f, 4)); Monkey(new Vector3(3, 0.5f, 4), 4); }, a => a.pooRateMax = a.pooRateMin = 0);
+		Frames(2);
+		Assert.NotNull(GameObject.Find("PooPrefab(Clone)"));
+		Assert.NotNull(GameObject.Find("PooExplosivePrefab(Clone)"));
+		StartMatch();
+		MonkeyAction m = All<MonkeyAction>()[0];
+		m.ApplyKick(1);
+		Host.Frame();
+		Assert.Equal(m.gameObject, All<DdAttach>().Single().target);
+		Until(() => GameManager.monkeyCount == 1);
+		Assert.Equal(1, GameManager.monkeysDefeated);
+		Frames(60);
+		Assert.Empty(All<DdAttach>());
+	}
+
+	[Theory]
+	[InlineData(0, true)]
+	[InlineData(5000, false)]
+	public void AWonLevelTalliesTheStatsAndReturnsToTheOverworld(int highScore, bool beaten)
+	{
+		Level(0, 2, () => Monkey(new Vector3(8, 0.5f, 8)));
+		PlayerPrefs.SetInt("HighScore0101", highScore);
+		MonkPlayerControl.currentAmmo[3] = 4;
+		Frames(6);
+		GameManager.coconutsThrown = 4;
+		GameManager.coconutMonkeyHitCount = 3;
+		All<MonkeyAction>()[0].DestroyMe(true);
+		Until(() => All<UIEndStatsAction>().Length == 1);
+		UIEndStatsAction stats = All<UIEndStatsAction>()[0];
+		Host.Frame();
+		Assert.Equal(10 + 1000 + 1500, GameManager.matchScore);
+		Assert.Equal(new[] { "win", "allmonkey", "allbanana", "perfectbanana", "highaccuracy", "nocrate" }, GameManager.lastPlayAchievements);
+		Assert.Equal(0f, Time.timeScale);
+		Frames(160);
+		Tap(Vector3.zero);
+		Assert.Equal("-   2/2\n-   1/1\n-   75%\n-   2510", stats.GetComponent<Text>().text);
+		Assert.Equal(beaten ? 2510 : 5000, PlayerPrefs.GetInt("HighScore0101"));
+		Assert.Equal(beaten, stats.transform.parent.GetChild(5).gameObject.activeSelf);
+		Tap(Vector3.zero);
+		Until(() => Application.loadedLevelName == "Overworld01");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(0, MonkPlayerControl.currentAmmo[3]);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ALostLevelFreezesThenReturnsToTheOverworld()
+	{
+		Level(0, 1, () => Monkey(new Vector3(8, 0.5f, 8)));
+		Frames(6);
+		All<BananaGoal>()[0].BananaLost(1);
+		Frames(100);
+		Assert.Equal(0f, Time.timeScale);
+		Until(() => Application.loadedLevelName == "Overworld01");
+		Assert.Equal(1f, Time.timeScale);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheWhitePanelFadesInAndOutAfterItsDelay()
+	{
+		Level(0, 1, () => Monkey(new Vector3(8, 0.5f, 8)));
+		Image white = GameObject.Find("ScreenWhitePanel").GetComponent<Image>();
+		var other = new GameObject("Other");
+		other.transform.parent = white.transform.parent;
+		Frames(100);
+		ScreenWhiteAction.MoveForward();
+		Assert.Equal(white.transform, white.transform.parent.GetChild(1));
+		ScreenWhiteAction.WhiteFadeIn(2, -1);
+		Frames(20);
+		Assert.Equal(0f, white.color.a, 3);
+		Frames(30);
+		Assert.Equal(1f, white.color.a);
+		ScreenWhiteAction.WhiteFadeOut(4, 0);
+		Frames(10);
+		Assert.Equal(0.2f, white.color.a, 3);
 	}
 }
