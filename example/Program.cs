@@ -27,7 +27,7 @@ public static class Program
 		while (!GameManager.matchEnded)
 		{
 			GameObject[] monkeys = GameObject.FindGameObjectsWithTag("Monkey");
-			if (monkeys.Length > 0) Tap(Camera.main.WorldToScreenPoint(monkeys[0].transform.position + Vector3.up * 0.5f));
+			if (monkeys.Length > 0) Tap(Camera.main.WorldToScreenPoint(monkeys[0].transform.position));
 			Frames(15);
 		}
 		Console.WriteLine((GameManager.matchLost ? "Lost" : "Won") + ": score " + GameManager.matchScore + ", bananas kept " + GameManager.bananaCount
@@ -71,37 +71,53 @@ public static class Program
 		ground.transform.position = new Vector3(0, -0.5f, 0);
 
 		new GameObject("InputPlus").AddComponent<InputPlus>();
-		new GameObject("Almighty").AddComponent<Almighty>().gameMode = 0;
 
 		for (int i = 0; i < 3; i++)
 		{
 			var banana = new GameObject("Banana");
 			banana.tag = "Banana";
 			banana.transform.position = new Vector3(i - 1, 0.5f, 0);
+			banana.transform.localScale = Vector3.one * 0.5f;
 			banana.AddComponent<Collider>().isTrigger = true;
+			banana.AddComponent<Rigidbody>().isKinematic = true;
+			banana.AddComponent<Renderer>();
 			banana.AddComponent<BananaGoal>();
 		}
+		// Escape points at the height of a running monkey's centre.
 		for (int i = 0; i < 2; i++)
 		{
 			var escape = new GameObject("EscapePoint");
 			escape.tag = "Escape";
-			escape.transform.position = new Vector3(i == 0 ? -15 : 15, 0, 10);
+			escape.transform.position = new Vector3(i == 0 ? -15 : 15, 0.75f, 10);
 		}
-		for (int i = 0; i < 2; i++)
+		int[] types = { 0, 2, 1 };
+		for (int i = 0; i < types.Length; i++)
 		{
 			var monkey = new GameObject("Monkey");
 			monkey.tag = "Monkey";
-			monkey.transform.position = new Vector3(i == 0 ? -8 : 8, 0.5f, 8);
+			monkey.transform.position = new Vector3(i * 8 - 8, 0.5f, 8);
 			monkey.AddComponent<Animation>();
 			monkey.AddComponent<Rigidbody>();
 			monkey.AddComponent<Collider>();
 			var body = new GameObject("Body");
 			body.AddComponent<Renderer>();
+			body.AddComponent<MonkeySquash>();
 			body.transform.parent = monkey.transform;
-			monkey.AddComponent<MonkeyAction>();
+			monkey.SetActive(false);
+			monkey.AddComponent<MonkeyAction>().monkeyType = types[i];
+			monkey.SetActive(true);
 		}
 		var player = new GameObject("Player");
 		player.transform.position = new Vector3(0, 2, -8);
 		player.AddComponent<MonkPlayerControl>();
+
+		// The level's rules, set before Awake as the scene would have them.
+		var rules = new GameObject("Almighty");
+		rules.SetActive(false);
+		var almighty = rules.AddComponent<Almighty>();
+		almighty.gameMode = 0;
+		almighty.pooRateMin = 4;
+		almighty.pooRateMax = 8;
+		rules.SetActive(true);
 	}
 }
