@@ -34,6 +34,8 @@ public class LevelActorTests
 		GameManager.monkeyCount = 0; GameManager.monkeysTotal = 0; GameManager.spareThisMonkey = -1;
 		var cos = Obj("Cosmonkey", Vector3.zero, "Monkey", typeof(Animation), typeof(Rigidbody), typeof(CosmonkeyAction));
 		cos.rigidbody.isKinematic = true;
+		var trail = Obj("RocketTrail", Vector3.zero);
+		trail.transform.parent = cos.transform;
 		Run(1);
 		Assert.True(cos.activeSelf);
 		Assert.Equal(-1, cos.GetComponent<CosmonkeyAction>().state);
@@ -48,6 +50,9 @@ public class LevelActorTests
 		Assert.Equal(0, GameManager.monkeyCount);
 		Assert.Equal(1, GameManager.monkeysTotal);
 		Assert.Equal(0, GameManager.matchScore);
+		Assert.Null(trail.transform.parent);
+		Run(5);
+		Assert.True(trail == null);
 	}
 
 	[Fact]
@@ -192,12 +197,10 @@ public class LevelActorTests
 		TapLevel();
 		var cloud = Obj("Cloud", new Vector3(3, 4, 0), "Cloud", typeof(Collider), typeof(CloudAction));
 		cloud.transform.localScale = new Vector3(2, 1, 1);
-		cloud.GetComponent<CloudAction>().givePrize = 3;
 		Run(0.1f);
 		Assert.Equal(2f, cloud.transform.localScale.x);
 		Tap(cloud);
 		Assert.NotEqual(2f, cloud.transform.localScale.x);
-		Assert.Equal(-1, cloud.GetComponent<CloudAction>().givePrize);
 		Assert.Equal(0, GameManager.coconutsThrown);
 		Run(0.6f);
 		Assert.Equal(2f, cloud.transform.localScale.x);
@@ -421,5 +424,84 @@ public class LevelActorTests
 		Assert.False(GameManager.isTimeWarping);
 		Assert.True(slow == null);
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
+	}
+
+	class Target : MonoBehaviour
+	{
+		public int hits, bounces, lost;
+		public float damage;
+		void ApplyDamage(Vector4 d) { hits++; damage = d.x; }
+		void ApplyBounce(float b) { bounces++; }
+		void BananaLost(int n) { lost++; }
+	}
+
+	static Target Thing(string tag, Vector3 pos)
+	{
+		return Obj(tag, pos, tag, typeof(Collider), typeof(Target)).GetComponent<Target>();
+	}
+
+	static GameObject Crate(Vector3 pos)
+	{
+		return Obj("Crate", pos, "Crate", typeof(Collider), typeof(BoxAction));
+	}
+
+	[Fact]
+	public void ExplosionsHurtAroundThemAndOnlyFriendlyOnesBreakCrates()
+	{
+		foreach (bool friendly in new[] { false, true })
+		{
+			Level();
+			Random.InitState(3);
+			GameManager.crateUsed = false;
+			MonkCamControl.shaking = new Vector2();
+			var crate = Crate(new Vector3(1, 0, 0));
+			var monkey = Thing("Monkey", new Vector3(-1, 0, 0));
+			var far = Thing("Monkey", new Vector3(8, 0, 0));
+			var bananas = new Target[8];
+			for (int i = 0; i < 8; i++) bananas[i] = Thing("Banana", new Vector3(i * 0.2f - 0.7f, 0, 0.5f));
+			var boom = (GameObject)Object.Instantiate(Resources.Load("ExplosionAPrefab"), Vector3.zero, Quaternion.identity);
+			boom.GetComponent<MonkExplosion>().isFriendly = friendly;
+			Host.Frame();
+			Assert.Equal(5f, monkey.damage);
+			Assert.Equal(0, far.hits);
+			Assert.True(MonkCamControl.shaking.x > 0);
+			Assert.Equal(friendly, GameManager.crateUsed);
+			Assert.Equal(friendly, crate == null);
+			if (!friendly) Assert.Equal(0, crate.GetComponent<BoxAction>().state);
+			int bounced = 0, lost = 0;
+			foreach (var b in bananas)
+			{
+				Assert.True(b.lost == 0 || b.bounces == 1);
+				bounced += b.bounces; lost += b.lost;
+			}
+			// Friendly: every banana bounces. Hostile: 3 in 4 bounce, 1 in 4 of those is lost too.
+			Assert.Equal(friendly ? 0 : 2, lost);
+			Assert.Equal(friendly ? 8 : 6, bounced);
+		}
+	}
+
+	[Fact]
+	public void NukeHitsEveryMonkeyWhileBranchesShakeThenCollapses()
+	{
+		Level();
+		GameManager.isNuking = false;
+		var monkeys = new[] { Thing("Monkey", new Vector3(-9, 0, 5)), Thing("Monkey", new Vector3(9, 0, 9)) };
+		var branch = Obj("Branch", new Vector3(4, 3, 4), "Untagged", typeof(TreeBranchAction));
+		Host.Frame();
+		Quaternion still = branch.transform.rotation;
+		var nuke = (GameObject)Object.Instantiate(Resources.Load("NukonutExplosion"), new Vector3(2, 0, 1), Quaternion.identity);
+		Run(1.1f);
+		Assert.True(GameManager.isNuking);
+		Assert.Equal(Vector3.zero, nuke.transform.position);
+		foreach (var m in monkeys) { Assert.Equal(3, m.hits); Assert.Equal(100f, m.damage); }
+		Assert.NotEqual(still, branch.transform.rotation);
+		Run(3.1f);
+		Assert.False(GameManager.isNuking);
+		Assert.True(nuke.animation.IsPlaying("Collapse"));
+		Run(2.1f);
+		Assert.True(nuke == null);
+		Quaternion settled = branch.transform.rotation;
+		Run(0.5f);
+		Assert.Equal(settled, branch.transform.rotation);
 	}
 }
