@@ -40,12 +40,15 @@ public class LevelActorTests
 		Assert.True(cos.activeSelf);
 		Assert.Equal(-1, cos.GetComponent<CosmonkeyAction>().state);
 		Assert.Equal(20f, cos.transform.position.y);
-		GameManager.matchStarted = true;
-		Run(5);
+		Object.Instantiate(Resources.Load("UICountDown"));
+		Run(0.5f);
+		Assert.Equal(-1, cos.GetComponent<CosmonkeyAction>().state);
+		Run(4.5f);
+		Assert.True(GameManager.matchStarted);
 		Assert.Equal(0, cos.GetComponent<CosmonkeyAction>().state);
 		Assert.InRange(cos.transform.position.y, 0f, 5f);
 		Assert.Equal(1, GameManager.monkeyCount);
-		Run(6.5f);
+		Run(7.5f);
 		Assert.True(cos == null);
 		Assert.Equal(0, GameManager.monkeyCount);
 		Assert.Equal(1, GameManager.monkeysTotal);
@@ -350,9 +353,9 @@ public class LevelActorTests
 	public void NoKillMonkFitsItsCutoutAndPauseDarkFollowsThePauseClip()
 	{
 		Level();
-		var cutout = Obj("CutoutCam", Vector3.zero, "Untagged", typeof(Camera));
-		var nokill = Obj("NoKillMonk", Vector3.zero, "Untagged", typeof(Animation));
-		nokill.AddComponent<NoKillMonkAction>().myCutoutCam = cutout.GetComponent<Camera>();
+		var prefab = (GameObject)Object.Instantiate(Resources.Load("NoKillMonk0"));
+		var cutout = prefab.transform.Find("CutoutCam").gameObject;
+		var nokill = prefab.transform.Find("Monkey").gameObject;
 		var bg = Obj("PauseBG", Vector3.zero, "Untagged", typeof(Animation));
 		var dark = Obj("PauseDark", Vector3.zero, "Untagged", typeof(Animation));
 		dark.AddComponent<UIPauseDarkAction>().childGO = bg;
