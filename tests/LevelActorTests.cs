@@ -13,9 +13,11 @@ public class LevelActorTests
 		return go;
 	}
 
+	// Runs the frames, and no script may have thrown or logged an error meanwhile.
 	static void Run(float seconds, float dt = 0.02f)
 	{
 		for (float t = 0; t < seconds; t += dt) Host.Frame(dt);
+		foreach (var l in Host.Log) if (l.StartsWith("Error")) Assert.Fail(l);
 	}
 
 	static void Level()
@@ -84,18 +86,19 @@ public class LevelActorTests
 	[Fact]
 	public void CatcherPlantEatsACoconutLowersItsHeadAndDiesOnlyOnLiftingDamage()
 	{
-		Level();
-		var plant = Obj("CatcherPlant", Vector3.zero, "CatcherPlant", typeof(Animation), typeof(Collider), typeof(CatcherPlantAction));
+		TapLevel();
+		var plant = Obj("CatcherPlant", new Vector3(0, 0.5f, 0), "CatcherPlant", typeof(Animation), typeof(Collider), typeof(CatcherPlantAction));
 		var head = Obj("BoneHead", Vector3.zero);
 		head.transform.parent = Obj("BoneMaster", Vector3.zero).transform;
 		head.transform.parent.parent = Obj("CatcherPlantMaster", Vector3.zero).transform;
 		head.transform.parent.parent.parent = plant.transform;
-		var coconut = Obj("Coconut", new Vector3(0, 2, 0));
 		Host.Frame();
-		plant.SendMessage("GetCoconut", coconut);
-		Run(0.2f);
-		Assert.Equal(2f, head.transform.position.y, 3);
+		Tap(plant);
+		var coconut = Object.FindObjectsOfType<MonkCoconutControl>()[0].gameObject;
+		for (int i = 0; i < 50 && coconut.transform.parent == null; i++) Host.Frame();
 		Assert.Same(head.transform, coconut.transform.parent);
+		Run(0.1f);
+		Assert.InRange(head.transform.position.y, 0.5f, 1.1f);
 		Run(1);
 		Assert.True(coconut == null);
 		Assert.Equal(0.1f, head.transform.position.y, 3);
@@ -104,7 +107,10 @@ public class LevelActorTests
 		Run(2);
 		Assert.True(plant != null);
 		Assert.Equal(0, GameManager.matchScore);
-		plant.SendMessage("ApplyDamage", new Vector4(5, 1, 0, 0));
+		MonkPlayerControl.currentCoconut = 2;
+		MonkPlayerControl.currentAmmo[2] = 1;
+		Tap(plant);
+		for (int i = 0; i < 50 && plant.collider.enabled; i++) Host.Frame();
 		Assert.False(plant.collider.enabled);
 		Run(0.8f);
 		Assert.True(plant != null);
@@ -172,7 +178,6 @@ public class LevelActorTests
 		Assert.Equal(2f, RunThrough(Vector3.right).boost);
 		Run(0.3f);
 		Near(Vector3.right, arrow.transform.right);
-		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
 	}
 
 	static void Tap(GameObject target)
@@ -426,7 +431,6 @@ public class LevelActorTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(GameManager.isTimeWarping);
 		Assert.True(slow == null);
-		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
 	}
 
 	class Target : MonoBehaviour
@@ -446,6 +450,22 @@ public class LevelActorTests
 	static GameObject Crate(Vector3 pos)
 	{
 		return Obj("Crate", pos, "Crate", typeof(Collider), typeof(BoxAction));
+	}
+
+	[Fact]
+	public void PerfectPlayerThrowsAtAWholeCrateWhichBreaksAsUsed()
+	{
+		TapLevel();
+		GameManager.crateUsed = false;
+		GameManager.perfectPlayerActive = true;
+		MonkPlayerControl.currentAmmo = new int[7];
+		var crate = Crate(new Vector3(2, 0.5f, 2)).GetComponent<BoxAction>();
+		Run(1);
+		GameManager.perfectPlayerActive = false;
+		Assert.True(crate == null);
+		Assert.True(GameManager.crateUsed);
+		Assert.Equal(-1, crate.state);
+		Assert.InRange(GameManager.coconutsThrown, 1, 2);
 	}
 
 	[Fact]
