@@ -9,7 +9,6 @@ using System;
 [Serializable]
 public class ScreenWhiteAction : MonoBehaviour
 {
-	static ScreenWhiteAction current;
 	Graphic panel;
 	float fadeFrom;
 	float fadeTo;
@@ -17,7 +16,6 @@ public class ScreenWhiteAction : MonoBehaviour
 	float fadeTime = 1;
 
 	void Awake () {
-		current = this;
 		panel = (Graphic)GetComponent(typeof(Graphic));
 	}
 
@@ -33,6 +31,10 @@ public class ScreenWhiteAction : MonoBehaviour
 		fadeTo = to;
 		fadeSpeed = speed;
 		fadeTime = offset;
+	}
+
+	static ScreenWhiteAction current {
+		get { return (ScreenWhiteAction)GameObject.Find("ScreenWhitePanel").GetComponent(typeof(ScreenWhiteAction)); }
 	}
 
 	public static void WhiteFadeOut (float speed, int timeOffset) {

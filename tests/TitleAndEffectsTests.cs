@@ -392,6 +392,7 @@ public class TitleAndEffectsTests
 		t.titleScreenGO = titleScreen;
 		t.titleMonkeyGO = titleMonkey;
 		t.treesRepeatParent = Go("Trees");
+		Go("ScreenWhitePanel", typeof(Image), typeof(ScreenWhiteAction));
 		Watermark();
 	}
 
