@@ -19,6 +19,7 @@ public class CosmonkeyAction : MonoBehaviour
 	{
 		// Every counted monkey must leave through DestroyMe, which takes this count back down.
 		GameManager.monkeyCount = GameManager.monkeyCount + 1 ;
+		GameManager.allMonkeysInMatch = GameManager.allMonkeysInMatch + 1 ;
 		
 		aimPos.x = UnityEngine.Random.Range(-3f, 3f) ;
 		aimPos.y = UnityEngine.Random.Range(1f, 3f) ;
