@@ -216,6 +216,10 @@ public class LevelTests
 		Assert.Equal(10, PlayerPrefs.GetInt("HighScore0101"));
 		Assert.Equal(3, PlayerPrefs.GetInt("BananasTaken0101"));
 		Assert.Equal(7, PlayerPrefs.GetInt("AllBananasTaken"));
+		var count = new GameObject("Count").AddComponent<BananaCountAction>();
+		count.myText = count.gameObject.AddComponent<Text>();
+		Host.Frame();
+		Assert.Equal("x7", count.myText.text);
 		NoErrors();
 	}
 
@@ -265,6 +269,21 @@ public class LevelTests
 		Assert.Equal(0, GameManager.monkeyCount);
 		Assert.Equal(0, GameManager.monkeysDefeated);
 		Assert.True(GameManager.matchLost);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheSpiderMonkeyTakesAHoleAndGivesItBack()
+	{
+		Level(1, 0, Holes(() => Monkey(Vector3.zero, 5).rigidbody.isKinematic = true));
+		Host.Frame();
+		Assert.Equal(2, GameManager.holeBlacklistIndex);
+		StartMatch();
+		Frames(60);
+		Assert.Equal(1.2f, GameManager.holeGOArray[2].transform.localScale.x, 3);
+		Until(() => GameManager.monkeyCount == 0);
+		Assert.Equal(-1, GameManager.holeBlacklistIndex);
+		Assert.Equal(0.6f, GameManager.holeGOArray[2].transform.localScale.x);
 		NoErrors();
 	}
 
