@@ -4,7 +4,8 @@ using System;
 
 /// <summary>
 /// The full-screen white panel (ScreenWhitePanel). It fades to white or to clear at a speed a
-/// second; a negative offset delays the fade, as a negative start time delays an animation.
+/// second; a negative offset delays the fade by that many seconds, as a negative start time
+/// delays an animation.
 /// </summary>
 [Serializable]
 public class ScreenWhiteAction : MonoBehaviour
@@ -30,7 +31,7 @@ public class ScreenWhiteAction : MonoBehaviour
 		fadeFrom = panel.color.a;
 		fadeTo = to;
 		fadeSpeed = speed;
-		fadeTime = offset;
+		fadeTime = offset * speed;
 	}
 
 	static ScreenWhiteAction current {

@@ -627,9 +627,9 @@ public class LevelTests
 		ScreenWhiteAction.MoveForward();
 		Assert.Equal(white.transform, white.transform.parent.GetChild(1));
 		ScreenWhiteAction.WhiteFadeIn(2, -1);
-		Frames(20);
+		Frames(45);
 		Assert.Equal(0f, white.color.a, 3);
-		Frames(30);
+		Frames(35);
 		Assert.Equal(1f, white.color.a);
 		ScreenWhiteAction.WhiteFadeOut(4, 0);
 		Frames(10);
