@@ -4,12 +4,12 @@ using System;
 
 /// <summary>
 /// The full-screen white panel (ScreenWhitePanel). It fades to white or to clear at a speed a
-/// second; a negative offset delays the fade, as a negative start time delays an animation.
+/// second; a negative offset delays the fade by that many seconds, as a negative start time
+/// delays an animation.
 /// </summary>
 [Serializable]
 public class ScreenWhiteAction : MonoBehaviour
 {
-	static ScreenWhiteAction current;
 	Graphic panel;
 	float fadeFrom;
 	float fadeTo;
@@ -17,7 +17,6 @@ public class ScreenWhiteAction : MonoBehaviour
 	float fadeTime = 1;
 
 	void Awake () {
-		current = this;
 		panel = (Graphic)GetComponent(typeof(Graphic));
 	}
 
@@ -32,7 +31,11 @@ public class ScreenWhiteAction : MonoBehaviour
 		fadeFrom = panel.color.a;
 		fadeTo = to;
 		fadeSpeed = speed;
-		fadeTime = offset;
+		fadeTime = offset * speed;
+	}
+
+	static ScreenWhiteAction current {
+		get { return (ScreenWhiteAction)GameObject.Find("ScreenWhitePanel").GetComponent(typeof(ScreenWhiteAction)); }
 	}
 
 	public static void WhiteFadeOut (float speed, int timeOffset) {
