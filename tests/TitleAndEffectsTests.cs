@@ -355,7 +355,7 @@ public class TitleAndEffectsTests
 
 	// Title screen and watermark
 
-	static GameObject heli, ambience, titleScreen, titleMonkey;
+	static GameObject heli, ambience, titleScreen, titleMonkey, white;
 
 	static WatermarkAction Watermark()
 	{
@@ -393,6 +393,12 @@ public class TitleAndEffectsTests
 		t.titleMonkeyGO = titleMonkey;
 		t.treesRepeatParent = Go("Trees");
 		Watermark();
+		GameObject overlay = Go("Overlay", typeof(Canvas));
+		white = new GameObject("ScreenWhitePanel");
+		white.AddComponent<Image>().color = new Color(1, 1, 1, 0);
+		white.AddComponent<ScreenWhiteAction>();
+		white.transform.parent = overlay.transform;
+		Go("Logo").transform.parent = overlay.transform;
 	}
 
 	static void LoadTitle()
@@ -420,6 +426,7 @@ public class TitleAndEffectsTests
 		Frames(2);
 		Host.MouseUp();
 		Assert.True(heli.GetComponent<AudioSource>().volume < 1);
+		Assert.Equal(white.transform, white.transform.parent.GetChild(1));
 		Frames(97);
 		Assert.False(titleScreen.activeSelf);
 		Frames(2);
@@ -429,6 +436,7 @@ public class TitleAndEffectsTests
 		Assert.False(GameManager.disableCoconuts || heli.activeSelf);
 		Assert.Equal(0f, ambience.GetComponent<AudioSource>().volume);
 		Assert.Equal(2f, titleMonkey.transform.position.y, 3);
+		Assert.Equal(0f, white.GetComponent<Image>().color.a);
 		AudioSource music = TitleScreenAction.chimpyIntroAudioSrcB;
 		Assert.True(music.loop && music.isPlaying);
 		Assert.Equal(1.9f * 3 * 0.3f, music.volume, 4);
@@ -465,6 +473,10 @@ public class TitleAndEffectsTests
 		Assert.True(GameManager.isProMode);
 		Frames(45);
 		Assert.True(heli.GetComponent<AudioSource>().volume < 1);
+		Assert.Equal(0f, white.GetComponent<Image>().color.a);
+		Frames(360);
+		Assert.Equal(1f, white.GetComponent<Image>().color.a);
+		NoErrors();
 	}
 
 	[Fact]
