@@ -150,6 +150,7 @@ public class TitleScreenAction : MonoBehaviour {
 				chimpyIntroAudioSrcB.clip = (AudioClip)Resources.Load("CPIntroB",typeof(AudioClip)); 
 				chimpyIntroAudioSrcB.volume = introSFXVol * (GameManager.musicVolume*0.3f);
 				chimpyIntroAudioSrcB.loop = true;
+				GameManager.currentMusic = chimpyIntroAudioSrcB;
 
 				chimpyIntroAudioSrcA.PlayScheduled(AudioSettings.dspTime + startDelay);
 				// B is scheduled on the DSP clock 2.76 seconds after A, so the loop follows A

@@ -438,8 +438,8 @@ public class TitleAndEffectsTests
 		Assert.Equal(0f, ambience.GetComponent<AudioSource>().volume);
 		Assert.Equal(2f, titleMonkey.transform.position.y, 3);
 		Assert.Equal(0f, white.GetComponent<Image>().color.a);
-		AudioSource music = TitleScreenAction.chimpyIntroAudioSrcB;
-		Assert.True(music.loop && music.isPlaying);
+		AudioSource music = GameManager.currentMusic;
+		Assert.True(music.loop && music.isPlaying && music.clip.name == "CPIntroB");
 		Assert.Equal(1.9f * 3 * 0.3f, music.volume, 4);
 		WatermarkAction w = Object.FindObjectsOfType<WatermarkAction>().Single();
 		Assert.Equal(0f, w.myImage.color.a);
