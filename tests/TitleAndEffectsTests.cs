@@ -294,7 +294,7 @@ public class TitleAndEffectsTests
 		GameObject looker = Go("Looker", typeof(EditModeLookAt));
 		looker.transform.position = new Vector3(3, 0, 0);
 		Frames(2, 0.25f);
-		Assert.Equal(parent.transform, leaver.transform.parent);
+		Assert.Same(parent.transform, leaver.transform.parent);
 		cam.transform.position = new Vector3(5, 0, 0);
 		cam.transform.forward = Vector3.right;
 		target.transform.position = new Vector3(4, 4, 4);
@@ -392,7 +392,6 @@ public class TitleAndEffectsTests
 		t.titleScreenGO = titleScreen;
 		t.titleMonkeyGO = titleMonkey;
 		t.treesRepeatParent = Go("Trees");
-		Go("ScreenWhitePanel", typeof(Image), typeof(ScreenWhiteAction));
 		Watermark();
 		GameObject overlay = Go("Overlay", typeof(Canvas));
 		white = new GameObject("ScreenWhitePanel");
@@ -427,7 +426,7 @@ public class TitleAndEffectsTests
 		Frames(2);
 		Host.MouseUp();
 		Assert.True(heli.GetComponent<AudioSource>().volume < 1);
-		Assert.Equal(white.transform, white.transform.parent.GetChild(1));
+		Assert.Same(white.transform, white.transform.parent.GetChild(1));
 		Frames(97);
 		Assert.False(titleScreen.activeSelf);
 		Frames(2);
