@@ -250,10 +250,12 @@ public class EconomyTests
 		Assert.Equal(prize, PlayerPrefs.GetInt("ItemID0"));
 		Assert.Equal(UIPrizeAnnounceAction.thisItemAmount, PlayerPrefs.GetInt("ItemAmount0"));
 
+		new GameObject("Cage").AddComponent<OWCageAction>();
 		spinner.PressedExit();
 		Assert.True(UIItemListAction.GOList[0].animation.IsPlaying("PauseItemOut"));
 		Run(2.5f);
 		Assert.Null(Find<UISpinnerAction>());
+		Assert.Null(Find<OWCageAction>());
 		Assert.True(UIItemListAction.GOList[0].GetComponent<Button>().enabled);
 		Assert.Equal("x1", ow.spinCountText.text);
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
@@ -425,8 +427,28 @@ public class EconomyTests
 		Run(1.2f);
 		Assert.Null(Announce());
 		Assert.Equal(-1, PlayerPrefs.GetInt("AdPrizeID"));
-		Assert.NotNull(GameObject.Find("GenericNoticeUI(Clone)"));
+		Assert.StartsWith("Ad failed to load!", GameObject.Find("GenericNoticeUI(Clone)").GetComponent<GenericNoticeUIAction>().noticeText.text);
 		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLives"));
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
+	}
+
+	[Fact]
+	public void PlusKeepsLivesWhenTheChopperCrashes()
+	{
+		World(3, 0);
+		Buy();
+		Host.ClipLength("ChopperCrash", 4);
+		PlayerPrefs.SetInt("LevelUnlocked0102", 1);
+		GameManager.lastPlayAchievements = new[] { "lose" };
+		GameManager.levelIDString = "0101";
+		new GameObject("OverWorldManager").AddComponent<OverWorldManager>();
+		var player = new GameObject("Player");
+		GameObject chopper = Child(player, "Chopper");
+		chopper.AddComponent<Animation>();
+		for (int i = 0; i < 3; i++) Child(chopper, "Part" + i);
+		player.AddComponent<OWPlayerAction>();
+		Run(4);
+		Assert.NotNull(GameObject.Find("ExplosionAPrefab(Clone)"));
+		Assert.Equal(12, PlayerPrefs.GetInt("CurrentLives"));
 	}
 }
