@@ -76,6 +76,16 @@ public class EconomyTests
 		Host.MouseUp();
 	}
 
+	// Drags the spinner's crank to the height y and lets go.
+	static void Pull(UISpinnerDotAction dot, float y)
+	{
+		Host.MouseDown(new Vector3(960, y, 0));
+		dot.PressMe();
+		Host.Frame(0.1f);
+		Host.MouseUp();
+		dot.ReleaseMe();
+	}
+
 	static T Find<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(); }
 
 	static string Sprite(int slot) { return UIItemListAction.GOList[slot].GetComponent<Image>().sprite.name; }
@@ -227,11 +237,7 @@ public class EconomyTests
 		Assert.False(UIItemListAction.GOList[0].GetComponent<Button>().enabled);
 
 		UISpinnerDotAction dot = spinner.spinnerDotGO.GetComponent<UISpinnerDotAction>();
-		Host.MouseDown(new Vector3(960, 100, 0));
-		dot.PressMe();
-		Host.Frame(0.1f);
-		Host.MouseUp();
-		dot.ReleaseMe();
+		Pull(dot, 100);
 		Assert.True(GameManager.spinnerSpinning);
 		Assert.Equal(1, PlayerPrefs.GetInt("CurrentSpins"));
 		Run(2.6f);
@@ -268,19 +274,13 @@ public class EconomyTests
 		UnityEngine.Object.Instantiate(Resources.Load("UISpinner"));
 		Run(0.5f);
 		UISpinnerDotAction dot = Find<UISpinnerDotAction>();
-		Host.MouseDown(new Vector3(960, 300, 0));
-		dot.PressMe();
-		Host.Frame(0.1f);
-		dot.ReleaseMe();
+		Pull(dot, 300);
 		Assert.False(GameManager.spinnerSpinning);
 		Assert.Equal(1, PlayerPrefs.GetInt("CurrentSpins"));
 
 		PlayerPrefs.SetInt("CurrentSpins", 0);
 		Run(0.5f);
-		Host.MouseDown(new Vector3(960, 100, 0));
-		dot.PressMe();
-		Host.Frame(0.1f);
-		dot.ReleaseMe();
+		Pull(dot, 100);
 		Assert.False(GameManager.spinnerSpinning);
 		Assert.Equal(0, PlayerPrefs.GetInt("CurrentSpins"));
 		Assert.Equal(0.96f, dot.spinCountText.color.r, 3);
