@@ -635,4 +635,28 @@ public class LevelTests
 		Frames(10);
 		Assert.Equal(0.2f, white.color.a, 3);
 	}
+
+	// The box collider is centred on the monkey, whose pivot is its feet in the game: a thin trigger
+	// floor at the grown monkey's pivot is the ground its short rays look for, below the box's ground.
+	static void Floor(Vector3 at) { Box("Floor", at - new Vector3(0, 0.01f, 0), new Vector3(6, 0.02f, 6)).collider.isTrigger = true; }
+
+	[Fact]
+	public void ARollingRockonutSquishesAMonkeyOnTheGround()
+	{
+		Level(0, 1, () => { Monkey(new Vector3(0, 0.5f, 2)); Floor(new Vector3(0, 0.75f, 2)); });
+		MonkeyAction m = All<MonkeyAction>()[0];
+		StartMatch();
+		Until(() => m.state == 2);
+		Throw(2, new Vector3(0, 0, -1));
+		Until(() => m.state == 10);
+		Assert.Equal(1, m.deathType);
+		Assert.Equal(0.85f, m.transform.position.y, 3);
+		Assert.True(m.rigidbody.isKinematic);
+		Frames(10);
+		Assert.Equal(0.1f, m.transform.localScale.y);
+		Until(() => !m);
+		Assert.Equal(1, GameManager.monkeysDefeated);
+		Assert.Equal(10, GameManager.matchScore);
+		NoErrors();
+	}
 }
