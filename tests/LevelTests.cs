@@ -659,4 +659,21 @@ public class LevelTests
 		Assert.Equal(10, GameManager.matchScore);
 		NoErrors();
 	}
+
+	[Fact]
+	public void TheSpiderMonkeyIsNotSquishedButFlipsOut()
+	{
+		Level(1, 0, Holes(() => { Monkey(Vector3.zero, 5).rigidbody.isKinematic = true; Floor(new Vector3(4, 1.79f, 2)); }));
+		MonkeyAction m = All<MonkeyAction>()[0];
+		StartMatch();
+		Throw(2, new Vector3(4, 0, -0.5f));
+		Until(() => m.deathType == 1);
+		for (int i = 0; i < 20 && m.state != 10; i++) { Throw(0, m.transform.position); Frames(10); }
+		Assert.Equal(0, m.deathType);
+		Assert.Equal(2.8f, m.transform.localScale.y, 3);
+		Until(() => !m);
+		Assert.Equal(200, GameManager.matchScore);
+		Assert.Equal(-1, GameManager.holeBlacklistIndex);
+		NoErrors();
+	}
 }
