@@ -636,8 +636,8 @@ public class LevelTests
 		Assert.Equal(0.2f, white.color.a, 3);
 	}
 
-	// The box collider is centred on the monkey, whose pivot is its feet in the game: a thin trigger
-	// floor at the grown monkey's pivot is the ground its short rays look for, below the box's ground.
+	// The stand-in centres a monkey's box on its pivot, which in the game is at its feet: a thin trigger
+	// floor at a standing monkey's pivot is the ground its short rays look for (the box stands on Ground).
 	static void Floor(Vector3 at) { Box("Floor", at - new Vector3(0, 0.01f, 0), new Vector3(6, 0.02f, 6)).collider.isTrigger = true; }
 
 	[Fact]
