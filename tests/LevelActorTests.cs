@@ -27,6 +27,7 @@ public class LevelActorTests
 		cam.transform.LookAt(Vector3.zero);
 		GameManager.matchStarted = false;
 		GameManager.matchScore = 0;
+		MonkCamControl.shaking = new Vector2();
 	}
 
 	[Fact]
