@@ -21,6 +21,7 @@ public class EconomyTests
 	static void World(int lives, int spins, params int[] items)
 	{
 		Host.Reset();
+		GameManager.soundVolume = 3; GameManager.currentMusic = DdFn.PlayAnySoundLoop("CPIntroB", 1, 1);
 		AppStore.SetBought(false);
 		GameManager.isProMode = false;
 		GameManager.spinnerSpinning = false;

@@ -196,6 +196,7 @@ public class LevelActorTests
 		Obj("Player", new Vector3(0, 2, -8), "Untagged", typeof(MonkPlayerControl));
 		GameManager.disableCoconuts = false;
 		GameManager.coconutsThrown = 0;
+		GameManager.coconutSpeedMultiply = 1;
 		MonkPlayerControl.currentCoconut = 0;
 		MonkPlayerControl.fireRecover = 0;
 	}

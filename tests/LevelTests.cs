@@ -21,6 +21,7 @@ public class LevelTests
 	static void Level(int mode, int bananas, Action extra = null, System.Action<Almighty> rules = null)
 	{
 		Host.Reset();
+		GameManager.soundVolume = 3; GameManager.currentMusic = DdFn.PlayAnySoundLoop("CPIntroB", 1, 1);
 		Random.InitState(3);
 		GameManager.metalMonkeyMode = GameManager.perfectPlayerActive = GameManager.isNuking = false;
 		MonkPlayerControl.currentAmmo = new int[7];

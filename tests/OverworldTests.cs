@@ -70,6 +70,7 @@ public class OverworldTests
 	static void Setup(string lastLevel = "", params string[] lastPlay)
 	{
 		Host.Reset();
+		GameManager.soundVolume = 3; GameManager.currentMusic = DdFn.PlayAnySoundLoop("CPIntroB", 1, 1);
 		Host.AddScene("Overworld01", () => Map(1));
 		Host.AddScene("Overworld02", () => Map(2));
 		GameManager.levelIDString = lastLevel;
