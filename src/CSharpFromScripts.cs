@@ -158,6 +158,7 @@ public class Almighty : MonoBehaviour
 		GameManager.foundLevelSecret = 0;
 		
 		GameManager.crateUsed = false;
+		GameManager.isNuking = false;
 		
 		GameManager.lastMonkeyKilled = -1; // set this to something easily available
 		GameManager.killComboCount = 0;
