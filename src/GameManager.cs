@@ -147,6 +147,15 @@ public static class GameManager
 		PlayerPrefs.SetInt("CurrentSpins", PlayerPrefs.GetInt("CurrentSpins") + n);
 	}
 
+	// A time warp: the power-up's jiggle, then the level's slow scale until TimeSlowAction eases
+	// time back after the given seconds. The slow scale is set first so that TimeSlowAction eases
+	// back from it.
+	public static void StartTimeWarp (float seconds) {
+		Time.timeScale = levelSlowTimeScale;
+		UnityEngine.Object.Instantiate(Resources.Load("UIPowerupTimeWarp", typeof(GameObject)), Vector3.zero, Quaternion.identity);
+		new GameObject("TimeSlow").AddComponent<TimeSlowAction>().SetDuration(seconds);
+	}
+
 	// A cloud's prize is announced as an ad reward is (WatermarkAction.AdRewards), with an amount of 1.
 	public static void TouchPrize (int prize, Vector3 position) {
 		UIItemListAction.ForceEnter();
