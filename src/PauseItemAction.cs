@@ -29,6 +29,31 @@ public class PauseItemAction : MonoBehaviour
 		if (id != -1 && amount > 0) amountText.text = "x" + amount;
 	}
 
+	// The slot's Button. In trash mode the slot's item makes room for the announced prize; in a
+	// started match a coconut item (1-6) becomes the current coconut with its amount as ammo and
+	// the Time Warp item (20) starts a time warp. Boots, locked and empty slots do nothing.
+	public void PressMe () {
+		int slot = Array.IndexOf(UIItemListAction.GOList, gameObject);
+		int id = PlayerPrefs.GetInt("ItemID" + slot);
+		if (noTouchie || id == 99) return;
+		if (trashMode) {
+			PlayerPrefs.SetInt("ItemID" + slot, UIPrizeAnnounceAction.thisItemID);
+			PlayerPrefs.SetInt("ItemAmount" + slot, UIPrizeAnnounceAction.thisItemAmount);
+			UIItemListAction.ForceUpdateSprites();
+			((UIPrizeAnnounceAction) FindObjectOfType(typeof(UIPrizeAnnounceAction))).PressTrashey();
+			return;
+		}
+		if (!GameManager.matchStarted || id < 1 || (id > 6 && id != 20)) return;
+		if (id == 20) GameManager.StartTimeWarp(BoxAction.defaultTimeWarpSeconds);
+		else {
+			MonkPlayerControl.currentCoconut = id;
+			MonkPlayerControl.currentAmmo[id] += PlayerPrefs.GetInt("ItemAmount" + slot);
+		}
+		PlayerPrefs.SetInt("ItemID" + slot, -1);
+		PlayerPrefs.SetInt("ItemAmount" + slot, 0);
+		UIItemListAction.ForceUpdateSprites();
+	}
+
 	public void ForceIn () {
 		animation.Play("PauseItemIn");
 	}
