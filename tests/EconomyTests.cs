@@ -51,7 +51,7 @@ public class EconomyTests
 		Host.Frame(0.1f);
 	}
 
-	static GameObject ItemList()
+	internal static GameObject ItemList()
 	{
 		var list = new GameObject("ItemList");
 		GameObject slots = Child(Child(list, "Canvas"), "Slots");
@@ -377,6 +377,22 @@ public class EconomyTests
 		Assert.Equal(new[] { 3, 20, 21, 99 }, Enumerable.Range(0, 4).Select(i => PlayerPrefs.GetInt("ItemID" + i)));
 		Assert.Equal("ItemIcon20", Sprite(1));
 		Assert.False(PauseItemAction.trashMode);
+	}
+
+	[Fact]
+	public void ASlotPressWaitsForTheTrashThenSwapsInThePrize()
+	{
+		World(3, 0, 3, 20, 21);
+		GameManager.TouchPrize(4, Vector3.zero);
+		Run(1.1f);
+		Click();
+		Run(1.1f);
+		UIItemListAction.GOList[1].GetComponent<PauseItemAction>().PressMe();
+		Assert.Equal("CoconutIcon4", Sprite(1));
+		Run(2.5f);
+		Assert.Null(Announce());
+		Assert.Equal(new[] { 3, 4, 21, 99 }, Enumerable.Range(0, 4).Select(i => PlayerPrefs.GetInt("ItemID" + i)));
+		Assert.Equal(1, PlayerPrefs.GetInt("ItemAmount1"));
 	}
 
 	[Fact]

@@ -23,7 +23,7 @@ public class LevelTests
 		Host.Reset();
 		GameManager.soundVolume = 3; GameManager.currentMusic = DdFn.PlayAnySoundLoop("CPIntroB", 1, 1);
 		Random.InitState(3);
-		GameManager.metalMonkeyMode = GameManager.perfectPlayerActive = GameManager.isNuking = false;
+		GameManager.metalMonkeyMode = GameManager.perfectPlayerActive = false;
 		MonkPlayerControl.currentAmmo = new int[7];
 		MonkPlayerControl.currentCoconut = 0;
 		MonkPlayerControl.fireRecover = 0;
@@ -676,5 +676,96 @@ public class LevelTests
 		Assert.Equal(200, GameManager.matchScore);
 		Assert.Equal(-1, GameManager.holeBlacklistIndex);
 		NoErrors();
+	}
+
+	[Fact]
+	public void AStoredCoconutItemIsThrownNextAndShownOnTheHud()
+	{
+		Image icon = null; Text ammo = null;
+		Level(2, 0, () =>
+		{
+			Monkey(new Vector3(8, 0.5f, 8));
+			PlayerPrefs.SetInt("ItemID0", 5); PlayerPrefs.SetInt("ItemAmount0", 3);
+			EconomyTests.ItemList();
+			var hud = new GameObject("UICoco");
+			icon = new GameObject("Icon").AddComponent<Image>(); icon.transform.parent = hud.transform;
+			ammo = new GameObject("Ammo").AddComponent<Text>(); ammo.transform.parent = hud.transform;
+			hud.AddComponent<UICocoAction>();
+		});
+		StartMatch();
+		GameManager.TouchPrize(22, Vector3.zero);
+		PauseItemAction slot = UIItemListAction.GOList[0].GetComponent<PauseItemAction>();
+		slot.PressMe();
+		Assert.Equal(5, PlayerPrefs.GetInt("ItemID0"));
+		Frames(55);
+		Tap(Vector3.zero);
+		Until(() => !Object.FindObjectOfType(typeof(UIPrizeAnnounceAction)));
+		slot.PressMe();
+		Host.Frame();
+		Assert.Equal(-1, PlayerPrefs.GetInt("ItemID0"));
+		Assert.Equal("CoconutIcon5", icon.sprite.name);
+		Assert.Equal("3", ammo.text);
+		Tap(Camera.main.WorldToScreenPoint(Vector3.zero));
+		Host.Frame();
+		Assert.Equal(2, MonkPlayerControl.currentAmmo[5]);
+		Assert.Equal("2", ammo.text);
+	}
+
+	[Fact]
+	public void ABrokenCrateWarpsTimeToTheLevelsSlowScaleThenEasesBack()
+	{
+		Level(2, 0, () =>
+		{
+			Monkey(new Vector3(8, 0.5f, 8));
+			Box("Crate", new Vector3(0, 0.5f, 0), Vector3.one).AddComponent<BoxAction>().tag = "Crate";
+		}, a => a.levelSlowTimeScale = 0.25f);
+		StartMatch();
+		Tap(Camera.main.WorldToScreenPoint(new Vector3(0, 0.5f, 0)));
+		Until(() => !GameObject.Find("Crate"));
+		Assert.True(GameManager.crateUsed);
+		Frames(100);
+		Assert.True(GameManager.isTimeWarping);
+		Assert.Equal(0.25f, Time.timeScale);
+		Frames(152);
+		Assert.InRange(Time.timeScale, 0.3f, 0.95f);
+		Frames(10);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(GameManager.isTimeWarping);
+	}
+
+	[Fact]
+	public void AMonkeyThatRunsOverPooSlowsForASecondAndAHalf()
+	{
+		Level(0, 1, () =>
+		{
+			Monkey(new Vector3(-1, 0.5f, 7));
+			Floor(new Vector3(-1, 0.75f, 5));
+			Object.Instantiate(Resources.Load("PooPrefab"), new Vector3(-1, 0.5f, 3.5f), Quaternion.identity);
+		});
+		MonkeyAction m = All<MonkeyAction>()[0];
+		StartMatch();
+		Until(() => m.state == 2);
+		System.Func<float> step = () => { Vector3 p = m.transform.position; Host.Frame(); return (m.transform.position - p).magnitude; };
+		float free = step();
+		Until(() => m.animation["RunA"].speed > 1);
+		Assert.Equal(free / 2, step(), 3);
+		Frames(70);
+		Assert.Equal(1.5f, m.animation["RunA"].speed);
+		Frames(10);
+		Assert.Equal(free, step(), 3);
+	}
+
+	[Fact]
+	public void ALevelAfterANukeEndedMatchTakesANukonut()
+	{
+		Level(2, 0, () => Monkey(new Vector3(-6, 0.5f, 8)));
+		StartMatch();
+		Throw(6, Vector3.zero);
+		Until(() => GameManager.matchEnded);
+		Application.LoadLevel("Level0101");
+		StartMatch();
+		Throw(6, Vector3.zero);
+		Assert.Single(All<MonkCoconutControl>());
+		Assert.Equal(4, MonkPlayerControl.currentAmmo[6]);
 	}
 }
