@@ -293,6 +293,18 @@ public class OverworldTests
 	}
 
 	[Fact]
+	public void ASecondRefusalShowsItsNoticeToo()
+	{
+		Setup();
+		Load();
+		Run(2);
+		Tap(20);
+		Run(2);
+		Tap(20);
+		Assert.StartsWith("TO  UNLOCK", Notice());
+	}
+
+	[Fact]
 	public void YesZoomsWhitesOutAndEntersTheLevel()
 	{
 		Setup();
