@@ -156,5 +156,8 @@ public static class GameManager
 
 		if (prize == 22) AddLives(1);
 		if (prize == 23) AddLives(3);
+		if (prize == 24) { AddLives(1); InfiniteLivesManager.SetHILFromNow(60f); }
+		if (prize == 25) AddSpins(1);
+		if (prize == 26) AddSpins(3);
 	}
 }

@@ -418,6 +418,21 @@ public class EconomyTests
 	}
 
 	[Fact]
+	public void CloudSpinsAndInfiniteLivesArePaid()
+	{
+		World(2, 0);
+		foreach (int prize in new[] { 25, 24 })
+		{
+			var cloud = new GameObject("Cloud").AddComponent<CloudAction>();
+			cloud.givePrize = prize;
+			cloud.ApplyTouch(new Vector4(1, 0, 0, 0));
+		}
+		Assert.Equal(1, PlayerPrefs.GetInt("CurrentSpins"));
+		Assert.Equal(3, PlayerPrefs.GetInt("CurrentLives"));
+		Assert.Equal(1, PlayerPrefs.GetInt("HILActive"));
+	}
+
+	[Fact]
 	public void AdPrizeRunsAnAdThatFailsToLoad()
 	{
 		World(2, 0);
