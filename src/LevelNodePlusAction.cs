@@ -10,9 +10,6 @@ public class LevelNodePlusAction : MonoBehaviour
 
 	// Use this for initialization
 	public void  Start (){
-		// The object always deactivates itself on Start, so Update and the pro-mode poll only run
-		// if something reactivates it later.
-		gameObject.SetActive(false);
 		if (GameManager.isProMode == true) {
 				gameObject.SetActive(false);
 		}

@@ -305,6 +305,22 @@ public class OverworldTests
 	}
 
 	[Fact]
+	public void TheRestoreNodeOpensItsDialogueAndGoesForOwners()
+	{
+		Setup();
+		Load();
+		var node = Go("OWRestoreNode", null, -20, typeof(Collider), typeof(LevelNodePlusAction));
+		node.tag = "CPPNode";
+		node.SetActive(true);
+		Run(2);
+		Tap(-20);
+		Assert.StartsWith("This  is  where  you  can  restore", Notice());
+		GameManager.isProMode = true;
+		Run(0.3f);
+		Assert.False(node.activeSelf);
+	}
+
+	[Fact]
 	public void YesZoomsWhitesOutAndEntersTheLevel()
 	{
 		Setup();
