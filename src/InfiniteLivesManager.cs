@@ -48,11 +48,11 @@ public class InfiniteLivesManager : MonoBehaviour
 		// game still counts down.
 		if (timer > 0.5f)
 		{
-			// Once now is past the end time the bonus is switched off; the HUD canvas is not
-			// hidden here.
+			// Once now is past the end time the bonus is switched off and its HUD removed.
 			if (PlayerPrefs.GetInt("HILActive") == 1 && DateTime.Compare(DateTime.Now, HILEnd) > 0)
 			{
 				PlayerPrefs.SetInt("HILActive", 0);
+				Destroy(myCreated);
 			}
 
 			if (!passedTitleScreen)

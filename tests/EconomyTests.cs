@@ -208,11 +208,12 @@ public class EconomyTests
 		new GameObject("HIL").AddComponent<InfiniteLivesManager>();
 		Run(0.6f);
 		Assert.Equal(0, PlayerPrefs.GetInt("HILActive"));
-		Assert.Equal("0:00", Find<UIInfiniteLivesAction>().timeText.text);
+		Assert.Null(Find<UIInfiniteLivesAction>());
 
 		DateTime before = DateTime.Now;
 		InfiniteLivesManager.SetHILFromNow(30f);
 		Assert.Equal(1, PlayerPrefs.GetInt("HILActive"));
+		Assert.NotNull(Find<UIInfiniteLivesAction>());
 		Assert.InRange(InfiniteLivesManager.HILEnd, before.AddMinutes(30), DateTime.Now.AddMinutes(30));
 		DateTime end = InfiniteLivesManager.HILEnd;
 		InfiniteLivesManager.SetHILFromNow(15f);
