@@ -537,6 +537,8 @@ public class AudioVolumeLock : MonoBehaviour
 	{
 		if(Time.timeSinceLevelLoad >= 2 && disableSoundAtStart == true)
 		{
+			if(fadeIn == false)
+				fadeFactor = 1;
 			AdjustVolume();
 			disableSoundAtStart = false;
 		}

@@ -129,6 +129,25 @@ public class TitleAndEffectsTests
 		NoErrors();
 	}
 
+	[Fact]
+	public void AudioVolumeLockWithoutFadeInSoundsAfterItsStartDelay()
+	{
+		Host.Reset();
+		GameManager.soundVolume = 0.8f;
+		AudioSource s = null;
+		Host.AddScene("Level", () =>
+		{
+			s = Go("Heli", typeof(AudioSource), typeof(AudioVolumeLock)).GetComponent<AudioSource>();
+			s.GetComponent<AudioVolumeLock>().eventualAudioVolume = 0.5f;
+			s.GetComponent<AudioVolumeLock>().disableSoundAtStart = true;
+		});
+		Application.LoadLevel("Level");
+		Frames(99);
+		Assert.Equal(0f, s.volume);
+		Frames(2);
+		Assert.Equal(0.4f, s.volume, 4);
+	}
+
 	// Options
 
 	[Fact]
