@@ -208,11 +208,12 @@ public class EconomyTests
 		new GameObject("HIL").AddComponent<InfiniteLivesManager>();
 		Run(0.6f);
 		Assert.Equal(0, PlayerPrefs.GetInt("HILActive"));
-		Assert.Equal("0:00", Find<UIInfiniteLivesAction>().timeText.text);
+		Assert.Null(Find<UIInfiniteLivesAction>());
 
 		DateTime before = DateTime.Now;
 		InfiniteLivesManager.SetHILFromNow(30f);
 		Assert.Equal(1, PlayerPrefs.GetInt("HILActive"));
+		Assert.NotNull(Find<UIInfiniteLivesAction>());
 		Assert.InRange(InfiniteLivesManager.HILEnd, before.AddMinutes(30), DateTime.Now.AddMinutes(30));
 		DateTime end = InfiniteLivesManager.HILEnd;
 		InfiniteLivesManager.SetHILFromNow(15f);
@@ -431,6 +432,21 @@ public class EconomyTests
 		Run(1.2f);
 		Assert.Null(Announce());
 		Assert.Equal(-1, PlayerPrefs.GetInt("ItemID0"));
+	}
+
+	[Fact]
+	public void CloudSpinsAndInfiniteLivesArePaid()
+	{
+		World(2, 0);
+		foreach (int prize in new[] { 25, 24 })
+		{
+			var cloud = new GameObject("Cloud").AddComponent<CloudAction>();
+			cloud.givePrize = prize;
+			cloud.ApplyTouch(new Vector4(1, 0, 0, 0));
+		}
+		Assert.Equal(1, PlayerPrefs.GetInt("CurrentSpins"));
+		Assert.Equal(3, PlayerPrefs.GetInt("CurrentLives"));
+		Assert.Equal(1, PlayerPrefs.GetInt("HILActive"));
 	}
 
 	[Fact]
