@@ -685,7 +685,7 @@ public class LevelTests
 		Level(2, 0, () =>
 		{
 			Monkey(new Vector3(8, 0.5f, 8));
-			PlayerPrefs.SetInt("ItemID0", 5); PlayerPrefs.SetInt("ItemAmount0", 3);
+			PlayerPrefs.SetInt("ItemID0", 5); PlayerPrefs.SetInt("ItemAmount0", 3); PlayerPrefs.SetInt("ItemID1", 20);
 			EconomyTests.ItemList();
 			var hud = new GameObject("UICoco");
 			icon = new GameObject("Icon").AddComponent<Image>(); icon.transform.parent = hud.transform;
@@ -709,6 +709,10 @@ public class LevelTests
 		Host.Frame();
 		Assert.Equal(2, MonkPlayerControl.currentAmmo[5]);
 		Assert.Equal("2", ammo.text);
+		UIItemListAction.GOList[1].GetComponent<PauseItemAction>().PressMe();
+		Host.Frame();
+		Assert.Equal(0.5f, Time.timeScale);
+		Assert.Equal(-1, PlayerPrefs.GetInt("ItemID1"));
 	}
 
 	[Fact]
