@@ -381,7 +381,7 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void ASlotPressWaitsForTheTrashThenSwapsInThePrize()
+	public void InTrashModeASlotPressSwapsInThePrize()
 	{
 		World(3, 0, 3, 20, 21);
 		GameManager.TouchPrize(4, Vector3.zero);
