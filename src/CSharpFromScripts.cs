@@ -159,6 +159,7 @@ public class Almighty : MonoBehaviour
 		
 		GameManager.crateUsed = false;
 		GameManager.isNuking = false;
+		PauseItemAction.noTouchie = false;
 		
 		GameManager.lastMonkeyKilled = -1; // set this to something easily available
 		GameManager.killComboCount = 0;

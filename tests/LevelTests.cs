@@ -686,6 +686,7 @@ public class LevelTests
 		{
 			Monkey(new Vector3(8, 0.5f, 8));
 			PlayerPrefs.SetInt("ItemID0", 5); PlayerPrefs.SetInt("ItemAmount0", 3); PlayerPrefs.SetInt("ItemID1", 20);
+			PauseItemAction.noTouchie = true;
 			EconomyTests.ItemList();
 			var hud = new GameObject("UICoco");
 			icon = new GameObject("Icon").AddComponent<Image>(); icon.transform.parent = hud.transform;
@@ -693,14 +694,7 @@ public class LevelTests
 			hud.AddComponent<UICocoAction>();
 		});
 		StartMatch();
-		GameManager.TouchPrize(22, Vector3.zero);
-		PauseItemAction slot = UIItemListAction.GOList[0].GetComponent<PauseItemAction>();
-		slot.PressMe();
-		Assert.Equal(5, PlayerPrefs.GetInt("ItemID0"));
-		Frames(55);
-		Tap(Vector3.zero);
-		Until(() => !Object.FindObjectOfType(typeof(UIPrizeAnnounceAction)));
-		slot.PressMe();
+		UIItemListAction.GOList[0].GetComponent<PauseItemAction>().PressMe();
 		Host.Frame();
 		Assert.Equal(-1, PlayerPrefs.GetInt("ItemID0"));
 		Assert.Equal("CoconutIcon5", icon.sprite.name);
@@ -709,7 +703,14 @@ public class LevelTests
 		Host.Frame();
 		Assert.Equal(2, MonkPlayerControl.currentAmmo[5]);
 		Assert.Equal("2", ammo.text);
-		UIItemListAction.GOList[1].GetComponent<PauseItemAction>().PressMe();
+		GameManager.TouchPrize(22, Vector3.zero);
+		PauseItemAction slot = UIItemListAction.GOList[1].GetComponent<PauseItemAction>();
+		slot.PressMe();
+		Assert.Equal(20, PlayerPrefs.GetInt("ItemID1"));
+		Frames(55);
+		Tap(Vector3.zero);
+		Until(() => !Object.FindObjectOfType(typeof(UIPrizeAnnounceAction)));
+		slot.PressMe();
 		Host.Frame();
 		Assert.Equal(0.5f, Time.timeScale);
 		Assert.Equal(-1, PlayerPrefs.GetInt("ItemID1"));
