@@ -282,11 +282,12 @@ public class MonkeyAction : MonoBehaviour {
 					// Blacklisting this hole keeps normal monkeys from hopping out of it while the
 					// spider occupies it.
 					GameManager.holeBlacklistIndex = c;
+					state = 18;
 				}
+				// Another spider holds the hole: this one waits beneath the same hole (state 17)
+				// until it is given back.
+				else { holeAGO = GameManager.holeGOArray[GameManager.holeBlacklistIndex]; state = 17; }
 				
-				if(GameManager.holeBlacklistIndex != -1) state = 17;
-				
-				state = 18;
 				spiderTimer = 0;
 				transform.forward = Vector3.Scale(Camera.main.transform.position, new Vector3(1,0,1))
 				- Vector3.Scale(holeAGO.transform.position,new Vector3(1,0,1));
@@ -705,7 +706,8 @@ public class MonkeyAction : MonoBehaviour {
 				// Kinds 5 and 6 cannot be squished. They switch to the flip death next frame.
 				if(monkeyType == 5 || monkeyType == 6) deathType = 0;
 				m_collider.enabled = false;
-				m_rigidbody.isKinematic = true;
+				// A kind switched to the flip death keeps a moving body for its launch.
+				m_rigidbody.isKinematic = deathType == 1;
 				m_animation.CrossFade("Land", 0.1f); 
 				m_animation["Land"].normalizedTime = Mathf.Min(0.25f, m_animation["Land"].normalizedTime);
 				// The squish lasts half a second at 2 per second. Meanwhile y scale collapses to
@@ -804,7 +806,8 @@ public class MonkeyAction : MonoBehaviour {
 				myChildRenderer.material.SetColor("_FlashColor", flashColor);
 				if(flashColor.r <= 0) {
 					flashColor = new Vector4(0.0f,0.0f,0.0f,1);
-					myChildRenderer.material.SetColor("_FlashColor", flashColor);
+					// The spared monkey goes back to its red tint.
+					myChildRenderer.material.SetColor("_FlashColor", monkeyType == GameManager.spareThisMonkey ? new Color(0.5f,0.0f,0.0f,1.0f) : (Color)flashColor);
 					gotHit = false;
 				}
 			}

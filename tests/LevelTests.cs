@@ -276,12 +276,18 @@ public class LevelTests
 	[Fact]
 	public void TheSpiderMonkeyTakesAHoleAndGivesItBack()
 	{
-		Level(1, 0, Holes(() => Monkey(Vector3.zero, 5).rigidbody.isKinematic = true));
+		Level(1, 0, Holes(() => { for (int i = 0; i < 2; i++) Monkey(Vector3.zero, 5).rigidbody.isKinematic = true; }));
 		Host.Frame();
 		Assert.Equal(2, GameManager.holeBlacklistIndex);
+		MonkeyAction[] spiders = All<MonkeyAction>();
 		StartMatch();
 		Frames(60);
 		Assert.Equal(1.2f, GameManager.holeGOArray[2].transform.localScale.x, 3);
+		// The second spider waits beneath the held hole, then takes it once the first gives it back.
+		Assert.Equal(new[] { 0.79f, 1.79f }, spiders.Select(m => (float)System.Math.Round(m.transform.position.y, 2)).OrderBy(y => y));
+		Until(() => GameManager.monkeyCount == 1);
+		Frames(60);
+		Assert.Equal(1.79f, All<MonkeyAction>()[0].transform.position.y, 3);
 		Until(() => GameManager.monkeyCount == 0);
 		Assert.Equal(-1, GameManager.holeBlacklistIndex);
 		Assert.Equal(0.6f, GameManager.holeGOArray[2].transform.localScale.x);
@@ -294,6 +300,10 @@ public class LevelTests
 		Level(2, 0, () => { Monkey(new Vector3(-3, 0.5f, 8), 1); Monkey(new Vector3(3, 0.5f, 8)); }, a => a.spareThisMonkey = 1);
 		StartMatch();
 		MonkeyAction spared = All<MonkeyAction>().First(m => m.monkeyType == 1);
+		// A hit it survives flashes, then leaves its red tint.
+		spared.gameObject.SendMessage("ApplyDamage", new Vector4(1, 0, 0, 0));
+		Frames(20);
+		Assert.Equal(new Color(0.5f, 0, 0, 1), spared.GetComponentInChildren<Renderer>().material.GetColor("_FlashColor"));
 		spared.gameObject.SendMessage("ApplyDamage", new Vector4(10, 0, 0, 0));
 		for (int i = 0; i < 300 && !GameManager.matchEnded; i++) Host.Frame();
 		Assert.Equal(-2, GameManager.spareThisMonkey);
@@ -672,6 +682,10 @@ public class LevelTests
 		for (int i = 0; i < 20 && m.state != 10; i++) { Throw(0, m.transform.position); Frames(10); }
 		Assert.Equal(0, m.deathType);
 		Assert.Equal(2.8f, m.transform.localScale.y, 3);
+		// Its body moves again, so the flip death launches it.
+		float deathHeight = m.transform.position.y;
+		Frames(10);
+		Assert.True(m.transform.position.y > deathHeight + 0.5f);
 		Until(() => !m);
 		Assert.Equal(200, GameManager.matchScore);
 		Assert.Equal(-1, GameManager.holeBlacklistIndex);
