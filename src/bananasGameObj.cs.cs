@@ -12,7 +12,7 @@ public class BananaParent : MonoBehaviour {
       if(transform.childCount <= 0) Destroy(gameObject);
       
       // Being parented to something marks the group as stolen and adds red rays once; unparenting
-      // a stolen group destroys it with its remaining bananas.
+      // a stolen group loses its remaining bananas and destroys it.
       if(transform.parent != null && !isStolen) {
          isStolen = true;
          GameObject redRaysGO = Instantiate(Resources.Load("RaysRed"), transform.position, transform.rotation) as GameObject;
@@ -25,6 +25,7 @@ public class BananaParent : MonoBehaviour {
       }
       
       if(transform.parent == null && isStolen == true){
+         BroadcastMessage("BananaLost", 0, SendMessageOptions.DontRequireReceiver);
          Destroy(gameObject);
       }
    }
@@ -34,7 +35,7 @@ public class BananaParent : MonoBehaviour {
       // GetComponentsInChildren includes this object's own Transform, so the group itself also
       // receives the messages.
       foreach (Transform child in gameObject.GetComponentsInChildren(typeof(Transform))) {
-         child.gameObject.SendMessage("ApplyBounce", 0, SendMessageOptions.DontRequireReceiver);
+         child.gameObject.SendMessage("ApplyBounce", 0f, SendMessageOptions.DontRequireReceiver);
       }
    }
 

@@ -552,8 +552,16 @@ public class LevelTests
 			bunch.transform.position = new Vector3(0, 0.5f, 0);
 			for (int i = 0; i < 2; i++) Banana(new Vector3(i * 0.3f, 0.5f, 0)).transform.parent = bunch.transform;
 			Monkey(new Vector3(4, 0.5f, 4), 5).rigidbody.isKinematic = true;
+			var taken = new GameObject("Taken");
+			taken.AddComponent<BananaParent>();
+			Banana(new Vector3(-3, 0.5f, 0)).transform.parent = taken.transform;
+			taken.transform.parent = new GameObject("Thief").transform;
 		});
 		Host.Frame();
+		// A stolen group let go with its banana still inside loses that banana.
+		GameObject.Find("Taken").SendMessage("SetStolenAllChildren");
+		Host.Frame();
+		Assert.Equal(2, GameManager.bananaCount);
 		MonkeyAction spider = All<MonkeyAction>()[0];
 		Assert.Equal(14f, spider.transform.position.y, 3);
 		StartMatch();
