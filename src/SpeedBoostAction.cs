@@ -81,7 +81,7 @@ public class SpeedBoostAction : MonoBehaviour {
 			speedBoost = Mathf.Max(speedBoost,1);
 			// Glow fades with the boost, e.g. speedBoost 4 gives 3 times hitColor, reaching zero
 			// at 1 after one second.
-			GetComponent<Renderer>().materials[0].SetColor("_FlashColor",new Vector4( (speedBoost-1)*hitColor.r, (speedBoost-1)*hitColor.g, (speedBoost-1)*hitColor.g, 1));
+			GetComponent<Renderer>().materials[0].SetColor("_FlashColor",new Vector4( (speedBoost-1)*hitColor.r, (speedBoost-1)*hitColor.g, (speedBoost-1)*hitColor.b, 1));
 		}
 		
 		//State 0 = waiting
@@ -130,8 +130,10 @@ public class SpeedBoostAction : MonoBehaviour {
 			if(lerpFactor >= 1){
 				lerpFactor = 1;		
 				state = 0;
-				// The new heading becomes the base so later flips pivot around it.
+				// The new heading becomes the base so later flips pivot around it, turned 180 on its
+				// own z as in Start.
 				baseRot = transRot;
+				targetRot = transRot * Quaternion.AngleAxis(180, Vector3.forward);
 			}
 		}
 		
@@ -189,6 +191,7 @@ public class SpeedBoostAction : MonoBehaviour {
 		if(state == 0){
 			DdFn.PlayAnySound("SpeedTurn",Random.Range(0.5f,0.8f),1);
 			state = 1;
+			lerpFactor = 0;
 		}
 	}
 }

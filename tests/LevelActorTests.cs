@@ -179,6 +179,12 @@ public class LevelActorTests
 		Assert.Equal(2f, RunThrough(Vector3.right).boost);
 		Run(0.3f);
 		Near(Vector3.right, arrow.transform.right);
+		// Damage after the redirect turns from the new heading, over frames, to its flip.
+		arrow.SendMessage("ApplyDamage", new Vector4(1, 0, 0, 0));
+		Host.Frame();
+		Near(Vector3.right, arrow.transform.right);
+		Run(0.3f);
+		Near(Vector3.left, arrow.transform.right);
 	}
 
 	static void Tap(GameObject target)
