@@ -61,8 +61,8 @@ public class UIPowerupAction : MonoBehaviour {
 			
 		}
 		
-		// A newer power-up has replaced this one; it shrinks away at 5 units per second and
-		// restores time once its scale reaches zero.
+		// A newer power-up has replaced this one; it shrinks away at 5 units per second and, once
+		// its scale reaches zero, restores time only if the newer one is no longer running.
 		if(GameManager.powerUpGO != this.gameObject){
 		Vector3 tempScale = transform.localScale;
 		tempScale.x -= 5f*Time.unscaledDeltaTime;
@@ -71,9 +71,11 @@ public class UIPowerupAction : MonoBehaviour {
 		transform.localScale = tempScale;
 		
 			if(transform.localScale.x <= 0){
-				Time.timeScale = holdTimeScale;
-				if(isTimewarp == true){Time.timeScale = GameManager.levelSlowTimeScale;}
-				GameManager.disablePause = false;
+				if(GameManager.powerUpGO == null){
+					Time.timeScale = holdTimeScale;
+					if(isTimewarp == true){Time.timeScale = GameManager.levelSlowTimeScale;}
+					GameManager.disablePause = false;
+				}
 				Destroy(this.gameObject);
 			}
 		}

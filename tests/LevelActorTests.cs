@@ -412,6 +412,7 @@ public class LevelActorTests
 		Run(0.3f);
 		Assert.True(first == null);
 		Assert.Equal(0.1f, Time.timeScale);
+		Assert.True(GameManager.disablePause);
 		Run(1.2f);
 		Assert.True(second == null);
 		Assert.Equal(1f, Time.timeScale);
