@@ -176,8 +176,8 @@ public class CatcherPlantAction : MonoBehaviour
 			Vector3 bobDelta = new Vector3() ;
 			Vector3 stagger = new Vector3() ;
 			stagger.x = UnityEngine.Random.Range(0, 1 * Time.deltaTime) ;
-			stagger.x = UnityEngine.Random.Range(0, 1 * Time.deltaTime) ;
-			stagger.x = UnityEngine.Random.Range(0, 1 * Time.deltaTime) ;
+			stagger.y = UnityEngine.Random.Range(0, 1 * Time.deltaTime) ;
+			stagger.z = UnityEngine.Random.Range(0, 1 * Time.deltaTime) ;
 			bobDelta.x = Mathf.Sin( Time.time * transform.position.x*10 + stagger.x) * 0.25f ;
 			bobDelta.y = Mathf.Sin( Time.time * transform.position.x*10 + stagger.y) * 0.25f ;
 			bobDelta.z = Mathf.Cos( Time.time * transform.position.z*10 + stagger.z) * 0.25f ;
@@ -246,9 +246,8 @@ public class CatcherPlantAction : MonoBehaviour
 		
 		//Feed coconut into mouth
 		targetCoconut.transform.parent = headBone.transform ;
-		// The offset is built from the head bone's world axes but assigned as a local position
-		// under that bone.
-		targetCoconut.transform.localPosition = new Vector3(0,0,0) + -headBone.transform.right * 0.11f + headBone.transform.up * 0.18f ;
+		// The offset is along the head bone's own axes, as a local position under that bone.
+		targetCoconut.transform.localPosition = new Vector3(0,0,0) + -Vector3.right * 0.11f + Vector3.up * 0.18f ;
 		
 		//New item
 		effectParticle = Instantiate(Resources.Load("KickPrefab"), new Vector3(transform.position.x, realCoconutPosition, transform.position.z), transform.rotation) as GameObject ;

@@ -77,11 +77,12 @@ public class MonkPlayerControl : MonoBehaviour
 		for (int j = 0; j < crates.Length; j++)
 		{
 			BoxAction boxAction = (BoxAction)crates[j].GetComponent("BoxAction");
-			// With type 0, the last active crate found replaces the monkey as target, while the
-			// lead offset from the chosen monkey is still added.
+			// With type 0, the last active crate found replaces the monkey as target, with no
+			// lead offset since a crate stands still.
 			if (currentCoconut == 0 && boxAction.state > -1) 
 			{
 				 bestMonkey = crates[j];
+				 result = Vector3.zero;
 			}
 		}
 
@@ -224,7 +225,7 @@ public class MonkPlayerControl : MonoBehaviour
 						}
 					}
 
-					GameManager.coconutsThrown++;
+					if (canShoot) GameManager.coconutsThrown++;
 
 					if (isTitleScreenScene == true)
 					{
@@ -236,11 +237,12 @@ public class MonkPlayerControl : MonoBehaviour
 					// Triple tir dispersé
 					if (MonkPlayerControl.currentCoconut == 3)
 					{
+						Quaternion playerRotation = transform.rotation;
 						for (int i = 0; i < 3; i++)
 						{
 							Transform playerTransform = this.transform;
-							// The spread is built by turning this object's own transform, which
-							// keeps the last random rotation after the loop.
+							// The spread is built by turning this object's own transform, whose
+							// rotation is put back after the loop.
 							playerTransform.forward = projectileDir;
 							
 							// Spread (imprécision)
@@ -258,6 +260,7 @@ public class MonkPlayerControl : MonoBehaviour
 							component = (MonkCoconutControl)gameObject3.GetComponent(typeof(MonkCoconutControl));
 							component.shootDir = playerTransform.forward;
 						}
+						transform.rotation = playerRotation;
 					}
 
 					if (MonkPlayerControl.currentCoconut == 5)
