@@ -258,8 +258,7 @@ public class OWPlayerAction : MonoBehaviour
 					point.collider.SendMessage("ApplyJiggle",1.0f,SendMessageOptions.DontRequireReceiver);
 					point.collider.SendMessage("RestoreDialogue",1.0f,SendMessageOptions.DontRequireReceiver);
 				}
-				// Substring(0,11) throws for collider names shorter than 11 characters.
-				if(point.collider.name.Substring(0,11)=="OWLevelNode"){//i'm a level node, dummy!
+				if(point.collider.name.StartsWith("OWLevelNode")){//i'm a level node, dummy!
 					// The four characters after the prefix form the level ID used in every
 					// PlayerPrefs key.
 					var currentNodeLevelIDString = point.collider.name.Substring(11,4);
@@ -361,7 +360,7 @@ public class OWPlayerAction : MonoBehaviour
 						
 					}
 				}//level node
-				if(point.collider.name.Substring(0,11)=="OWLevelExit"){//i'm a level exit node, dummy!
+				if(point.collider.name.StartsWith("OWLevelExit")){//i'm a level exit node, dummy!
 					//unblocked 0 is blocked from levels, 1 is unlocked world but needs bananas, -1 hit exit node from next world, 2 can press, 3 end of game!
 					var unblocked = 0;
 					wasExitNode = false;

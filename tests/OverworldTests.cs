@@ -34,7 +34,7 @@ public class OverworldTests
 	{
 		roots = new List<GameObject>();
 		Go("OverWorldManager", null, 0, typeof(OverWorldManager));
-		var ground = Go("OverWorldGround", null, 0, typeof(Collider));
+		var ground = Go("Ground", null, 0, typeof(Collider));
 		ground.layer = 20;
 		ground.transform.localScale = new Vector3(200, 1, 200);
 		ground.transform.position = new Vector3(0, -0.5f, 0);
@@ -237,6 +237,7 @@ public class OverworldTests
 		Tap(-20, 10);
 		var ring = Object.FindObjectsOfType<TapProjectorAction>().Single();
 		AssertNear(new Vector3(-20, 5.6f, 10), ring.transform.position, 0.01f);
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
 		Run(3);
 		AssertNear(new Vector3(-20, 7, 10), player.transform.position, 0.1f);
 		AssertNear(player.transform.position, GameObject.Find("CamParent").transform.position, 0.1f);
