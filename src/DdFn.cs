@@ -257,7 +257,8 @@ public static class DdFn
 			letsgo = Int32.TryParse(inputString, out tempInt);
 			tempFloat = 0;
 		}
-		return tempInt + tempFloat;
+		// A negative number's fraction counts toward its sign, as does that of "-0.5".
+		return inputString.StartsWith("-") ? tempInt - tempFloat : tempInt + tempFloat;
 	}
 
 	/// <summary>

@@ -25,9 +25,9 @@ public class UISineAction : MonoBehaviour {
 	}
 	
 	public virtual void ApplyOpen(){
+		animation.Play("SineOpen");
 		animation["SineOpen"].time = 0f;
-		// State 2 is handled by neither branch of Update, so the open clip is reset here but not
-		// advanced.
-		state = 2;
+		// State 1 advances the open clip in Update on unscaled time.
+		state = 1;
 	}
 }

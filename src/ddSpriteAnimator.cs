@@ -51,8 +51,8 @@ public class ddSpriteAnimator : MonoBehaviour
 		int totalFrames = uvAnimationTileX * uvAnimationTileY - 1;
 
 		// Without looping, the object is destroyed on reaching the last tile, 24 for a 5 by 5
-		// sheet.
-		if (index >= totalFrames && doesLoop == false) Object.Destroy(this.gameObject);
+		// sheet, counted before the wrap so a frame step past it is not missed.
+		if ((int)((Time.time - startTime) * framesPerSecond) >= totalFrames && doesLoop == false) Object.Destroy(this.gameObject);
 
 	}
 }

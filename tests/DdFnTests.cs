@@ -35,6 +35,7 @@ public class DdFnTests
 		Assert.Equal(1.05f, DdFn.ParseFloat("1.05"), 5);
 		Assert.Equal(0.5f, DdFn.ParseFloat(".5"), 5);
 		Assert.Equal(7f, DdFn.ParseFloat("7"), 5);
+		Assert.Equal(-1.5f, DdFn.ParseFloat("-1.5"), 5);
 	}
 
 	[Fact]

@@ -192,7 +192,12 @@ public class LevelTests
 		Assert.True(GameManager.matchLost);
 		Assert.Equal(new[] { "lose" }, GameManager.lastPlayAchievements);
 		Assert.Single(All<UILoseAction>());
-		Assert.Single(All<UISineAction>());
+		UISineAction doors = All<UISineAction>().Single();
+		Host.Frame();
+		doors.SendMessage("ApplyOpen");
+		Frames(10);
+		Assert.True(doors.animation.IsPlaying("SineOpen"));
+		Assert.True(doors.animation["SineOpen"].time >= 0.19f);
 		Assert.Equal(0, PlayerPrefs.GetInt("LevelBeaten0101"));
 		Assert.Equal(0, PlayerPrefs.GetInt("HighScore0101"));
 		Assert.Equal(0, PlayerPrefs.GetInt("BananasTaken0101"));

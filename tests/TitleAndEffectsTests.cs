@@ -275,12 +275,16 @@ public class TitleAndEffectsTests
 		GameObject once = Go("Once", typeof(Renderer));
 		ddSpriteAnimator a = once.AddComponent<ddSpriteAnimator>();
 		a.framesPerSecond = 4; a.doesLoop = false;
+		// Five tiles a frame step from tile 20 past the last one, 24.
+		ddSpriteAnimator skip = Go("Skip", typeof(Renderer)).AddComponent<ddSpriteAnimator>();
+		skip.framesPerSecond = 20; skip.doesLoop = false;
 		Material sheet = new Material(), sheetB = new Material();
 		ddSpriteAnimatorUI ui = Go("UI").AddComponent<ddSpriteAnimatorUI>();
 		ui.theMat = sheet; ui.framesPerSecond = 4;
 		ddSpriteAnimatorUI uiOnce = Go("UIOnce").AddComponent<ddSpriteAnimatorUI>();
 		uiOnce.theMat = sheetB; uiOnce.framesPerSecond = 10; uiOnce.doesLoop = false;
 		Frames(8, 0.25f);
+		Assert.True(skip == null);
 		Assert.Equal(new Vector2(0.2f, 0.2f), Mat(once).GetTextureScale("_MainTex"));
 		Assert.Equal(new Vector2(0.4f, 0.6f), Mat(once).GetTextureOffset("_MainTex"));
 		Assert.Equal(new Vector2(0.6f, 0.6f), sheet.GetTextureOffset("_MainTex"));
