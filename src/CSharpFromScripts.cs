@@ -488,9 +488,7 @@ public class AudioFader : MonoBehaviour
 		fadeSpeed = myFadeSpeed;
 		fadeStartDelay = myFadeStartDelay;
 
-		// The target is raised by 0.1, so the final volume ends up 0.1 above the value that was
-		// asked for.
-		targetAudioVolume = myTargetAudioVolume+0.1f;
+		targetAudioVolume = myTargetAudioVolume;
 		
 		activated = false;
 		fadeOutActivated = true;

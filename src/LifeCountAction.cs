@@ -25,7 +25,7 @@ public class LifeCountAction : MonoBehaviour
 	// Update is called once per frame
 	public void  Update () {
 		if (needToUpdate == true) {
-			animation.Play();
+			GetComponent<Animation>().Play();
 			needToUpdate = false;
 		}
 }

@@ -10,8 +10,8 @@ public class TitleMonkeyAction : MonoBehaviour {
 
 	
 	public void Start () {
-		animation["Dance"].speed = 0.8f;
-		animation["Dance"].normalizedTime = 0.94f;
+		GetComponent<Animation>()["Dance"].speed = 0.8f;
+		GetComponent<Animation>()["Dance"].normalizedTime = 0.94f;
 		initialHeight = transform.position.y;
 		// Starts 5 units below its resting height so that state 3 can raise it back.
 		float temp28 = transform.position.y-5;
@@ -25,8 +25,8 @@ public class TitleMonkeyAction : MonoBehaviour {
 
 		// One-frame state that starts the hit animation and then moves straight on to state 2.
 		if (state == 1) {//triggered to be hit
-			animation.CrossFade("Hit", 0.1f);
-			animation["Hit"].speed = 0.75f;
+			GetComponent<Animation>().CrossFade("Hit", 0.1f);
+			GetComponent<Animation>()["Hit"].speed = 0.75f;
 			DdFn.PlayAnySound("LevelEnterDialogueYesOut", 0.9f, 1.2f);
 			state =2;
 		}
@@ -34,7 +34,7 @@ public class TitleMonkeyAction : MonoBehaviour {
 		if (state == 2) {
 			// Two bobs of height 2 over one hit cycle, returning to initialHeight at 0 and 1
 			// normalized time.
-			var temp31 =Mathf.Sin(animation["Hit"].normalizedTime*Mathf.PI*2)*2+initialHeight;
+			var temp31 =Mathf.Sin(GetComponent<Animation>()["Hit"].normalizedTime*Mathf.PI*2)*2+initialHeight;
 			Vector3 tempPos2 =  transform.position;
 			tempPos2.y = temp31;
 			transform.position = tempPos2 ;

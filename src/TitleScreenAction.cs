@@ -63,6 +63,7 @@ public class TitleScreenAction : MonoBehaviour {
 			PlayerPrefs.SetInt("VibrationLevel", 1);
 			GameManager.musicVolume = (PlayerPrefs.GetInt("MusicVolume") * GameManager.globalMusicScale);
 			GameManager.soundVolume = (PlayerPrefs.GetInt("SoundVolume") * GameManager.globalSoundScale);
+			GameManager.vibrationLevel = PlayerPrefs.GetInt("VibrationLevel");
 			PlayerPrefs.SetInt("CurrentSpins", 5);
 			PlayerPrefs.SetInt("CurrentLives", 9);
 

@@ -54,7 +54,7 @@ public class UISpinnerAction : MonoBehaviour {
 					}
 				blump=0;
 			}
-			blump+=1;
+			else blump+=1;
 			// Unscaled time keeps the spin running even when Time.timeScale is 0.
 			spinTimer += 1f * Time.unscaledDeltaTime;
 			if (spinTimer > 2.75f) {

@@ -46,7 +46,7 @@ public class UISpinnerDotAction : MonoBehaviour {
 			transform.position = tempPOS;
 
 			if (lastPos > transform.position.y+0.001f) {
-				dragCounter +=  1f * Time.deltaTime;
+				dragCounter +=  1f * Time.unscaledDeltaTime;
 				// A crank sound plays at most once every 0.15 s of downward drag.
 				if (dragCounter > 0.15f) { //CrankDown
 					DdFn.PlayAnySound("CrankDown", 0.7f, 1.0f);

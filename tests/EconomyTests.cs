@@ -226,7 +226,7 @@ public class EconomyTests
 	public void SpinnerSpendsASpinAnnouncesThePrizeAndExits()
 	{
 		World(3, 2);
-		UnityEngine.Random.InitState(3);
+		UnityEngine.Random.InitState(1);
 		var button = new GameObject("SpinButton");
 		button.AddComponent<Animation>();
 		var ow = button.AddComponent<UISpinnerOW>();
