@@ -27,8 +27,6 @@ public class ChangeAnyValue : MonoBehaviour
 	public virtual void ActivateChange()
 	{
 	}
-	
-	public virtual void Main( ){}
 }
 [System.Serializable]
 [ExecuteInEditMode]
@@ -39,8 +37,6 @@ public class EditModeLookAt : MonoBehaviour
     public virtual void Update() {
         transform.LookAt(lookAtPoint);
     }
-	
-	public virtual void Main( ){}
 }
 [System.Serializable]
 public class ActionHUDAction : MonoBehaviour
@@ -55,8 +51,6 @@ public class ActionHUDAction : MonoBehaviour
     public virtual void Update () {
     
     }
-	
-	public virtual void Main( ){}
 }
 [System.Serializable]
 public class Almighty : MonoBehaviour
@@ -397,8 +391,6 @@ public class Almighty : MonoBehaviour
 	  GameManager.disableCoconuts = true;
 	  Instantiate (Resources.Load ("UISineDoors"), Vector3.zero, Quaternion.identity);
 	}
-	
-	public virtual void Main( ){}
 }
 [System.Serializable]
 public class AudioFader : MonoBehaviour
@@ -493,8 +485,6 @@ public class AudioFader : MonoBehaviour
 		activated = false;
 		fadeOutActivated = true;
 	}
-	
-	public virtual void Main( ){}
 }
 [System.Serializable]
 public class AudioVolumeLock : MonoBehaviour
@@ -576,8 +566,6 @@ public class AudioVolumeLock : MonoBehaviour
 		// own level and the fade factor. Example: 0.8 * 1 * 0.5 * 1 gives 0.4.
 		myAudioSource.volume = GameManager.soundVolume * GameManager.globalSoundScale * eventualAudioVolume * fadeFactor;
 	}
-	
-	public virtual void Main( ){}
 }
 [System.Serializable]
 public class BananaCountAction : MonoBehaviour
@@ -592,8 +580,6 @@ public class BananaCountAction : MonoBehaviour
 	public virtual void Update()
 	{
 	}
-	
-	public virtual void Main( ){}
 }
 [System.Serializable]
 public class BananaCountCrawler : MonoBehaviour
@@ -683,6 +669,4 @@ public class BananaCountCrawler : MonoBehaviour
 		}
 		
 	}
-	
-	public virtual void Main( ){}
 }

@@ -76,8 +76,7 @@ public class InfiniteLivesManager : MonoBehaviour
 	//Updates local variable to a DateTime variable made from playerprefs
 	public static void UpdateHILEnd()
 	{
-		string bin;
-		bin = PlayerPrefs.GetString("HILEnd");
+		string bin = PlayerPrefs.GetString("HILEnd");
 		// Throws if the stored string is not a valid long.
 		HILEnd = DateTime.FromBinary(Convert.ToInt64(bin));
 	}
@@ -85,7 +84,7 @@ public class InfiniteLivesManager : MonoBehaviour
 	//Set's the end point of the infinit lives from current date
 	public static void SetHILFromNow(object minits)
 	{
-		bool dummy = false;
+		bool startedNow = false;
 
 		//if the HIL are not active
 		if (PlayerPrefs.GetInt("HILActive") == 0)
@@ -99,15 +98,15 @@ public class InfiniteLivesManager : MonoBehaviour
 
 			PlayerPrefs.SetInt("HILActive", 1);
 			// Stops the extend branch below from also adding the minutes on the same call.
-			dummy = true;
+			startedNow = true;
 		}
 		//If they are already active, the minutes are added to the current end point
-		if (!dummy && PlayerPrefs.GetInt("HILActive") == 1)
+		if (!startedNow && PlayerPrefs.GetInt("HILActive") == 1)
 		{
 			// While active, minutes stack on the existing end, e.g. 12:30 plus 15 gives 12:45.
-			DateTime addTime2 = HILEnd.AddMinutes(Convert.ToDouble(minits));
-			PlayerPrefs.SetString("HILEnd", addTime2.ToBinary().ToString());
-			HILEnd = addTime2;
+			DateTime addTime = HILEnd.AddMinutes(Convert.ToDouble(minits));
+			PlayerPrefs.SetString("HILEnd", addTime.ToBinary().ToString());
+			HILEnd = addTime;
 		}
 	}
 

@@ -308,8 +308,4 @@ public class MonkPlayerControl : MonoBehaviour
 	{
 		disableCoconut = true;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -101,8 +101,4 @@ public class MonkeySquash : MonoBehaviour
 		float num = k * x;
 		return num * Mathf.Exp(1f - num);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

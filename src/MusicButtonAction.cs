@@ -51,8 +51,4 @@ public class MusicButtonAction : MonoBehaviour
 			GameManager.currentMusic.volume = GameManager.musicVolume * 0.333f;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

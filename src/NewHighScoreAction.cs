@@ -43,8 +43,4 @@ public class NewHighScoreAction : MonoBehaviour
 		// Starts at the end so that state 1 can rewind the jiggle to hide the banner.
 		gameObject.animation["NewHighScoreJiggle"].normalizedTime = 1f;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

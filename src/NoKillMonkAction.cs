@@ -14,8 +14,4 @@ public class NoKillMonkAction : MonoBehaviour
 		// which gives 2 + 0.025*2.19 ≈ 2.05.
 		myCutoutCam.orthographicSize = 2f + (num - 0.5375f) * (num * 3.9f);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

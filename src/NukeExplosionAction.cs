@@ -72,8 +72,4 @@ public class NukeExplosionAction : MonoBehaviour
 			}
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

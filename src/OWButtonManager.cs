@@ -14,8 +14,4 @@ public class OWButtonManager : MonoBehaviour
 	public virtual void Update()
 	{
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -53,8 +53,4 @@ public class OWCageAction : MonoBehaviour
 	{
 		state = 3;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

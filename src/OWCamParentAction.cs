@@ -37,8 +37,4 @@ public class OWCamParentAction : MonoBehaviour
 		otherFollowPos = playerGO.transform.position;
 		state = 1;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -50,7 +50,6 @@ public class OWPlayerAction : MonoBehaviour
 	/// of the last play (crash sequence, spins, play count).
 	/// </summary>
 	public virtual void Start (){
-		bool test = true;
 		waitTimer = 0;
 		projectorPrefab = (GameObject)Instantiate(Resources.Load("TapProjectorBPrefab"),Vector3.zero,Quaternion.identity);
 		secondTrans = new GameObject().transform;
@@ -73,7 +72,7 @@ public class OWPlayerAction : MonoBehaviour
 		if(PlayerPrefs.GetInt("CurrentLevel")==-1){
 			GameObject[] exitGos = GameObject.FindGameObjectsWithTag("LevelExit");
 			for(int i=0;i <exitGos.Length ;i++){
-				if(exitGos[i].GetComponent<EnterExitNodeAction>().isExit ==test)
+				if(exitGos[i].GetComponent<EnterExitNodeAction>().isExit)
 					go = exitGos[i];
 			}
 		}
@@ -153,7 +152,6 @@ public class OWPlayerAction : MonoBehaviour
 	}
 	//******	
 	public virtual Vector3 CastToGround(){
-		bool test = true;
 		Vector3 clickPoint = Vector3.zero;
 		
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
@@ -166,7 +164,7 @@ public class OWPlayerAction : MonoBehaviour
 		List<RaycastResult> guiRaycastResultsList = new List<RaycastResult>();
 		EventSystem.current.RaycastAll(eventData, guiRaycastResultsList);
 		// UI hits take priority so drags over buttons do not steer the vehicle.
-		if (guiRaycastResultsList.Count == 0 && Physics.Raycast(ray, out point, 3000, mask) ==test){
+		if (guiRaycastResultsList.Count == 0 && Physics.Raycast(ray, out point, 3000, mask)){
 			setPoint = point.point;
 			setPoint.x = Mathf.Clamp(setPoint.x,worldBounds.x,worldBounds.y);
 			setPoint.z = Mathf.Clamp(setPoint.z,worldBounds.z,worldBounds.w);
@@ -222,7 +220,6 @@ public class OWPlayerAction : MonoBehaviour
 	}
 	//*******
 	public virtual void Update (){
-		bool test = true;
 		if(!OverWorldManager.cinemaing)
 			TapOrSwipe();
 		waitTimer+=1*Time.unscaledDeltaTime;
@@ -238,7 +235,7 @@ public class OWPlayerAction : MonoBehaviour
 			eventData.position =Input.mousePosition;
 			List<RaycastResult> guiRaycastResultsList = new List<RaycastResult>();
 			EventSystem.current.RaycastAll(eventData, guiRaycastResultsList);
-			if (guiRaycastResultsList.Count == 0 && Physics.Raycast(ray, out point, 3000, mask) ==test){
+			if (guiRaycastResultsList.Count == 0 && Physics.Raycast(ray, out point, 3000, mask)){
 				targetPos = point.point;
 				targetPos.x = Mathf.Clamp(targetPos.x,worldBounds.x,worldBounds.y);
 				targetPos.z = Mathf.Clamp(targetPos.z,worldBounds.z,worldBounds.w);
@@ -262,22 +259,22 @@ public class OWPlayerAction : MonoBehaviour
 					// The four characters after the prefix form the level ID used in every
 					// PlayerPrefs key.
 					var currentNodeLevelIDString = point.collider.name.Substring(11,4);
-					var unblocked = true;
+					var blocked = true;
 					var pass = false;//pass is no lives left and need to pass
-					// Here unblocked false means enterable; it becomes true again when the player
-					// has no lives for an unbeaten level.
+					// An unlocked level is blocked again when the player has no lives for it and
+					// has not beaten it.
 					if(PlayerPrefs.GetInt("LevelUnlocked"+currentNodeLevelIDString)==1){ //if level is unlocked, no blocks
-						unblocked = false;
+						blocked = false;
 						if(PlayerPrefs.GetInt("CurrentLives")<=0 && PlayerPrefs.GetInt("LevelBeaten"+currentNodeLevelIDString)==0){ //maybe blocked from lives, dummy
 							//update life text
 						LifeCountAction.UpdateLifeCount();
 						pass = true;
-						unblocked = true;
+						blocked = true;
 						}
 					}
 					// Enterable: fly to the node, lock input and open the level enter UI for this
 					// ID.
-					if(!unblocked){
+					if(!blocked){
 						//jiggle the node you hit, dummy
 						targetPos = point.collider.gameObject.transform.position;
 						targetPos.y = chopperHeight;
@@ -297,7 +294,7 @@ public class OWPlayerAction : MonoBehaviour
 					}
 					// noNoNoGO being set suppresses repeated refusal notices until that effect
 					// object is gone.
-					if(unblocked ==true && noNoNoGO == null){
+					if(blocked ==true && noNoNoGO == null){
 						noNoNoGO = Instantiate(Resources.Load("LevelNoFX"),point.collider.gameObject.transform.position,Quaternion.identity) as GameObject;
 						if(pass==true){//pass explain
 							var myGo = Instantiate(Resources.Load("GenericNoticeUI"),Vector3.zero,Quaternion.identity) as GameObject;
@@ -308,54 +305,53 @@ public class OWPlayerAction : MonoBehaviour
 							myGo.SendMessage("SetText",textype,SendMessageOptions.DontRequireReceiver);
 						}
 						if(!pass){//unlock explain
-							var myGo32 = Instantiate(Resources.Load("GenericNoticeUI"),Vector3.zero,Quaternion.identity) as GameObject;
+							var unlockNotice = Instantiate(Resources.Load("GenericNoticeUI"),Vector3.zero,Quaternion.identity) as GameObject;
 							var result ="To  unlock  this  level,  you  must  ";
 							LevelNodeAction lno = point.collider.transform.GetComponent<LevelNodeAction>();
-							LevelNodeAction lno2 = lno.GetComponent<LevelNodeAction>();
 							// Unknown condition strings add an empty bullet.
-							for(var j=0;j <lno2.unlockConditions.Length;j++){
+							for(var j=0;j <lno.unlockConditions.Length;j++){
 									result+="\n•";
-									if(lno2.unlockConditions[j]== "win"){
+									if(lno.unlockConditions[j]== "win"){
 										result+="win";
 									}
-									if(lno2.unlockConditions[j]== "lose"){
+									if(lno.unlockConditions[j]== "lose"){
 										result+="????";
 									}
-									if(lno2.unlockConditions[j]== "allmonkey"){
+									if(lno.unlockConditions[j]== "allmonkey"){
 										result+="defeat  all  monkeys";
 									}
-									if(lno2.unlockConditions[j]== "allbanana"){
+									if(lno.unlockConditions[j]== "allbanana"){
 										result+="save  all  the  bananas";
 									}
-									if(lno2.unlockConditions[j]== "perfectbanana"){
+									if(lno.unlockConditions[j]== "perfectbanana"){
 										result+="keep  all  bananas  untouched";
 									}
-									if(lno2.unlockConditions[j]== "highaccuracy"){
+									if(lno.unlockConditions[j]== "highaccuracy"){
 										result+="have  high  accuracy  (75%)";
 									}
-									if(lno2.unlockConditions[j]== "nocrate"){
+									if(lno.unlockConditions[j]== "nocrate"){
 										result+="don't  use  any  crates";
 									}
-									if(lno2.unlockConditions[j]== "targetscore"){
+									if(lno.unlockConditions[j]== "targetscore"){
 										result+="get  a  high  score";
 									}
-									if(lno2.unlockConditions[j]== "stretchscore"){
+									if(lno.unlockConditions[j]== "stretchscore"){
 										result+="get  the  stretch  score";
 									}
-									if(lno2.unlockConditions[j]== "levelsecret1"){
+									if(lno.unlockConditions[j]== "levelsecret1"){
 										result+="find  a  level  secret";
 									}
-									if(lno2.unlockConditions[j]== "levelsecret2"){
+									if(lno.unlockConditions[j]== "levelsecret2"){
 										result+="find  another  level  secret";
 									}
-									if(lno2.unlockConditions[j]== "levelsecret3"){
+									if(lno.unlockConditions[j]== "levelsecret3"){
 										result+="find  YET  ANOTHER  level  secret";
 									}
 									result+="•";
 								}
 							result+="\n ...in  the previous  level!";
 							result = result.ToUpper();
-							myGo32.SendMessage("SetText",result,SendMessageOptions.DontRequireReceiver);
+							unlockNotice.SendMessage("SetText",result,SendMessageOptions.DontRequireReceiver);
 						}
 						
 					}
@@ -383,18 +379,18 @@ public class OWPlayerAction : MonoBehaviour
 					// Only 0 and 1 show the locked world notice.
 					if(unblocked !=2 && unblocked !=-1 && unblocked !=3 && noNoNoGO == null){
 						noNoNoGO = Instantiate(Resources.Load("LevelNoFX"),point.collider.gameObject.transform.position,Quaternion.identity) as GameObject;
-						var myGo11 = Instantiate(Resources.Load("GenericNoticeUI"),Vector3.zero,Quaternion.identity) as GameObject;
+						var worldLockedNotice = Instantiate(Resources.Load("GenericNoticeUI"),Vector3.zero,Quaternion.identity) as GameObject;
 						var textType = "...";
-						int bananasInWorld = (int)GameManager.worldBananasNeeded[PlayerPrefs.GetInt("CurrentWorld")];
+						int percentNeeded = (int)GameManager.worldBananasNeeded[PlayerPrefs.GetInt("CurrentWorld")];
 						int levInWorld = PlayerPrefs.GetInt("CurrentWorld")*100;
 						// Example: world 2 with worldBananasNeeded 40 gives 200*0.40 = 80; the
 						// 0.001 guards the int cast against float round-down.
-						int bananasNeeded = (int)((levInWorld*(bananasInWorld*0.01f))+0.001f);
+						int bananasNeeded = (int)((levInWorld*(percentNeeded*0.01f))+0.001f);
 						if(unblocked==0)
 							textType = "WORLD  LOCKED! \nYou  must  WIN  more  levels  and  collect  "+bananasNeeded+"  BANANAS  to  continue  to  the  next  world! \nGood  luck!";
 						if(unblocked==1)
 							textType = "WORLD  STILL  LOCKED! \nYou  must  collect  "+bananasNeeded+"  BANANAS  to  continue  to  the  next  world! \nGood  luck!";
-						myGo11.SendMessage("SetText",textType,SendMessageOptions.DontRequireReceiver);
+						worldLockedNotice.SendMessage("SetText",textType,SendMessageOptions.DontRequireReceiver);
 					}
 					// 2 and -1 fly to the node; arrival in state 1 then switches to state 5.
 					if(unblocked ==2 || unblocked ==-1){
@@ -516,18 +512,17 @@ public class OWPlayerAction : MonoBehaviour
 				irisGO.transform.localScale = new Vector3(1,1,1);
 				if(irisAnim.isPlaying == false){
 					//load up the next level if it's done zoomint at ya
-					var testme = 0;
-					testme = PlayerPrefs.GetInt("CurrentWorld");
+					var world = PlayerPrefs.GetInt("CurrentWorld");
 					// Exit moves to the next world and spawns on its entry node (-2); entry goes
 					// back and spawns on the exit node (-1).
 					if(wasExitNode ==true){
-						testme+=1;
-						PlayerPrefs.SetInt("CurrentWorld",testme);
+						world+=1;
+						PlayerPrefs.SetInt("CurrentWorld",world);
 						PlayerPrefs.SetInt("CurrentLevel",-2);
 					}
 					if(wasExitNode ==false){
-						testme-=1;
-						PlayerPrefs.SetInt("CurrentWorld",testme);
+						world-=1;
+						PlayerPrefs.SetInt("CurrentWorld",world);
 						PlayerPrefs.SetInt("CurrentLevel",-1);
 					}
 					PlayerPrefs.Save();
@@ -537,9 +532,9 @@ public class OWPlayerAction : MonoBehaviour
 					Time.timeScale = 0;
 					// World numbers below 10 are zero padded: world 3 loads "Overworld03".
 					if(PlayerPrefs.GetInt("CurrentWorld")<10)
-						Application.LoadLevel("Overworld0"+testme);
+						Application.LoadLevel("Overworld0"+world);
 					if(PlayerPrefs.GetInt("CurrentWorld")>=10)
-						Application.LoadLevel("Overworld"+testme);
+						Application.LoadLevel("Overworld"+world);
 				}	
 			}
 		}

@@ -38,8 +38,4 @@ public class OptionButtonAction : MonoBehaviour
 			
 		}
 	}
-
-	public virtual void Main ()
-	{
-	}
 }

@@ -36,8 +36,4 @@ public class OptionsParentAction : MonoBehaviour
 			
 		}
 	}
-
-	public virtual void Main ()
-	{
-	}
 }

@@ -31,8 +31,4 @@ public class RenderGrabber : MonoBehaviour {
     }
   }
 
-  public virtual void Main() {
-    
-  }
-
 }

@@ -14,9 +14,8 @@ public class TitleMonkeyAction : MonoBehaviour {
 		GetComponent<Animation>()["Dance"].normalizedTime = 0.94f;
 		initialHeight = transform.position.y;
 		// Starts 5 units below its resting height so that state 3 can raise it back.
-		float temp28 = transform.position.y-5;
 		Vector3 tempPos =  transform.position;
-		tempPos.y = temp28;
+		tempPos.y = transform.position.y-5;
 		transform.position = tempPos ;
 		myCollider = (CapsuleCollider) GetComponent(typeof(CapsuleCollider));
 	}
@@ -34,10 +33,9 @@ public class TitleMonkeyAction : MonoBehaviour {
 		if (state == 2) {
 			// Two bobs of height 2 over one hit cycle, returning to initialHeight at 0 and 1
 			// normalized time.
-			var temp31 =Mathf.Sin(GetComponent<Animation>()["Hit"].normalizedTime*Mathf.PI*2)*2+initialHeight;
-			Vector3 tempPos2 =  transform.position;
-			tempPos2.y = temp31;
-			transform.position = tempPos2 ;
+			Vector3 tempPos =  transform.position;
+			tempPos.y = Mathf.Sin(GetComponent<Animation>()["Hit"].normalizedTime*Mathf.PI*2)*2+initialHeight;
+			transform.position = tempPos ;
 		}
 		
 		if (state == 3) {//rise fron below
@@ -45,16 +43,14 @@ public class TitleMonkeyAction : MonoBehaviour {
 			// settles on initialHeight.
 			lerpFactor += 3*Time.deltaTime;
 			if (lerpFactor < 1) {
-				var temp32 =Mathf.Lerp(initialHeight-5, initialHeight, lerpFactor);
-				var tempPos3 =transform.position;
-				tempPos3.y = temp32;
-				transform.position = tempPos3 ;
+				var tempPos =transform.position;
+				tempPos.y = Mathf.Lerp(initialHeight-5, initialHeight, lerpFactor);
+				transform.position = tempPos ;
 			}
 			if (lerpFactor >= 1) {
-				var temp33  =DdFn.JiggleLerp(initialHeight+1,initialHeight-1, initialHeight, lerpFactor, 2, 0.50f);
-				var tempPos4 =transform.position;
-				tempPos4.y = temp33;
-				transform.position = tempPos4 ;
+				var tempPos =transform.position;
+				tempPos.y = DdFn.JiggleLerp(initialHeight+1,initialHeight-1, initialHeight, lerpFactor, 2, 0.50f);
+				transform.position = tempPos ;
 			}
 		}
 	}
@@ -75,11 +71,6 @@ public class TitleMonkeyAction : MonoBehaviour {
 		DdFn.PlayAnySound("AngryMonkeyI", 2f, 1.0f); //sound
 		if (TitleScreenAction.chimpyIntroAudioSrcA != null) DdFn.FadeSound(TitleScreenAction.chimpyIntroAudioSrcA, 1, 1); //quieten
 		if (TitleScreenAction.chimpyIntroAudioSrcB != null) DdFn.FadeSound(TitleScreenAction.chimpyIntroAudioSrcB, 1, 0); //quieten
-
-	}
-
-	public virtual void Main () {
-
 
 	}
 }

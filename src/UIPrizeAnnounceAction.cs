@@ -67,19 +67,19 @@ public class UIPrizeAnnounceAction : MonoBehaviour {
 				
 				
 				if(itemInstantEffect == false){
-					bool foundJunk = false;
+					bool foundEmptySlot = false;
 					// Seven stored item slots; a slot holding -1 counts as empty and takes the
 					// prize.
 					for(int i = 0; i < 7; i++){
 						if(PlayerPrefs.GetInt("ItemID" + i) == -1){
-							foundJunk = true;
+							foundEmptySlot = true;
 							PlayerPrefs.SetInt("ItemID" + i,thisItemID);
 							PlayerPrefs.SetInt("ItemAmount" + i,thisItemAmount);
 							break;
 						}
 					}
 					
-					if(foundJunk == true){
+					if(foundEmptySlot == true){
 						animation.Play("UIPrizeAnnounce");
 						animation["UIPrizeAnnounce"].speed = 0.001f;
 						// Setting 0.99 and then running state 7 plays the announce backwards as
@@ -95,7 +95,7 @@ public class UIPrizeAnnounceAction : MonoBehaviour {
 					
 					// All slots are full, so the trash prompt opens and the player must toss the
 					// prize.
-					if(foundJunk == false){
+					if(foundEmptySlot == false){
 						print ("found empty space??");
 						state = 2;
 						PauseItemAction.noTouchie = false;

@@ -109,12 +109,11 @@ public class UISpinnerAction : MonoBehaviour {
 	/// skipped.
 	/// </summary>
 	public virtual int DeterminePrize () {
-		bool isPro = true;
 		int prize =  5;
 		tempAmount = -1;
 		randomRoll =Random. Range(0,100);
 		
-		bool isOutOfLives = true;
+		bool rollPrizeTable = true;
 		
 		if (PlayerPrefs.GetInt("CurrentLives") <= 0 && Random.Range(0,100) < 60) {
 			if (Random.Range(0,100) < 70) {
@@ -125,9 +124,9 @@ public class UISpinnerAction : MonoBehaviour {
 				prize = 23;
 				GameManager.AddLives(3);
 			}
-			isOutOfLives = false;
+			rollPrizeTable = false;
 		}
-		if (isOutOfLives ==true) {
+		if (rollPrizeTable ==true) {
 			// Rolls 0 to 74 (75%) give common prizes: 70% currency, of which 90% is one of five
 			// amounts with a 1 in 4 chance of being doubled, for example choice 1 gives 30 or 60.
 			if (randomRoll < 75) {
@@ -136,7 +135,6 @@ public class UISpinnerAction : MonoBehaviour {
 					subSubRandomRoll= Random.Range(0,100);
 					if (subSubRandomRoll < 90) {
 						int choice = Random.Range(1,6);
-						int tempNum = 0;
 						
 						int multi = 1;
 						if (Random.Range(0,4) == 0) multi = 2; //chance of2x
@@ -144,24 +142,19 @@ public class UISpinnerAction : MonoBehaviour {
 						switch (choice) {
 							
 						case 1: 
-							tempNum = (30*multi);
-							tempAmount  = tempNum;
+							tempAmount = 30*multi;
 							break;
 						case 2: 
-							tempNum = (5*multi);
-							tempAmount  = tempNum;
+							tempAmount = 5*multi;
 							break;
 						case 3: 
-							tempNum = (10*multi);
-							tempAmount  = tempNum;
+							tempAmount = 10*multi;
 							break;
 						case 4: 
-							tempNum = (8*multi);
-							tempAmount  = tempNum;
+							tempAmount = 8*multi;
 							break;
 						case 5: 
-							tempNum = (5*multi);
-							tempAmount  = tempNum;
+							tempAmount = 5*multi;
 							break;
 						}
 						prize = choice;
@@ -193,15 +186,14 @@ public class UISpinnerAction : MonoBehaviour {
 						prize = 22;
 						GameManager.AddLives(1);
 					}
-					if (GameManager.isProMode ==isPro) {
+					if (GameManager.isProMode) {
 						prize = 5;
-						var temp = 15;
-						tempAmount =temp;
+						tempAmount =15;
 					}
 				}
 				if (subRandomRoll >= 66) {
 					if (!GameManager.isProMode)prize = 27;
-					if (GameManager.isProMode ==isPro) prize = 20;
+					if (GameManager.isProMode) prize = 20;
 				}
 			}
 			// Rolls 95 to 99 (5%) draw 1 to 3 evenly, since the upper bound of 4 is excluded.
@@ -216,7 +208,7 @@ public class UISpinnerAction : MonoBehaviour {
 						prize = 23;
 						GameManager.AddLives(3);
 					}
-					if (GameManager.isProMode == isPro) {
+					if (GameManager.isProMode) {
 						prize = 26;
 						GameManager.AddSpins(3);
 					}
@@ -228,7 +220,7 @@ public class UISpinnerAction : MonoBehaviour {
 						GameManager.AddLives(1);
 						InfiniteLivesManager.SetHILFromNow(60f);
 					}
-					if (GameManager.isProMode ==isPro) {
+					if (GameManager.isProMode) {
 						prize = 6;
 						tempAmount = 2;
 					}
@@ -262,9 +254,5 @@ public class UISpinnerAction : MonoBehaviour {
 			state = 2;
 			}
 		OverWorldManager.RemoveCages();
-	}
-
-	public virtual void Main () {
-
 	}
 }

@@ -165,8 +165,4 @@ public class UISpinnerDotAction : MonoBehaviour {
 	public virtual void FreezeSelf() {
 		state = -1;
 	}
-
-	public virtual void Main () {
-
-	}
 }

@@ -39,13 +39,9 @@ public class UISpinnerOW : MonoBehaviour {
 	/// Red when no spins are left, yellow otherwise.
 	/// </summary>
 	public virtual void UpdateSpinText () {
-		int temp17 = PlayerPrefs.GetInt("CurrentSpins");
-		if (temp17 <= 0) spinCountText.color = new Color(0.96f, 0.019f, 0.019f, 1f); //red
-		if (temp17 > 0) spinCountText.color = new Color(0.98f, 0.831f, 0.305f, 1f); //yellow
-		spinCountText.text =  "x"+temp17 ;
-	}
-
-	public virtual void Main () {
-
+		int spins = PlayerPrefs.GetInt("CurrentSpins");
+		if (spins <= 0) spinCountText.color = new Color(0.96f, 0.019f, 0.019f, 1f); //red
+		if (spins > 0) spinCountText.color = new Color(0.98f, 0.831f, 0.305f, 1f); //yellow
+		spinCountText.text =  "x"+spins ;
 	}
 }

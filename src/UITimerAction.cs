@@ -12,9 +12,4 @@ public class UITimerAction : MonoBehaviour {
 	public  void LateUpdate () {
 
 	}
-
-	public virtual void Main () {
-
-
-	}
 }

@@ -13,8 +13,4 @@ public class UIVersionNumber : MonoBehaviour {
 	
 	public  void Update () {
 	}
-
-	public virtual void Main () {
-
-	}
 }

@@ -38,9 +38,4 @@ public class UIWinAction : MonoBehaviour {
 			}
 		}
 	}
-	
-	public virtual void Main () {
-
-
-	}
 }
