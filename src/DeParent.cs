@@ -7,10 +7,6 @@ public class DeParent : MonoBehaviour
 	public float unparentTime;
 	private float temp;
 
-    public DeParent()
-    {
-    }
-
     public virtual void Start() {
     }
     

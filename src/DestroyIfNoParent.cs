@@ -5,10 +5,6 @@ using UnityEngine;
 public class DestroyIfNoParent : MonoBehaviour 
 {
 
-    public DestroyIfNoParent()
-    {
-    }
-
     public virtual void Start() {
     }
     

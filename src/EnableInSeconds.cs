@@ -4,9 +4,6 @@ using UnityEngine;
 [Serializable]
 public class EnableInSeconds : MonoBehaviour
 {
-    public EnableInSeconds()
-    {
-    }
 
     /// <summary>
     /// Start and Update are empty, so this component has no effect.

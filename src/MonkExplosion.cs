@@ -10,10 +10,6 @@ public class MonkExplosion : MonoBehaviour
 	private bool didHitAThing;
 	private bool isCocoExplosion;
 
-	public MonkExplosion()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		// The sound is delayed by up to 0.1 s so that simultaneous explosions do not play in

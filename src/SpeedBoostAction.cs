@@ -18,7 +18,7 @@ public class SpeedBoostAction : MonoBehaviour {
 	Color hitColor;
 	Transform tempTrans; //used for placing trails
 
-	public new virtual void Start(){
+	public virtual void Start(){
 		// Random 0..1 s added to the hold time so arrows hit together do not all flip back in the
 		// same frame.
 		extraTimer = Random.Range(0f,1f);
@@ -71,7 +71,7 @@ public class SpeedBoostAction : MonoBehaviour {
 		hitColor = new Vector4(0.75f,0.3f,0,1);
 	}
 	
-	public new virtual void Update () {
+	public virtual void Update () {
 		texOffsetA.x += 1*speedBoost*Time.deltaTime;
 		GetComponent<Renderer>().materials[0].SetTextureOffset("_MainTex",texOffsetA);
 		
@@ -139,7 +139,7 @@ public class SpeedBoostAction : MonoBehaviour {
 		
 	}
 	
-	public new virtual void OnTriggerEnter( Collider other  ){
+	public virtual void OnTriggerEnter( Collider other  ){
 	
 		//MONKEY TAKE BOOST
 		var arrowType = other.gameObject.name;
@@ -186,7 +186,7 @@ public class SpeedBoostAction : MonoBehaviour {
 	
 	}
 	
-	public new virtual void ApplyDamage( Vector4 damage  ){
+	public virtual void ApplyDamage( Vector4 damage  ){
 	
 		if(state == 0){
 			DdFn.PlayAnySound("SpeedTurn",Random.Range(0.5f,0.8f),1);

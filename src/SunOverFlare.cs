@@ -16,11 +16,11 @@ public class SunOverFlare : MonoBehaviour {
 		touchGainMultiplier = 1;
 	}
 	
-	public new virtual void Start(){
+	public virtual void Start(){
 		if(isMoon == true) moonFactor = 3;
 	}
 	
-	public new virtual void Update () {
+	public virtual void Update () {
 	
 		var layerMask = 1 << 13;
 		layerMask |= 1 << 14;
@@ -62,7 +62,7 @@ public class SunOverFlare : MonoBehaviour {
 		}
 	}
 	
-	public new virtual void ApplyTouch(Vector4 tch){
+	public virtual void ApplyTouch(Vector4 tch){
 		if(GameManager.maxSunBrightness <= 2) return; //ignore touch for 2 not so bright semis
 		isTouched = true;
 		touchGainMultiplier = 0.2f; //set to low

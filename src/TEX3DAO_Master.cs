@@ -8,5 +8,5 @@ public class TEX3DAO_Master : MonoBehaviour {
 	public float castDist = 1;
 	public Texture3D tex3D;
 	
-	public new virtual void Start(){ }
+	public virtual void Start(){ }
 }

@@ -7,17 +7,14 @@ public class TapProjectorAction : MonoBehaviour {
 	public Color ringColor;
 	GameObject playerGO;
 	public bool isProjector = false;
-		
-	public TapProjectorAction(){
-	}
 	
-	public new virtual void Start(){
+	public virtual void Start(){
 		myAnim = GetComponent(typeof(Animation)) as Animation;
 		this.transform.Rotate(new Vector3(90,0,0),Space.World);
 		playerGO = GameObject.Find("OWPlayer");
 	}
 	
-	public new virtual void OnEnable(){
+	public virtual void OnEnable(){
 		// OnEnable also runs before Start on first activation, when myAnim is still null, so that
 		// first enable plays nothing.
 		if(myAnim != null){
@@ -40,7 +37,7 @@ public class TapProjectorAction : MonoBehaviour {
 		}
 	}
 	
-	public new virtual void Update(){
+	public virtual void Update(){
 		if(myAnim.isPlaying == false) this.gameObject.SetActive(false);
 		else{
 			if(isProjector == true){

@@ -5,11 +5,8 @@ public class TestGUI : MonoBehaviour {
 	
 	public float timer;
 	public float fps;
-	
-	public TestGUI() {
-	}
 
-	public new virtual void OnGUI(){
+	public virtual void OnGUI(){
 		// Fixed step per OnGUI call, not per second, so refresh rate depends on GUI event count.
 		timer += 0.002f;
 		if(timer > 0.2f){

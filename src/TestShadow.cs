@@ -2,12 +2,9 @@ using UnityEngine;
 [System.Serializable]
 public class TestShadow : MonoBehaviour {
 	
-	public TestShadow(){
+	public virtual void Start(){
 	}
 	
-	public new virtual void Start(){
-	}
-	
-	public new virtual void Update(){
+	public virtual void Update(){
 	}
 }

@@ -6,14 +6,11 @@ public class TextCurItemAction : MonoBehaviour {
 
 	UnityEngine.UI.Text texty;
 
-	public TextCurItemAction() {
-	}
-
-	public new virtual void Start() {
+	public virtual void Start() {
 		// Cached reference; Update does not change the text.
 		texty = GetComponent(typeof(UnityEngine.UI.Text)) as UnityEngine.UI.Text;
 	}
 
-	public new virtual void Update() {
+	public virtual void Update() {
 	}
 }

@@ -6,14 +6,11 @@ public class TextTimerAction : MonoBehaviour {
 	
 	UnityEngine.UI.Text texty;
 	
-	public TextTimerAction() {
-	}
-	
-	public new virtual void Start() {
+	public virtual void Start() {
 		texty = GetComponent(typeof(UnityEngine.UI.Text)) as UnityEngine.UI.Text;
 	}
 	
-	public new virtual void Update() {
+	public virtual void Update() {
 		// Adding 0.499 before rounding makes it round up, e.g. 9.2 shows 10.
 		texty.text = ""+Mathf.RoundToInt(GameManager.matchTimer+0.499f);
 		
