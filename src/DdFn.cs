@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 public static class DdFn
 {
@@ -164,7 +162,6 @@ public static class DdFn
 	/// parsed, e.g. "Level12" gives 12. No trailing digit gives -1, and an empty string gives 0.
 	/// </summary>
 	public static int GuessIntExtension(string inputString) {
-		bool loopGo = true;
 		string numString = null;
 		int nS = 0;
 		int returnInt = 0;
@@ -172,7 +169,7 @@ public static class DdFn
 			numString = inputString;
 			numString = numString.Substring(numString.Length - (i+1));
 			bool wasInt = Int32.TryParse(numString, out nS);
-			if (wasInt == loopGo) {
+			if (wasInt) {
 				returnInt = nS;
 			} else {
 				if (i == 0) {
@@ -322,7 +319,7 @@ public static class DdFn
 		if (Application.isEditor) {
 			float benchDiff = (Time.realtimeSinceStartup - benchStart)*1000;
 			benchDiff *= mult;
-			MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("benchmark ", customName), ": "), benchDiff.ToString("f6")));
+			MonoBehaviour.print("benchmark " + customName + ": " + benchDiff.ToString("f6"));
 		}
     }
 

@@ -29,7 +29,6 @@ public class GetMPPButtonAction : MonoBehaviour {
 		}
 	}
 	void Update () {
-		var pro = true;
 		// Unscaled time keeps the check running while timeScale is zero, such as on a pause
 		// screen.
 		timer += 1*Time.unscaledDeltaTime;
@@ -37,7 +36,7 @@ public class GetMPPButtonAction : MonoBehaviour {
 		{
 			//do this once per second, for efficiency
 			
-			if(GameManager.isProMode == pro && !switchedToPro)
+			if(GameManager.isProMode && !switchedToPro)
 			{
 				//switched to pro, remove this button
 				myButton.enabled = false;

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
-using Boo.Lang;
 
 [Serializable]
 public class MonkCoconutControl : MonoBehaviour
@@ -78,7 +76,7 @@ public class MonkCoconutControl : MonoBehaviour
 		{
 			// Firing sounds are muted for the first two seconds after a level loads. The clip name
 			// is the prefix plus the type number, for example "FireCoconut3".
-			DdFn.PlayAnySound(Boo.Lang.Runtime.RuntimeServices.op_Addition("FireCoconut", coconutType), 0.75f, UnityEngine.Random.Range(0.95f, 1.2f));
+			DdFn.PlayAnySound("FireCoconut" + coconutType, 0.75f, UnityEngine.Random.Range(0.95f, 1.2f));
 		}
 	}
 
@@ -150,7 +148,7 @@ public class MonkCoconutControl : MonoBehaviour
 						// was hit, found within a radius of 100.
 						Collider[] allTargets = UnityEngine.Physics.OverlapSphere(transform.position, 100f);
 						int monkeyCounter = 0;
-						for (int c = 0; c < Extensions.get_length((System.Array)allTargets); c++)
+						for (int c = 0; c < allTargets.Length; c++)
 						{
 							// The monkeyCounter <= 9 check keeps writes inside the ten-slot
 							// bounceList.
@@ -172,7 +170,7 @@ public class MonkCoconutControl : MonoBehaviour
 						}
 						else
 						{
-							GameObject newCoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition("BrokonutPrefab", (object)coconutType)), transform.position, transform.rotation) as GameObject;
+							GameObject newCoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("BrokonutPrefab" + coconutType), transform.position, transform.rotation) as GameObject;
 							newCoco.transform.localScale = transform.localScale;
 							UnityEngine.Object.Destroy(gameObject);
 						}
@@ -190,7 +188,7 @@ public class MonkCoconutControl : MonoBehaviour
 				{
 					if (hit.collider.tag != "Monkey" && coconutType == 4)
 					{
-						GameObject electroObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition("BrokonutPrefab", (object)coconutType)), transform.position, transform.rotation) as GameObject;
+						GameObject electroObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("BrokonutPrefab" + coconutType), transform.position, transform.rotation) as GameObject;
 						electroObject.transform.localScale = transform.localScale;
 						UnityEngine.Object.Destroy(gameObject);
 					}
@@ -202,7 +200,7 @@ public class MonkCoconutControl : MonoBehaviour
 						GameObject brokenCoco;
 						if (!isTitleScreenScene)
 						{
-							brokenCoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition("BrokonutPrefab", (object)coconutType)), transform.position, transform.rotation) as GameObject;
+							brokenCoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("BrokonutPrefab" + coconutType), transform.position, transform.rotation) as GameObject;
 						}
 						else
 						{
@@ -335,7 +333,7 @@ public class MonkCoconutControl : MonoBehaviour
 					currentBounces--;
 					if (currentBounces <= 0)
 					{
-						GameObject newCoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition("BrokonutPrefab", (object)coconutType)), transform.position, transform.rotation) as GameObject;
+						GameObject newCoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("BrokonutPrefab" + coconutType), transform.position, transform.rotation) as GameObject;
 						newCoco.transform.localScale = transform.localScale;
 						if (electronutSound != null)
 						{
@@ -349,7 +347,7 @@ public class MonkCoconutControl : MonoBehaviour
 			}
 			else
 			{
-				GameObject newCoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition("BrokonutPrefab", (object)coconutType)), transform.position, transform.rotation) as GameObject;
+				GameObject newCoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("BrokonutPrefab" + coconutType), transform.position, transform.rotation) as GameObject;
 				newCoco.transform.localScale = transform.localScale;
 				UnityEngine.Object.Destroy(gameObject);
 			}
@@ -359,7 +357,7 @@ public class MonkCoconutControl : MonoBehaviour
 		{
 			GameObject lascoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashLargePrefab"), transform.position, transform.rotation) as GameObject;
 			lascoco.transform.localScale = transform.localScale;
-			GameObject newCoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition("BrokonutPrefab", (object)coconutType)), transform.position, transform.rotation) as GameObject;
+			GameObject newCoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("BrokonutPrefab" + coconutType), transform.position, transform.rotation) as GameObject;
 			newCoco.transform.localScale = transform.localScale;
 			// This requires at least two children. They are detached and linger for 1.5 s, so
 			// their effects outlive the coconut.
@@ -402,7 +400,7 @@ public class MonkCoconutControl : MonoBehaviour
 			// Everything within radius 1 takes damage, including whatever was struck directly.
 			// That object is therefore also damaged by the send above.
 			Collider[] targetColliders = UnityEngine.Physics.OverlapSphere(transform.position, 1f);
-			for (int i = 0; i < Extensions.get_length((System.Array)targetColliders); i++)
+			for (int i = 0; i < targetColliders.Length; i++)
 			{
 				// Impact effects spawn once, at the first contact point, and do not repeat per
 				// collider.

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
-using Boo.Lang;
 
 [Serializable]
 public class MonkExplosion : MonoBehaviour
@@ -27,7 +25,7 @@ public class MonkExplosion : MonoBehaviour
 		// sphere is centered there.
 		transform.position = transform.position - transform.forward * 0.5f;
 		Collider[] col = UnityEngine.Physics.OverlapSphere(transform.position, 2f);
-		for (int i = 0; i < Extensions.get_length((System.Array)col); i++)
+		for (int i = 0; i < col.Length; i++)
 		{
 			// didHitAThing is reset for every collider, so after the loop it reflects only the
 			// last one.

@@ -278,19 +278,18 @@ public class MonkPlayerControl : MonoBehaviour
 
 	public virtual bool FireInputControl()
 	{
-		bool isNotEmptyAmmo = true;
 		bool returnA = false;
 		// Firing needs fireRecover at or below zero; a shot resets it to 1, so the table entry for
 		// the current type sets the rate of fire.
 		if (!GameManager.disableCoconuts && !(MonkPlayerControl.fireRecover > 0f))
 		{
-			if (MonkPlayerControl.currentCoconut != 1 && InputPlus.GetMouseButtonDown(0) == isNotEmptyAmmo)
+			if (MonkPlayerControl.currentCoconut != 1 && InputPlus.GetMouseButtonDown(0))
 			{
 				MonkPlayerControl.fireRecover = 1f;
 				returnA = true;
 			}
 			// Hold to fire
-			if (MonkPlayerControl.currentCoconut == 1 && InputPlus.GetMouseButton(0) == isNotEmptyAmmo)
+			if (MonkPlayerControl.currentCoconut == 1 && InputPlus.GetMouseButton(0))
 			{
 				MonkPlayerControl.fireRecover = 1f;
 				returnA = true;

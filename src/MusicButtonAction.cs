@@ -23,9 +23,8 @@ public class MusicButtonAction : MonoBehaviour
 
 	public virtual void PressMe()
 	{
-		bool flag = true;
 		// Stop first so the jiggle restarts from the start on rapid presses.
-		if (gameObject.animation.isPlaying == flag)
+		if (gameObject.animation.isPlaying)
 		{
 			gameObject.animation.Stop();
 		}

@@ -17,8 +17,7 @@ public class RenderGrabber : MonoBehaviour {
   }
 
   public virtual void OnPostRender() {
-    bool g = true;
-    if(grab == g) {
+    if(grab) {
       Debug.Log("grab go yeah!");
       Texture2D tex = new Texture2D(128, 128);
       // Screen coordinates start bottom-left, so this copies the lower-left corner.

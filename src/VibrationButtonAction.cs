@@ -28,8 +28,7 @@ public class VibrationButtonAction : MonoBehaviour {
 
 	public void PressMe () {
 
-		bool true1 = true;
-		if (this.animation.isPlaying == true1) this.animation.Stop();
+		if (this.animation.isPlaying) this.animation.Stop();
 		DdFn.PlayAnySound("UIButtonPress", 0.7f, 1);
 		this.animation.Play("SoundButtonJiggle");
 

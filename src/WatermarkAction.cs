@@ -43,7 +43,6 @@ public class WatermarkAction : MonoBehaviour {
 	// Update is called once per frame
 	public void LateUpdate () {
 
-		bool true1 = true;
 
 		if (state == 1){
 			if (PlayerPrefs.GetInt("GotMonkeyPopPlus") == 1) {
@@ -150,8 +149,8 @@ public class WatermarkAction : MonoBehaviour {
 
 			// Keeps ticking after the crop; it only matters while a resize is scheduled.
 			screenCapTimer -= 1f * Time.unscaledDeltaTime;
-			if (screenCapTimer < 0 && scheduledScreenCapResize == true1) {
-				if (File.Exists(screenCapPath + ".jpg") == true1) {
+			if (screenCapTimer < 0 && scheduledScreenCapResize) {
+				if (File.Exists(screenCapPath + ".jpg")) {
 					print("cropping screencap!");
 					Texture2D screenCapTex = null;
 					byte[] fileData = null;

@@ -1,13 +1,12 @@
 namespace CompilerGenerated
 {
-	using @System;
+	using System;
 	using System.Threading;
-	using Boo.Lang;
 
 	[Serializable]
 	internal sealed class ThreadDataInvoker
 	{
-		protected ThreadDataCallback target;
+		private ThreadDataCallback target;
 
 		public ThreadDataInvoker(ThreadDataCallback from)
 		{
@@ -16,11 +15,7 @@ namespace CompilerGenerated
 
 		public void Invoke(object message)
 		{
-			ThreadDataCallback callback = target;
-			object data = message;
-			// Arguments not already ThreadData go through Boo's runtime coercion before the cast.
-			if (!(message is ThreadData)) data = Boo.Lang.Runtime.RuntimeServices.Coerce(data, typeof(ThreadData));
-			callback((ThreadData)data);
+			target((ThreadData)message);
 		}
 
 		/// <summary>
@@ -28,7 +23,7 @@ namespace CompilerGenerated
 		/// </summary>
 		public static ParameterizedThreadStart Adapt(ThreadDataCallback from)
 		{
-			return new ParameterizedThreadStart(new CompilerGenerated.ThreadDataInvoker(from).Invoke);
+			return new ParameterizedThreadStart(new ThreadDataInvoker(from).Invoke);
 		}
 	}
 }

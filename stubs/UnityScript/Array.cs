@@ -1,4 +1,4 @@
-// Stand-in for the UnityScript runtime: its dynamic Array and the length extension.
+// Stand-in for the UnityScript runtime: its dynamic Array.
 using System.Collections.Generic;
 
 namespace UnityScript.Lang
@@ -13,10 +13,5 @@ namespace UnityScript.Lang
 			for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
 			return a;
 		}
-	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array a) { return a.Length; }
 	}
 }
