@@ -72,7 +72,7 @@ public class MonkCoconutControl : MonoBehaviour
 			((MeshFilter)transform.GetComponent(typeof(MeshFilter))).mesh = ((Mesh)UnityEngine.Resources.Load("Coconut_LOD0", typeof(Mesh)));
 			renderer.material = ((Material)UnityEngine.Resources.Load("MatCcnt0HD", typeof(Material)));
 		}
-		else if (!(Time.timeSinceLevelLoad <= 2f))
+		else if (Time.timeSinceLevelLoad > 2f)
 		{
 			// Firing sounds are muted for the first two seconds after a level loads. The clip name
 			// is the prefix plus the type number, for example "FireCoconut3".
@@ -368,7 +368,7 @@ public class MonkCoconutControl : MonoBehaviour
 		}
 		if (isTitleScreenScene == true)
 		{
-			if (!(transform.position.z <= 3f))
+			if (transform.position.z > 3f)
 			{
 				Vector3 titleScale = transform.localScale;
 				// Beyond z = 3 on the title screen, the coconut shrinks by 1.25 per second down to

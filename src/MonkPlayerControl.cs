@@ -54,7 +54,7 @@ public class MonkPlayerControl : MonoBehaviour
 		// On prend le singe le plus proche du point d'échappement.
 		float tempScore = 99999.9f;
 		GameObject bestMonkey = null;
-		Vector3 result = Vector3.zero;
+		Vector3 leadOffset = Vector3.zero;
 
 		for (int i = 0; i < monkeys.Length; i++)
 		{
@@ -63,12 +63,12 @@ public class MonkPlayerControl : MonoBehaviour
 
 			// States 9 and 10 and the spared monkey type are never targeted.
 			if (monkeyAction.state != 9 && monkeyAction.state != 10 &&
-			    !(dist >= tempScore) && 
+			    dist < tempScore && 
 			    monkeyAction.monkeyType != GameManager.spareThisMonkey)
 			{
 				tempScore = dist;
 				bestMonkey = monkeys[i];
-				result = monkeyAction.myVelocity * 2f; // On vise légèrement devant le mouvement
+				leadOffset = monkeyAction.myVelocity * 2f; // On vise légèrement devant le mouvement
 			}
 		}
 
@@ -82,7 +82,7 @@ public class MonkPlayerControl : MonoBehaviour
 			if (currentCoconut == 0 && boxAction.state > -1) 
 			{
 				 bestMonkey = crates[j];
-				 result = Vector3.zero;
+				 leadOffset = Vector3.zero;
 			}
 		}
 
@@ -94,7 +94,7 @@ public class MonkPlayerControl : MonoBehaviour
 			Vector3 targetPos = bestMonkey.transform.position + aimOffset;
 			
 			// Prédiction de mouvement
-			targetPos = targetPos + result; 
+			targetPos = targetPos + leadOffset; 
 
 			InputPlus.mousePosition = Camera.main.WorldToScreenPoint(targetPos);
 			
@@ -139,26 +139,23 @@ public class MonkPlayerControl : MonoBehaviour
 			List<RaycastResult> resultsList = new List<RaycastResult>();
 			EventSystem.current.RaycastAll(pointerData, resultsList);
 			
-			int textResults = resultsList.Count;
-			
 			// Only fire when no UI element is under the pointer, so taps on buttons do not throw
 			// coconuts.
-			if (textResults == 0)
+			if (resultsList.Count == 0)
 			{
-				Vector3 direction = new Vector3();
-				direction.x = UnityEngine.Random.Range(0, 360);
-				direction.y = UnityEngine.Random.Range(0, 360);
-				direction.z = UnityEngine.Random.Range(0, 360);
+				Vector3 spawnEuler = new Vector3();
+				spawnEuler.x = UnityEngine.Random.Range(0, 360);
+				spawnEuler.y = UnityEngine.Random.Range(0, 360);
+				spawnEuler.z = UnityEngine.Random.Range(0, 360);
 
-				RaycastHit hit = new RaycastHit();
-				Ray ray = new Ray();
+				RaycastHit hit;
 				Vector3 projectileDir;
 				
 				// Couches ignorées : 9, 13 et 15
 				int layerMask = 512 | 8192 | 32768;
 				layerMask = ~layerMask; // Inverser le masque : on veut toucher TOUT SAUF ces couches
 
-				ray = Camera.main.ScreenPointToRay(InputPlus.mousePosition);
+				Ray ray = Camera.main.ScreenPointToRay(InputPlus.mousePosition);
 
 				if (Physics.Raycast(ray, out hit, 1000f, layerMask))
 				{
@@ -193,9 +190,9 @@ public class MonkPlayerControl : MonoBehaviour
 
 				if (!disableCoconut)
 				{
-					MonkPlayerControl.currentAmmo[MonkPlayerControl.currentCoconut] = MonkPlayerControl.currentAmmo[MonkPlayerControl.currentCoconut] - 1;
+					currentAmmo[currentCoconut]--;
 					
-					if (MonkPlayerControl.currentCoconut == 6)
+					if (currentCoconut == 6)
 					{
 						// Tir vers le centre du monde
 						projectileDir = Vector3.zero - (transform.position + transform.up * 0.4f);
@@ -204,20 +201,20 @@ public class MonkPlayerControl : MonoBehaviour
 
 					bool canShoot = true;
 					// Pas de tir de ce type pendant une explosion nucléaire
-					if ((MonkPlayerControl.currentCoconut == 6 && GameManager.isNuking == true))
+					if (currentCoconut == 6 && GameManager.isNuking == true)
 					{
 						canShoot = false;
 						// The ammo taken above is given back, so a blocked type 6 shot costs
 						// nothing.
-						MonkPlayerControl.currentAmmo[MonkPlayerControl.currentCoconut] = MonkPlayerControl.currentAmmo[MonkPlayerControl.currentCoconut] + 1;
+						currentAmmo[currentCoconut]++;
 					}
 
-					MonkCoconutControl component = null;
+					MonkCoconutControl coconut = null;
 					if (canShoot)
 					{
-						GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("CoconutPrefab" + currentCoconut), transform.position + transform.up * 0.4f, Quaternion.Euler(direction)) as GameObject;
-						component = (MonkCoconutControl)gameObject2.GetComponent(typeof(MonkCoconutControl));
-						component.shootDir = projectileDir;
+						GameObject coconutGO = UnityEngine.Object.Instantiate(Resources.Load("CoconutPrefab" + currentCoconut), transform.position + transform.up * 0.4f, Quaternion.Euler(spawnEuler)) as GameObject;
+						coconut = (MonkCoconutControl)coconutGO.GetComponent(typeof(MonkCoconutControl));
+						coconut.shootDir = projectileDir;
 						
 						if (isTitleScreenScene == true)
 						{
@@ -229,13 +226,13 @@ public class MonkPlayerControl : MonoBehaviour
 
 					if (isTitleScreenScene == true)
 					{
-						// component is null when canShoot is false, so this line relies on type 6
+						// coconut is null when canShoot is false, so this line relies on type 6
 						// not being blocked on the title screen.
-						component.isTitleScreenScene = true;
+						coconut.isTitleScreenScene = true;
 					}
 
 					// Triple tir dispersé
-					if (MonkPlayerControl.currentCoconut == 3)
+					if (currentCoconut == 3)
 					{
 						Quaternion playerRotation = transform.rotation;
 						for (int i = 0; i < 3; i++)
@@ -255,15 +252,15 @@ public class MonkPlayerControl : MonoBehaviour
 								playerTransform.eulerAngles.y + UnityEngine.Random.Range(-4 / GameManager.coconutSpeedMultiply, 4 / GameManager.coconutSpeedMultiply),
 								playerTransform.eulerAngles.z);
 								
-							GameObject gameObject3 = UnityEngine.Object.Instantiate(Resources.Load("CoconutPrefab" + currentCoconut), transform.position + transform.up * 0.4f, Quaternion.Euler(direction)) as GameObject;
+							GameObject coconutGO = UnityEngine.Object.Instantiate(Resources.Load("CoconutPrefab" + currentCoconut), transform.position + transform.up * 0.4f, Quaternion.Euler(spawnEuler)) as GameObject;
 							GameManager.coconutsThrown++;
-							component = (MonkCoconutControl)gameObject3.GetComponent(typeof(MonkCoconutControl));
-							component.shootDir = playerTransform.forward;
+							coconut = (MonkCoconutControl)coconutGO.GetComponent(typeof(MonkCoconutControl));
+							coconut.shootDir = playerTransform.forward;
 						}
 						transform.rotation = playerRotation;
 					}
 
-					if (MonkPlayerControl.currentCoconut == 5)
+					if (currentCoconut == 5)
 					{
 						// Type 5 shots are taken back out of the thrown count.
 						GameManager.coconutsThrown--;
@@ -278,29 +275,29 @@ public class MonkPlayerControl : MonoBehaviour
 
 	public virtual bool FireInputControl()
 	{
-		bool returnA = false;
+		bool fired = false;
 		// Firing needs fireRecover at or below zero; a shot resets it to 1, so the table entry for
 		// the current type sets the rate of fire.
-		if (!GameManager.disableCoconuts && !(MonkPlayerControl.fireRecover > 0f))
+		if (!GameManager.disableCoconuts && fireRecover <= 0f)
 		{
-			if (MonkPlayerControl.currentCoconut != 1 && InputPlus.GetMouseButtonDown(0))
+			if (currentCoconut != 1 && InputPlus.GetMouseButtonDown(0))
 			{
-				MonkPlayerControl.fireRecover = 1f;
-				returnA = true;
+				fireRecover = 1f;
+				fired = true;
 			}
 			// Hold to fire
-			if (MonkPlayerControl.currentCoconut == 1 && InputPlus.GetMouseButton(0))
+			if (currentCoconut == 1 && InputPlus.GetMouseButton(0))
 			{
-				MonkPlayerControl.fireRecover = 1f;
-				returnA = true;
+				fireRecover = 1f;
+				fired = true;
 			}
 		}
-		float num = 1;
-		if (isTitleScreenScene == true) num = 0.075f;
-		// fireRecover drops by fireSpeed * 100 * num per second; with type 0 at 0.4, 1.0 recovers
-		// in 1 / 40 s, and on the title screen (num 0.075) in 1 / 3 s.
-		MonkPlayerControl.fireRecover -= fireSpeed[currentCoconut] * (float)(100 * num) * Time.deltaTime;
-		return returnA;
+		float recoverScale = 1;
+		if (isTitleScreenScene == true) recoverScale = 0.075f;
+		// fireRecover drops by fireSpeed * 100 * recoverScale per second; with type 0 at 0.4, 1.0 recovers
+		// in 1 / 40 s, and on the title screen (recoverScale 0.075) in 1 / 3 s.
+		fireRecover -= fireSpeed[currentCoconut] * (100 * recoverScale) * Time.deltaTime;
+		return fired;
 	}
 
 	public virtual void DisableCoconut()

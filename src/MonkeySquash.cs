@@ -34,7 +34,7 @@ public class MonkeySquash : MonoBehaviour
 			tempScale.x = 1f / tempScale.z;
 			tempScale.y = tempScale.x;
 			// Back to unit scale, so an interrupted or finished pulse leaves no distortion.
-			if (!(lerpFactor < 20))
+			if (lerpFactor >= 20)
 			{
 				squashState = 0;
 				tempScale = new Vector3(1f, 1f, 1f);
@@ -47,7 +47,7 @@ public class MonkeySquash : MonoBehaviour
 			lerpFactor += 20f * Time.deltaTime;
 			tempScale.x = 1f / tempScale.z;
 			tempScale.y = tempScale.x;
-			if (!(lerpFactor < 20))
+			if (lerpFactor >= 20)
 			{
 				squashState = 0;
 				tempScale = new Vector3(1f, 1f, 1f);
@@ -65,7 +65,7 @@ public class MonkeySquash : MonoBehaviour
 			lerpFactor += 20f * Time.deltaTime;
 			tempScale.x = 1f / tempScale.z;
 			tempScale.y = tempScale.x;
-			if (!(lerpFactor < 20))
+			if (lerpFactor >= 20)
 			{
 				squashState = 0;
 				tempScale = new Vector3(1f, 1f, 1f);

@@ -20,7 +20,7 @@ public class NewHighScoreAction : MonoBehaviour
 		if (state == -1)
 		{
 			tempTimer += 1 * Time.unscaledDeltaTime;
-			if (!(tempTimer <= 1.25f))
+			if (tempTimer > 1.25f)
 			{
 				DdFn.PlayAnySoundNoTime("NewHighScore", 0.7f, 1f, false);
 				state = 0;

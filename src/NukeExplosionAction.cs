@@ -31,7 +31,7 @@ public class NukeExplosionAction : MonoBehaviour
 		if (state == 0)
 		{
 			temp += 1 * Time.deltaTime;
-			if (!(temp <= nukeDuration))
+			if (temp > nukeDuration)
 			{
 				temp = 0f;
 				state = 1;
@@ -52,7 +52,7 @@ public class NukeExplosionAction : MonoBehaviour
 			position.y = y;
 			transform.position = position;
 			accel += 0.3f * Time.deltaTime;
-			if (!(temp <= 2f))
+			if (temp > 2f)
 			{
 				GameManager.isNuking = false;
 				Destroy(gameObject);

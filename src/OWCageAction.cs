@@ -42,7 +42,7 @@ public class OWCageAction : MonoBehaviour
 			Vector3 position = transform.position;
 			position.y = y9;
 			transform.position = position;
-			if (!(transform.localScale.y > 0f))
+			if (transform.localScale.y <= 0f)
 			{
 				Destroy(gameObject);
 			}
