@@ -16,9 +16,8 @@ public class NukeExplosionAction : MonoBehaviour
 	{
 		transform.position = Vector3.zero;
 		GameManager.isNuking = true;
-		float y = Mathf.Min(transform.position.y, 0f);
 		Vector3 position = transform.position;
-		position.y = y;
+		position.y = Mathf.Min(transform.position.y, 0f);
 		transform.position = position;
 		// Every 0.5s from the start, it sends 100 damage to every object tagged Monkey.
 		MonkCamControl.shaking = new Vector2(5f, 0.65f);
@@ -47,9 +46,8 @@ public class NukeExplosionAction : MonoBehaviour
 		{
 			temp += 1 * Time.deltaTime;
 			// Falls with speed 4*accel, and accel grows by 0.3 each second.
-			float y = transform.position.y - 4 * accel * Time.deltaTime;
 			Vector3 position = transform.position;
-			position.y = y;
+			position.y = transform.position.y - 4 * accel * Time.deltaTime;
 			transform.position = position;
 			accel += 0.3f * Time.deltaTime;
 			if (temp > 2f)

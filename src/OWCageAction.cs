@@ -16,31 +16,26 @@ public class OWCageAction : MonoBehaviour
 	{
 		if (state == 0)
 		{
-			float y = transform.localScale.y + 3f * Time.deltaTime;
 			Vector3 localScale = transform.localScale;
-			localScale.y = y;
+			localScale.y = transform.localScale.y + 3f * Time.deltaTime;
 			transform.localScale = localScale;
 			// Clamped so the growth stops at 1 and never overshoots.
-			float y3 = Mathf.Clamp(transform.localScale.y, 0f, 1f);
-			Vector3 localScale3 = transform.localScale;
-			localScale3.y = y3;
-			transform.localScale = localScale3;
+			localScale = transform.localScale;
+			localScale.y = Mathf.Clamp(transform.localScale.y, 0f, 1f);
+			transform.localScale = localScale;
 		}
 		// Shrinks and sinks by 1 unit per second, then destroys itself once the scale hits 0,
 		// about 1/3 s from full size.
 		if (state == 3)
 		{
-			float y5 = transform.localScale.y - 3f * Time.deltaTime;
-			Vector3 localScale5 = transform.localScale;
-			localScale5.y = y5;
-			transform.localScale = localScale5;
-			float y7 = Mathf.Clamp(transform.localScale.y, 0f, 1f);
-			Vector3 localScale7 = transform.localScale;
-			localScale7.y = y7;
-			transform.localScale = localScale7;
-			float y9 = transform.position.y - 1 * Time.deltaTime;
+			Vector3 localScale = transform.localScale;
+			localScale.y = transform.localScale.y - 3f * Time.deltaTime;
+			transform.localScale = localScale;
+			localScale = transform.localScale;
+			localScale.y = Mathf.Clamp(transform.localScale.y, 0f, 1f);
+			transform.localScale = localScale;
 			Vector3 position = transform.position;
-			position.y = y9;
+			position.y = transform.position.y - 1 * Time.deltaTime;
 			transform.position = position;
 			if (transform.localScale.y <= 0f)
 			{

@@ -42,9 +42,8 @@ public class SunOverFlare : MonoBehaviour {
 		currentGain = Mathf.SmoothStep(0,GameManager.maxSunBrightness*moonFactor*touchGainMultiplier,gainLerpFactor);
 		gainLerpFactor = Mathf.Clamp(gainLerpFactor,0,1);
 		
-		var adder = 1+(currentGain*0.6f);
 		Vector3 scale = transform.localScale;
-		scale.x = adder;
+		scale.x = 1+(currentGain*0.6f);
 		// Size grows with gain, 1 plus 0.6 per unit, capped at 4.
 		scale.x = Mathf.Min(scale.x,4);
 		scale.y = scale.x;

@@ -38,9 +38,8 @@ public class UICocoAction : MonoBehaviour
 		// Before the match, an empty slot holds the icon upside down at 180 degrees.
 		if(!GameManager.matchStarted && MonkPlayerControl.currentCoconut == 0)
 		{
-			int tempZAngle = 180;
 			Vector3 cacheRot = transform.localEulerAngles;
-			cacheRot.z = tempZAngle;
+			cacheRot.z = 180;
 			transform.localEulerAngles = cacheRot;
 			angleMangle = 180;
 		}

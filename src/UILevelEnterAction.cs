@@ -64,14 +64,12 @@ public class UILevelEnterAction : MonoBehaviour {
 			// Zooms the field of view from the aspect-corrected base down to 1 while the screen
 			// fades to white.
 			Camera.main.fieldOfView = Mathf.SmoothStep(CamLetterboxManager.initialFoV*(16f/9f)/(CamLetterboxManager.currentCam.aspect),1,lerpFactor);
-			Vector3 aVar = Camera.main.transform.localEulerAngles;
-			float tempFloat = Mathf.SmoothStep(48,50,lerpFactor);
-			aVar.x = tempFloat;
-			Camera.main.transform.localEulerAngles = aVar;
+			Vector3 camAngles = Camera.main.transform.localEulerAngles;
+			camAngles.x = Mathf.SmoothStep(48,50,lerpFactor);
+			Camera.main.transform.localEulerAngles = camAngles;
 			
 			Color tempColor = screenWhitePanel.color;
-			float tempAlpha = Mathf.SmoothStep(0,1,lerpFactor);
-			tempColor.a = tempAlpha;
+			tempColor.a = Mathf.SmoothStep(0,1,lerpFactor);
 			screenWhitePanel.color = tempColor;
 			
 			// The transition takes about a third of a second.

@@ -23,26 +23,22 @@ public class UISpinnerDotAction : MonoBehaviour {
 
 		if(state == 0) {//tick down
 			lerpFactor += 7* Time.unscaledDeltaTime;
-			var temp8 =DdFn.JiggleLerp(0.2f,  3, 1, lerpFactor, 2, 0.50f);
 			var  tempScale =  transform.localScale;
-			tempScale.x = temp8;
+			tempScale.x = DdFn.JiggleLerp(0.2f,  3, 1, lerpFactor, 2, 0.50f);
 			transform.localScale = tempScale;
 			// Y is set to the inverse of X so the squash keeps the area roughly constant.
-			temp8 = 1/transform.localScale.x;
 			tempScale =  transform.localScale;
-			tempScale.y = temp8;
+			tempScale.y = 1/transform.localScale.x;
 			transform.localScale = tempScale;
 		}
 		if(state == 1) {//held down
 			lastPos = transform.position.y;
-			var temp9 =  Input.mousePosition.y;
 			var tempPOS = transform.position;
-			  tempPOS.y = temp9;
+			  tempPOS.y = Input.mousePosition.y;
 			transform.position = tempPOS;
 			// The drag is clamped to between 25% and 60% of screen height.
-			var temp10 =Mathf.Clamp(transform.position.y, Screen.height*0.25f,Screen.height*0.6f);
 			 tempPOS =  transform.position;
-			tempPOS.y = temp10;
+			tempPOS.y = Mathf.Clamp(transform.position.y, Screen.height*0.25f,Screen.height*0.6f);
 			transform.position = tempPOS;
 
 			if (lastPos > transform.position.y+0.001f) {
@@ -57,15 +53,13 @@ public class UISpinnerDotAction : MonoBehaviour {
 		if(state == 3) {//floaty boi
 			// Moves up fast, then the clamp below stops it at 60% of screen height, which leads
 			// back to the idle state.
-			var temp11 =transform.position.y + 5000 * Time.unscaledDeltaTime;
-			var tempPos2 = transform.position;
-			tempPos2.y = temp11;
-			transform.position = tempPos2;
+			var tempPOS = transform.position;
+			tempPOS.y = transform.position.y + 5000 * Time.unscaledDeltaTime;
+			transform.position = tempPOS;
 			if (GameManager.spinnerSpinning == false) {
-				var tempScale = transform.localScale.x - 10 * Time.unscaledDeltaTime;
-				var tempScale2 = transform.localScale;
-				tempScale2.x = tempScale;
-				transform.localScale = tempScale2;
+				var tempScale = transform.localScale;
+				tempScale.x = transform.localScale.x - 10 * Time.unscaledDeltaTime;
+				transform.localScale = tempScale;
 				if (transform.position.y >= Screen.height*0.6f) {
 					state = 0;
 					lerpFactor = 1;
@@ -80,52 +74,44 @@ public class UISpinnerDotAction : MonoBehaviour {
 		}
 		
 		//set stationary position
-		var temp13 =Screen.width*0.75f;
-		var tempPOS3= transform.position;
-		tempPOS3.x = temp13;
-		transform.position = tempPOS3;
-		var temp14  =Mathf.Clamp(transform.position.y, Screen.height*0.25f,Screen.height*0.6f);
-		var tempPOS4 =  transform.position;
-		tempPOS4.y = temp14 ;
-		transform.position = tempPOS4;
+		var stationaryPos= transform.position;
+		stationaryPos.x = Screen.width*0.75f;
+		transform.position = stationaryPos;
+		stationaryPos =  transform.position;
+		stationaryPos.y = Mathf.Clamp(transform.position.y, Screen.height*0.25f,Screen.height*0.6f);
+		transform.position = stationaryPos;
 		
 		if (textState == 1) {
 			textLerp += 7 * Time.unscaledDeltaTime;
-			var temp15 =DdFn.JiggleLerp(0.30f,  2, 1, textLerp, 2, 0.50f);
-			var tempScale3 =  spinCountText.gameObject.transform.localScale;
-			tempScale3.x = temp15;
-			 spinCountText.gameObject.transform.localScale = tempScale3;
-			temp15 = 1/ spinCountText.gameObject.transform.localScale.x ;
-			tempScale3 =  spinCountText.gameObject.transform.localScale;
-			 tempScale3.y = temp15;
-			 spinCountText.gameObject.transform.localScale = tempScale3;
+			var textScale =  spinCountText.gameObject.transform.localScale;
+			textScale.x = DdFn.JiggleLerp(0.30f,  2, 1, textLerp, 2, 0.50f);
+			 spinCountText.gameObject.transform.localScale = textScale;
+			textScale =  spinCountText.gameObject.transform.localScale;
+			 textScale.y = 1/ spinCountText.gameObject.transform.localScale.x ;
+			 spinCountText.gameObject.transform.localScale = textScale;
 		}
 	}
 	
 	public virtual void PressMe() {
 		if (state == 0 && GameManager.spinnerSpinning == false) {
 			state = 1;
-			var temp20 =1f;
-			var tempScale3 =  transform.localScale;
-			tempScale3.x = temp20;
-			 transform.localScale = tempScale3;
-			temp20 = 1f;
-			tempScale3 =  transform.localScale;
-			tempScale3.y = temp20;
-			transform.localScale = tempScale3;
+			var tempScale =  transform.localScale;
+			tempScale.x = 1f;
+			 transform.localScale = tempScale;
+			tempScale =  transform.localScale;
+			tempScale.y = 1f;
+			transform.localScale = tempScale;
 		}
 	}
 	
 	public virtual void ReleaseMe() {
 		state = 3;
-		var temp21 =1f;
-		var tempScale3 = transform.localScale;
-		tempScale3.x = temp21;
-		 transform.localScale = tempScale3;
-		temp21 = 1f;
-		tempScale3 =  transform.localScale;
-		tempScale3.y = temp21;
-		transform.localScale = tempScale3;
+		var tempScale = transform.localScale;
+		tempScale.x = 1f;
+		 transform.localScale = tempScale;
+		tempScale =  transform.localScale;
+		tempScale.y = 1f;
+		transform.localScale = tempScale;
 		
 		DdFn.PlayAnySound("CrankRelease", 1f, 1.0f);
 
@@ -137,9 +123,9 @@ public class UISpinnerDotAction : MonoBehaviour {
 				GameManager.spinnerSpinning =true;
 				DdFn.FadeSound(GameManager.currentMusic, 10f, 0);
 			}
-			var temp17 =PlayerPrefs.GetInt("CurrentSpins");
+			var spins =PlayerPrefs.GetInt("CurrentSpins");
 			// The counter never goes below zero.
-			if (temp17 > 0) PlayerPrefs.SetInt("CurrentSpins",temp17-1);
+			if (spins > 0) PlayerPrefs.SetInt("CurrentSpins",spins-1);
 			
 		
 			if (PlayerPrefs.GetInt("CurrentSpins") <= 0) {
@@ -152,14 +138,14 @@ public class UISpinnerDotAction : MonoBehaviour {
 	}
 	
 	public virtual void UpdateSpinText() {
-		var temp18 =PlayerPrefs.GetInt("CurrentSpins");
-		if (temp18 <= 0) {
+		var spins =PlayerPrefs.GetInt("CurrentSpins");
+		if (spins <= 0) {
 			textState  = 1;
 			textLerp = 1;
 			spinCountText.color = new Color(0.96f, 0.019f, 0.019f, 1f);
 		}
-		if (temp18 > 0) spinCountText.color = new Color(0.98f, 0.831f, 0.305f, 1f); //yellow
-		spinCountText.text = "x" +temp18;
+		if (spins > 0) spinCountText.color = new Color(0.98f, 0.831f, 0.305f, 1f); //yellow
+		spinCountText.text = "x" +spins;
 	}
 	
 	public virtual void FreezeSelf() {

@@ -22,17 +22,15 @@ public class WatermarkAction : MonoBehaviour {
 		
 		DontDestroyOnLoad(this.transform.gameObject);
 
-		float newAlpha = 0;
 		Color colorTemp = myImage.color;
-		colorTemp.a = newAlpha;
+		colorTemp.a = 0;
 		myImage.color = colorTemp;
 
 		// Outside the title scene it starts visible and at state 1; in the title it stays hidden
 		// until KickOff.
 		if (Application.loadedLevelName != "TitleScreen") {
-			newAlpha = 1;
 			colorTemp = myImage.color;
-			colorTemp.a = newAlpha;
+			colorTemp.a = 1;
 			myImage.color = colorTemp;
 			state = 1;
 		}
@@ -58,14 +56,12 @@ public class WatermarkAction : MonoBehaviour {
 		if ( state == 2 && switchey == false) {
 			// Unscaled time keeps the fade going while Time.timeScale is 0; at 0.15 per second it
 			// reaches the 0.5 cap in about 3.3 seconds from zero.
-			float newAlpha = myImage.color.a + 0.15f*Time.unscaledDeltaTime;
 			Color colorTemp = myImage.color;
-			colorTemp.a = newAlpha;
+			colorTemp.a = myImage.color.a + 0.15f*Time.unscaledDeltaTime;
 			myImage.color = colorTemp;
 			if (myImage.color.a >= 0.5f) {
-				float maxVal = 0.5f;
 				colorTemp = myImage.color;
-				colorTemp.a = maxVal;
+				colorTemp.a = 0.5f;
 				myImage.color = colorTemp;
 				switchey = true;
 			}

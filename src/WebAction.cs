@@ -17,9 +17,8 @@ public class WebAction : MonoBehaviour {
 		// Outside game mode 1 the web is parked at the off-screen height each frame.
 		if (GameManager.gameMode != 1) {
 			//return this to an offscreen height
-			float newY = GameManager.offScreenHeight;
 			Vector3 tempPos = transform.position;
-			tempPos.y = newY;
+			tempPos.y = GameManager.offScreenHeight;
 			transform.position = tempPos;
 		}
 
