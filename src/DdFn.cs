@@ -48,10 +48,9 @@ public static class DdFn
 		AudioSource aS = (AudioSource)tempGO.AddComponent(typeof(AudioSource));
 		aS.clip = (AudioClip)Resources.Load(audioName, typeof(AudioClip));
 
-		float soundEffectV = GameManager.soundVolume;
 		// Scales by the global sound volume times 0.3, e.g. volume 1 with soundVolume 0.5 gives
 		// 0.15.
-		aS.volume = volume * ((soundEffectV * 1) * 0.3f);
+		aS.volume = volume * (GameManager.soundVolume * 0.3f);
 		// Lowers pitch with slow motion. Lerp clamps timeScale to 0..1, so pitch 1 at timeScale
 		// 0.5 gives 0.5, and timeScale above 1 keeps pitch.
 		aS.pitch = Mathf.Lerp(pitch - 1, pitch, Time.timeScale);
@@ -87,9 +86,8 @@ public static class DdFn
 		AudioSource aS = (AudioSource)tempGO.AddComponent(typeof(AudioSource));
 		aS.clip = (AudioClip)Resources.Load(audioName, typeof(AudioClip));
 
-		float soundEffectV = GameManager.soundVolume;
 		aS.volume = volume *
-			((soundEffectV*1) * 0.3f);
+			(GameManager.soundVolume * 0.3f);
 		aS.pitch = pitch;
 		// Uses the DSP clock, so the delay is in real seconds and ignores timeScale. The object is
 		// never auto-destroyed.
@@ -147,9 +145,8 @@ public static class DdFn
 	/// digits longer than the string throws.
 	/// </summary>
 	public static int GetIntExtension(string inputString, int digits) {
-		string numString = inputString;
-		numString = numString.Substring(numString.Length-digits);
-		int nS = default(int);
+		string numString = inputString.Substring(inputString.Length-digits);
+		int nS;
 		if (!Int32.TryParse(numString, out nS)) {
 			nS = -1;
 		}
@@ -166,8 +163,7 @@ public static class DdFn
 		int nS = 0;
 		int returnInt = 0;
 		for (int i = 0; i < 9 && i < inputString.Length; i++) {
-			numString = inputString;
-			numString = numString.Substring(numString.Length - (i+1));
+			numString = inputString.Substring(inputString.Length - (i+1));
 			bool wasInt = Int32.TryParse(numString, out nS);
 			if (wasInt) {
 				returnInt = nS;
@@ -193,7 +189,7 @@ public static class DdFn
 		
 		for ( int i = 0 ; i<inputString.Length ; i++)
 		{
-			int iC = default(int);
+			int iC;
 			bool wasInt = Int32.TryParse(inputString.Substring(i,1), out iC);
 			if (!wasInt)
 			{
@@ -224,15 +220,13 @@ public static class DdFn
 					break;
 				}
 			}
-			tempInt = default(int);
 			letsgo = Int32.TryParse(inputString.Substring(0,inputString.Length - (inputString.Length - CharCount)), out tempInt);
             // A missing integer part such as ".5" counts as 0.
             if (!letsgo)
             {
                 tempInt = 0;
             }
-            letsgo = true;
-			int tempDecimal = default(int);
+			int tempDecimal;
 			letsgo = Int32.TryParse(inputString.Substring(CharCount+1,inputString.Length - (CharCount+1)), out tempDecimal);
             if (!letsgo)
             {
@@ -285,7 +279,7 @@ public static class DdFn
 	}
 
     public static void RayPlace(GameObject tempGO, float vOffset) {
-		RaycastHit SnapRayHit = default(RaycastHit);
+		RaycastHit SnapRayHit;
 		// Casts from 1 unit above, along the object's own down, up to 100 units.
 		if (Physics.Raycast(tempGO.transform.position + new Vector3(0.0f, 1.0f, 0.0f), -tempGO.transform.up * 10, out SnapRayHit, 100.0f))
 		{
@@ -300,8 +294,7 @@ public static class DdFn
 	/// Keeps the object's viewport position but sets its depth to distance from the main camera.
 	/// </summary>
 	public static Vector3 PositionToCamera(GameObject tempGO, float distance) {
-		Vector3 g = default(Vector3);
-		g = Camera.main.WorldToViewportPoint(tempGO.transform.position);
+		Vector3 g = Camera.main.WorldToViewportPoint(tempGO.transform.position);
 		g.z = distance;
 		return Camera.main.ViewportToWorldPoint(g);
 	}
@@ -324,7 +317,6 @@ public static class DdFn
     }
 
 	public static void QuickBenchB() {
-		float bM = 1;
-		QuickBenchB(string.Empty, (int) bM);
+		QuickBenchB(string.Empty, 1);
     }
 }

@@ -110,14 +110,12 @@ public class MonkCoconutControl : MonoBehaviour
 				// through thin targets between frames.
 				rayBool = UnityEngine.Physics.Raycast(lastPos, direc, out hit, Vector3.Distance(lastPos, transform.position), playerMask);
 			}
-			bool coconutMonkeyHit = false;
 			if (rayBool == true)
 			{
 				// Only tagged, non-terrain hits count toward the monkey hit statistic.
 				if (hit.collider.tag != "Terrain" && hit.collider.tag != "CatcherPlant" && hit.collider.tag != "Untagged")
 				{
 					GameManager.coconutMonkeyHitCount++;
-					coconutMonkeyHit = true;
 				}
 				// Damage goes to whatever the ray hit. Objects without an ApplyDamage receiver
 				// ignore it.
@@ -131,7 +129,6 @@ public class MonkCoconutControl : MonoBehaviour
 				}
 				if (hit.collider.tag == "Monkey")
 				{
-					GameObject hitOBJ = hit.transform.gameObject;
 					UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("BonkPrefab"), hit.point, Quaternion.identity);
 					float pitchy = 0.4f;
 					// Title-screen states 6 to 9 get a louder bonk.
@@ -143,7 +140,7 @@ public class MonkCoconutControl : MonoBehaviour
 					if (coconutType == 4)
 					{
 						string myName = hit.transform.name;
-						GameObject ignoredGut = hit.transform.gameObject;
+						GameObject hitMonkey = hit.transform.gameObject;
 						// Chain targets are other objects with the same name as the monkey that
 						// was hit, found within a radius of 100.
 						Collider[] allTargets = UnityEngine.Physics.OverlapSphere(transform.position, 100f);
@@ -152,7 +149,7 @@ public class MonkCoconutControl : MonoBehaviour
 						{
 							// The monkeyCounter <= 9 check keeps writes inside the ten-slot
 							// bounceList.
-							if (allTargets[c] != null && allTargets[c].gameObject.name == myName && allTargets[c].gameObject != ignoredGut && monkeyCounter <= 9)
+							if (allTargets[c] != null && allTargets[c].gameObject.name == myName && allTargets[c].gameObject != hitMonkey && monkeyCounter <= 9)
 							{
 								bounceList[monkeyCounter] = allTargets[c].transform.gameObject;
 								monkeyCounter++;
@@ -195,7 +192,7 @@ public class MonkCoconutControl : MonoBehaviour
 					// The coconut is snapped to the hit point so effects and debris spawn on the
 					// surface.
 					transform.position = hit.point;
-					if (((coconutType != 2) && (coconutType != 4)))
+					if (coconutType != 2 && coconutType != 4)
 					{
 						GameObject brokenCoco;
 						if (!isTitleScreenScene)
@@ -208,20 +205,19 @@ public class MonkCoconutControl : MonoBehaviour
 						}
 						brokenCoco.transform.localScale = transform.localScale;
 					}
-					Transform myRotation = transform;
 					// The coconut is turned to face the camera and pulled 0.5 back along its down
 					// axis, so splashes orient toward the viewer.
-					myRotation.LookAt(Camera.main.transform);
-					myRotation.position = myRotation.position + -myRotation.up * 0.5f;
+					transform.LookAt(Camera.main.transform);
+					transform.position = transform.position + -transform.up * 0.5f;
 					switch (coconutType)
 					{
 						case 0:
 							{
-								GameObject tempGO = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashPrefab"), hit.point, myRotation.rotation) as GameObject;
+								GameObject tempGO = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashPrefab"), hit.point, transform.rotation) as GameObject;
 								DdFn.PlayAnySound("CoconutMiss", 0.75f, UnityEngine.Random.Range(0.9f, 1.25f));
 								if (isTitleScreenScene == true)
 								{
-									UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashLargePrefabHD"), hit.point, myRotation.rotation);
+									UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashLargePrefabHD"), hit.point, transform.rotation);
 								}
 								tempGO.transform.localScale = transform.localScale;
 								UnityEngine.Object.Destroy(gameObject);
@@ -229,7 +225,7 @@ public class MonkCoconutControl : MonoBehaviour
 							}
 						case 1:
 							{
-								GameObject tempGO = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashSmallPrefab"), hit.point, myRotation.rotation) as GameObject;
+								GameObject tempGO = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashSmallPrefab"), hit.point, transform.rotation) as GameObject;
 								tempGO.transform.localScale = transform.localScale;
 								DdFn.PlayAnySound("CoconutMiss", 0.75f, UnityEngine.Random.Range(1.5f, 1.85f));
 								UnityEngine.Object.Destroy(gameObject);
@@ -246,7 +242,7 @@ public class MonkCoconutControl : MonoBehaviour
 							}
 						case 3:
 							{
-								GameObject tempGO = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashPrefab"), hit.point, myRotation.rotation) as GameObject;
+								GameObject tempGO = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashPrefab"), hit.point, transform.rotation) as GameObject;
 								tempGO.transform.localScale = transform.localScale;
 								DdFn.PlayAnySound("CoconutMiss", UnityEngine.Random.Range(0.6f, 0.75f), UnityEngine.Random.Range(0.8f, 1.35f));
 								UnityEngine.Object.Destroy(gameObject);
@@ -262,7 +258,7 @@ public class MonkCoconutControl : MonoBehaviour
 								// A friendly explosion also damages crates and never makes bananas
 								// lost.
 								explosionOBJ.GetComponent<MonkExplosion>().isFriendly = true;
-								GameObject tempGO = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashPrefab"), hit.point, myRotation.rotation) as GameObject;
+								GameObject tempGO = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashPrefab"), hit.point, transform.rotation) as GameObject;
 								tempGO.transform.localScale = transform.localScale;
 								UnityEngine.Object.Destroy(gameObject);
 								break;
@@ -312,14 +308,13 @@ public class MonkCoconutControl : MonoBehaviour
 				Vector3 bouncePos = transform.position;
 				// Each hop adds a sine arc up to 2 units above the start height. It covers 5 ×
 				// deltaTime per frame, so about 0.2 s per hop.
-				bouncePos.y = oldBouncePos.y + Mathf.Sin(bounceLerp * 3.1415927f) * 2;
+				bouncePos.y = oldBouncePos.y + Mathf.Sin(bounceLerp * Mathf.PI) * 2;
 				transform.position = bouncePos;
 				bounceLerp = bounceLerp + 5 * Time.deltaTime;
 				if (bounceLerp >= 1)
 				{
-					Vector3 inbetweenVect = transform.position;
 					// The landing point becomes the start of the next hop.
-					oldBouncePos = inbetweenVect;
+					oldBouncePos = transform.position;
 					UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("BonkPrefab"), transform.position, Quaternion.identity);
 					GameObject specTarget = bounceList[currentBounces - 1].gameObject;
 					specTarget.SendMessage("ApplyDamage", new Vector4(coconutDamage[coconutType], 0f, 0f, 0f), SendMessageOptions.DontRequireReceiver);
@@ -355,8 +350,8 @@ public class MonkCoconutControl : MonoBehaviour
 		// Health reaches zero only by a stalled roll here, or by health being set from outside.
 		if (health <= 0)
 		{
-			GameObject lascoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashLargePrefab"), transform.position, transform.rotation) as GameObject;
-			lascoco.transform.localScale = transform.localScale;
+			GameObject splash = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("SplashLargePrefab"), transform.position, transform.rotation) as GameObject;
+			splash.transform.localScale = transform.localScale;
 			GameObject newCoco = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("BrokonutPrefab" + coconutType), transform.position, transform.rotation) as GameObject;
 			newCoco.transform.localScale = transform.localScale;
 			// This requires at least two children. They are detached and linger for 1.5 s, so
@@ -392,10 +387,10 @@ public class MonkCoconutControl : MonoBehaviour
 			// and area damage.
 			state = 1;
 			DdFn.PlayAnySound("RockonutRoll", 0.75f, UnityEngine.Random.Range(0.7f, 0.9f));
-			Transform choice = transform.GetChild(0);
-			choice.gameObject.SetActive(true);
-			choice = transform.GetChild(1);
-			choice.gameObject.SetActive(true);
+			Transform child = transform.GetChild(0);
+			child.gameObject.SetActive(true);
+			child = transform.GetChild(1);
+			child.gameObject.SetActive(true);
 			MonkCamControl.shaking = MonkCamControl.shaking + new Vector2(0.5f, 2f);
 			// Everything within radius 1 takes damage, including whatever was struck directly.
 			// That object is therefore also damaged by the send above.

@@ -13,9 +13,8 @@ public class TimerNubAction : MonoBehaviour
 	
 	void Update()
 	{
-		// One full turn per unit of matchTimer (6.2831855 is two pi), negated so the nub moves in
-		// the opposite direction.
-		float tempAngle = -GameManager.matchTimer*6.2831855f;
+		// One full turn per unit of matchTimer, negated so the nub moves in the opposite direction.
+		float tempAngle = -GameManager.matchTimer*(2*Mathf.PI);
 		float yPos = -(Mathf.Cos(tempAngle)*55);
 
 		graphicy.rectTransform.anchoredPosition = new Vector2(graphicy.rectTransform.anchoredPosition.x,yPos);
