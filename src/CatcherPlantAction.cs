@@ -283,8 +283,8 @@ public class CatcherPlantAction : MonoBehaviour
 		// The popup needs a Canvas/Text child, or the SendMessage call below throws on null.
 		GameObject risingPrompt = Instantiate(Resources.Load("RisingTextPrefab"), transform.position+Vector3.up*0.5f, Quaternion.identity) as GameObject ;
 		var promptPoints = 500 ;
-		Transform textName = risingPrompt.transform.Find("Canvas/Text");
-		textName.gameObject.SendMessage("ChangeText", "+" + promptPoints.ToString(), SendMessageOptions.DontRequireReceiver);
+		Transform textXF = risingPrompt.transform.Find("Canvas/Text");
+		textXF.gameObject.SendMessage("ChangeText", "+" + promptPoints.ToString(), SendMessageOptions.DontRequireReceiver);
 		// Every call adds 500 points.
 		GameManager.matchScore += promptPoints ;
 		

@@ -158,8 +158,8 @@ public class CosmonkeyAction : MonoBehaviour
 			GameObject risingPrompt = Instantiate(Resources.Load("RisingTextPrefab"), transform.position+Vector3.up*0.5f, Quaternion.identity) as GameObject ;
 			// A defeated monkey is worth 10000 points.
 			var promptPoints = 10000 ;
-			Transform textName = risingPrompt.transform.Find("Canvas/Text");
-			textName.gameObject.SendMessage("ChangeText", "+" + promptPoints.ToString(), SendMessageOptions.DontRequireReceiver);
+			Transform textXF = risingPrompt.transform.Find("Canvas/Text");
+			textXF.gameObject.SendMessage("ChangeText", "+" + promptPoints.ToString(), SendMessageOptions.DontRequireReceiver);
 			GameManager.matchScore = GameManager.matchScore + promptPoints ;
 			
 			//Add to the score counter if the monkey is defeated rather than just being removed from the stage

@@ -96,7 +96,6 @@ public class LevelNodeAction : MonoBehaviour
 		// startRot keeps the authored upright pose. Every node is first flipped face-down to 90°
 		// X, and only unlocked nodes are turned back further down.
 		startRot = transform.rotation;
-		endRot = transform.rotation;
 		endRot = Quaternion.Euler(new Vector3(90, 0, 0));
 		transform.rotation = endRot;
 
@@ -207,11 +206,11 @@ public class LevelNodeAction : MonoBehaviour
 		if (PlayerPrefs.GetInt("LevelUnlocked" + levelIDString) == 0 && isUnlocking == false) {
 			// A null dependee here would throw. First levels skip this branch because Awake always
 			// unlocks them.
-			LevelNodeAction enemyLink = (LevelNodeAction)dependee.GetComponent("LevelNodeAction");
-			if (enemyLink.levelIDString == null) {
+			LevelNodeAction dependeeNode = (LevelNodeAction)dependee.GetComponent("LevelNodeAction");
+			if (dependeeNode.levelIDString == null) {
 				print ("null! " + gameObject.name);
 			}
-			if (PlayerPrefs.GetInt("LevelUnlocked" + enemyLink.levelIDString) == 1) {
+			if (PlayerPrefs.GetInt("LevelUnlocked" + dependeeNode.levelIDString) == 1) {
 				PlaceObjectives();
 			}
 		}
@@ -227,7 +226,6 @@ public class LevelNodeAction : MonoBehaviour
 			state = 1;
 		}
 		if (state == 1) {
-			OverWorldManager.cinemaing = true;
 			OverWorldManager.cinemaing = true;
 			timer += 1*Time.deltaTime;
 			if (timer>2 && timer<3) {
@@ -247,7 +245,6 @@ public class LevelNodeAction : MonoBehaviour
 					linkScale.y = 0.75f;
 					myLink.transform.localScale = linkScale;
 					state = 3;
-					OverWorldManager.cinemaing = false;
 					OverWorldManager.cinemaing = false;
 					renderer.material.SetColor("_FlashColor", Color.black);
 					Instantiate(Resources.Load("LevelFlipFXB"), transform.position, Quaternion.identity);

@@ -320,8 +320,8 @@ public class MonkeyAction : MonoBehaviour {
 			
 		}
 		else {
-			GameObject[] tempTargetList2 = GameObject.FindGameObjectsWithTag("Banana");
-			if( tempTargetList2.Length > 0) target = FindBanana( tempTargetList2, transform );
+			GameObject[] tempTargetList = GameObject.FindGameObjectsWithTag("Banana");
+			if( tempTargetList.Length > 0) target = FindBanana( tempTargetList, transform );
 			else {
 				FindEscapeGoal();
 				gotBanana = true;
@@ -657,8 +657,7 @@ public class MonkeyAction : MonoBehaviour {
 				RaycastHit hit;
 				if(!Physics.Raycast(transform.position + Vector3.up * 0.1f, -transform.up, out hit, 0.2f)) deathType = 0;
 				else{
-					Vector3 lastAngles = new Vector3();
-					lastAngles = transform.localEulerAngles;
+					Vector3 lastAngles = transform.localEulerAngles;
 					transform.up = hit.normal;
 					transform.Rotate(transform.up * lastAngles.y, Space.Self);
 					transform.position = transform.position + transform.up * 0.1f;
@@ -691,8 +690,7 @@ public class MonkeyAction : MonoBehaviour {
 				
 				m_animation["Death"].normalizedTime = m_animation["Death"].normalizedTime + 0.1f * Time.deltaTime;
 				
-				bool landed = false;
-				landed = Physics.Raycast(transform.position , -transform.up, 0.2f);
+				bool landed = Physics.Raycast(transform.position , -transform.up, 0.2f);
 				// Time past 0.25 stops the launch frame from counting as landing.
 				if(landed == true && m_animation["Death"].normalizedTime > 0.25f){
 					GameObject splatter = Instantiate(Resources.Load("Rays"), transform.position, transform.rotation) as GameObject;
@@ -807,7 +805,7 @@ public class MonkeyAction : MonoBehaviour {
 				if(flashColor.r <= 0) {
 					flashColor = new Vector4(0.0f,0.0f,0.0f,1);
 					// The spared monkey goes back to its red tint.
-					myChildRenderer.material.SetColor("_FlashColor", monkeyType == GameManager.spareThisMonkey ? new Color(0.5f,0.0f,0.0f,1.0f) : (Color)flashColor);
+					myChildRenderer.material.SetColor("_FlashColor", monkeyType == GameManager.spareThisMonkey ? new Color(0.5f,0.0f,0.0f,1.0f) : flashColor);
 					gotHit = false;
 				}
 			}
@@ -892,9 +890,9 @@ public class MonkeyAction : MonoBehaviour {
 		return ret;
 	}
 	
-	public GameObject FindBunch( GameObject[] givededList ) {
-		int ind = Random.Range(0, givededList.Length);
-		return givededList[ind];
+	public GameObject FindBunch( GameObject[] givenList ) {
+		int ind = Random.Range(0, givenList.Length);
+		return givenList[ind];
 	}
 	
 	public void FindEscapeGoal() {
@@ -947,9 +945,8 @@ public class MonkeyAction : MonoBehaviour {
 		lerpFromPos = transform.position;
 		holeAPos = tempPos;
 		holeBPos = GameManager.holeGOArray[randNum].transform.position;
-		int tempVel = 0;
 		Vector3 tempVal = m_rigidbody.velocity;
-		tempVal.y= tempVel;
+		tempVal.y= 0;
 		m_rigidbody.velocity = tempVal;
 		
 		growState = 2;
@@ -988,18 +985,18 @@ public class MonkeyAction : MonoBehaviour {
 		}
 		
 		tempPoo.GetComponent<Collider>().enabled = true;
-		bool wasActive = false;
+		bool wasDisabled = false;
 		// The collider is enabled for the IgnoreCollision call and then set back, so the poo never
 		// hits its maker.
 		if(!gameObject.GetComponent<Collider>().enabled){
 			
 			gameObject.GetComponent<Collider>().enabled = true;
-			wasActive = true;
+			wasDisabled = true;
 		}
 		Physics.IgnoreCollision ( this.gameObject.GetComponent<Collider>(), tempPoo.GetComponent<Collider>() );
-		if(wasActive == true ) {
+		if(wasDisabled == true ) {
 			gameObject.GetComponent<Collider>().enabled = false;
-			wasActive = false;
+			wasDisabled = false;
 		}
 		
 		}

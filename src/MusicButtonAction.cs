@@ -30,20 +30,20 @@ public class MusicButtonAction : MonoBehaviour
 		}
 		DdFn.PlayAnySound("UIButtonPress", 0.7f, 1f);
 		gameObject.animation.Play("SoundButtonJiggle");
-		int @int = PlayerPrefs.GetInt("MusicVolume");
-		@int++;
+		int volume = PlayerPrefs.GetInt("MusicVolume");
+		volume++;
 		// Cycles 0→1→2→3→0.
-		if (@int > 3)
+		if (volume > 3)
 		{
-			@int = 0;
+			volume = 0;
 		}
 		imageVol[0].enabled = false;
 		imageVol[1].enabled = false;
 		imageVol[2].enabled = false;
 		imageVol[3].enabled = false;
-		imageVol[@int].enabled = true;
-		PlayerPrefs.SetInt("MusicVolume", @int);
-		GameManager.musicVolume = @int;
+		imageVol[volume].enabled = true;
+		PlayerPrefs.SetInt("MusicVolume", volume);
+		GameManager.musicVolume = volume;
 		if (GameManager.currentMusic != null)
 		{
 			// Maps the levels 0..3 to volumes 0, 0.333, 0.666 and 0.999.

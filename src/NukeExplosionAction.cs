@@ -60,13 +60,13 @@ public class NukeExplosionAction : MonoBehaviour
 
 	public virtual void KillAllMonkeys()
 	{
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Monkey");
-		if (array.Length > 0)
+		GameObject[] monkeys = GameObject.FindGameObjectsWithTag("Monkey");
+		if (monkeys.Length > 0)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < monkeys.Length; i++)
 			{
 				// DontRequireReceiver, so tagged objects without ApplyDamage are skipped silently.
-				array[i].SendMessage("ApplyDamage", new Vector4(100f, 0f, 0f, 0f), SendMessageOptions.DontRequireReceiver);
+				monkeys[i].SendMessage("ApplyDamage", new Vector4(100f, 0f, 0f, 0f), SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}

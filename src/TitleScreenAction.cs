@@ -81,7 +81,7 @@ public class TitleScreenAction : MonoBehaviour {
 	// Update is called once per frame
 	public void Update () {
 
-		float whiteInTimeOffset = -5;
+		int whiteInTimeOffset = -5;
 
 		if(state == 5 ) {
 
@@ -104,7 +104,7 @@ public class TitleScreenAction : MonoBehaviour {
 			if (heliAnimState.normalizedTime > 0.8f || Input.GetMouseButtonDown(0) ) {
 				ScreenWhiteAction.MoveForward();
 
-				ScreenWhiteAction.WhiteFadeIn(0.85f, (int)whiteInTimeOffset);
+				ScreenWhiteAction.WhiteFadeIn(0.85f, whiteInTimeOffset);
 				DdFn.FadeSound( (AudioSource) heliGO.GetComponent(typeof(AudioSource)), 0.65f,  0);
 				heliGO.transform.parent.gameObject.BroadcastMessage("FadeOut");
 

@@ -42,9 +42,6 @@ public class TreeBranchAction:MonoBehaviour
 		
 		if(state == 10)
 		{
-			Vector3 lzxpos = Vector3.zero - transform.position;
-			lzxpos.Normalize();
-			
 			Transform cachexform = transform;
 			cachexform.LookAt(Vector3.zero);
 			cachexform.Rotate(Vector3.up*-90);

@@ -23,10 +23,8 @@ public class UICountDown : MonoBehaviour
 			if(GameManager.currentMusic != null)
 			Destroy(GameManager.currentMusic.gameObject);
 			
-			// This value is overwritten on the next line; the theme is chosen randomly from 1 or
-			// 2.
-			int randomS = GameManager.gameMode+1;
-			randomS = Random.Range(1,3);
+			// The theme is chosen randomly from 1 or 2.
+			int randomS = Random.Range(1,3);
 			// The stored volume is an integer, scaled by 0.43.
 			GameManager.currentMusic = DdFn.PlayAnySoundNoTime("CPLevel"+randomS+"Theme",PlayerPrefs.GetInt("MusicVolume")*0.43f,1,true);
 			GameManager.matchStarted = true;

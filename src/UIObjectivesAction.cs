@@ -25,12 +25,11 @@ public class UIObjectivesAction : MonoBehaviour {
 		if(GameManager.gameMode == 0)
 		{
             //Make a random number and select one of the texts
-            int blockerName;
             // The upper bound of the int overload is exclusive, so this yields 0 to 3 and case 4
             // is never reached.
-            blockerName = Random.Range(0, 4);
+            int blockerIndex = Random.Range(0, 4);
 
-            switch (blockerName)
+            switch (blockerIndex)
             {
                 case 0:
                     textyA.text = "Banana";

@@ -17,10 +17,8 @@ public class BananaParent : MonoBehaviour {
          isStolen = true;
          GameObject redRaysGO = Instantiate(Resources.Load("RaysRed"), transform.position, transform.rotation) as GameObject;
          redRaysGO.transform.parent = transform;
-         float randomOffset = 0.24f;
-         Vector3 temp;
-         temp = redRaysGO.transform.localPosition;
-         temp.y = randomOffset;
+         Vector3 temp = redRaysGO.transform.localPosition;
+         temp.y = 0.24f;
          redRaysGO.transform.localPosition = temp;
       }
       
