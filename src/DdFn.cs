@@ -20,7 +20,7 @@ public static class DdFn
 		{
 			return;
 		}
-		GameObject myFaderInstance = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("AudioFaderAgent"), Vector3.zero, Quaternion.identity));
+		GameObject myFaderInstance = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("AudioFaderAgent"), Vector3.zero, Quaternion.identity);
 		((AudioFader)myFaderInstance.GetComponent(typeof(AudioFader))).FadeOut(myAudioSource, fadeSpeed, fadeStartDelay);
 		UnityEngine.Object.DontDestroyOnLoad(myFaderInstance);
 	}
@@ -35,7 +35,7 @@ public static class DdFn
 		{
 			return;
 		}
-		GameObject myFaderInstance = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("AudioFaderAgent"), Vector3.zero, Quaternion.identity));
+		GameObject myFaderInstance = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("AudioFaderAgent"), Vector3.zero, Quaternion.identity);
 		((AudioFader)myFaderInstance.GetComponent(typeof(AudioFader))).FadeIn(myAudioSource, fadeSpeed, fadeStartDelay, targetAudioVolume);
 		UnityEngine.Object.DontDestroyOnLoad(myFaderInstance);
 	}

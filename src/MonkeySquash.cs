@@ -98,7 +98,7 @@ public class MonkeySquash : MonoBehaviour
 	/// </summary>
 	public virtual float impulse(float k, float x)
 	{
-		float num = k * x;
-		return num * Mathf.Exp(1f - num);
+		float kx = k * x;
+		return kx * Mathf.Exp(1f - kx);
 	}
 }

@@ -163,9 +163,8 @@ public class SpeedBoostAction : MonoBehaviour {
 				//re-orient and lengthen the trail 
 				GameObject tempTrail = Instantiate(Resources.Load("WhooshPrefab"),other.transform.position,other.transform.rotation) as GameObject;
 				tempTrail.transform.parent = other.gameObject.transform;
-				var offset = tempTrail.transform.localPosition.y + 0.1f;
 				Vector3 trailPos = tempTrail.transform.localPosition;
-				trailPos.y = offset;
+				trailPos.y = tempTrail.transform.localPosition.y + 0.1f;
 				tempTrail.transform.localPosition = trailPos;
 			}
 			else{
@@ -173,12 +172,11 @@ public class SpeedBoostAction : MonoBehaviour {
 			}
 		
 			//trail
-			GameObject tempTrail2 = Instantiate(Resources.Load("RunTrailPrefab"),other.transform.position,other.transform.rotation) as GameObject;
-			tempTrail2.transform.parent = other.gameObject.transform;
-			var offset2 = tempTrail2.transform.localPosition.y + 0.1f;
-			Vector3 trailPos2 = tempTrail2.transform.localPosition;
-			trailPos2.y = offset2;
-			tempTrail2.transform.localPosition = trailPos2;
+			GameObject runTrail = Instantiate(Resources.Load("RunTrailPrefab"),other.transform.position,other.transform.rotation) as GameObject;
+			runTrail.transform.parent = other.gameObject.transform;
+			Vector3 runTrailPos = runTrail.transform.localPosition;
+			runTrailPos.y = runTrail.transform.localPosition.y + 0.1f;
+			runTrail.transform.localPosition = runTrailPos;
 			
 			// Restarts the texture scroll speed and glow on every monkey hit, boosted or not.
 			speedBoost = 4;

@@ -49,7 +49,7 @@ public class ddSpriteAnimatorUI : MonoBehaviour
 		
 		// split into horizontal and vertical index
 		var uIndex = index % uvAnimationTileX;
-		var vIndex = (int)(index / uvAnimationTileX );
+		var vIndex = index / uvAnimationTileX;
 
 
 		// build offset
