@@ -92,7 +92,6 @@ public class Almighty : MonoBehaviour
 	public float levelSlowTimeScale = 0.5f;
 	
 	
-	[System.NonSerialized]
 	public static AudioSource rainAudioSource;
 	
 	public float prevRealTime;

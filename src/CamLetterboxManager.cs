@@ -8,9 +8,7 @@ using System;
 [Serializable]
 public class CamLetterboxManager : MonoBehaviour
 {
-	[NonSerialized]
 	public static float initialFoV;
-	[NonSerialized]
 	public static Camera currentCam;
 
 	public virtual void Awake () {

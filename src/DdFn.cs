@@ -3,7 +3,6 @@ using UnityEngine;
 
 public static class DdFn
 {
-    [NonSerialized]
     public static float benchStart;
 
     public static string ReturnBob() {

@@ -8,127 +8,72 @@ using System;
 public static class GameManager
 {
 	// Mode and rules of the current level, copied from its Almighty.
-	[NonSerialized]
 	public static int gameMode;
-	[NonSerialized]
 	public static bool isTimed;
-	[NonSerialized]
 	public static float matchTimer;
 	// -1 spares no monkey; -2 means the spared monkey was hit and the match is lost.
-	[NonSerialized]
 	public static int spareThisMonkey = -1;
-	[NonSerialized]
 	public static bool metalMonkeyMode;
 	// The title screen throws coconuts without an Almighty, so the multiplier starts at 1.
-	[NonSerialized]
 	public static float coconutSpeedMultiply = 1;
-	[NonSerialized]
 	public static float pooRateMin;
-	[NonSerialized]
 	public static float pooRateMax;
-	[NonSerialized]
 	public static float speedBoostSwitchTimer;
-	[NonSerialized]
 	public static float maxSunBrightness;
-	[NonSerialized]
 	public static bool isRaining;
-	[NonSerialized]
 	public static float levelBaseTimeScale;
-	[NonSerialized]
 	public static float levelSlowTimeScale;
-	[NonSerialized]
 	public static string levelIDString;
-	[NonSerialized]
 	public static float offScreenHeight = 20;
 
 	// Holes of the Holey Monkeys mode; -1 blacklists no hole.
-	[NonSerialized]
 	public static GameObject[] holeGOArray;
-	[NonSerialized]
 	public static int holeBlacklistIndex = -1;
 
 	// Match progress.
-	[NonSerialized]
 	public static bool matchStarted;
-	[NonSerialized]
 	public static bool matchEnded;
-	[NonSerialized]
 	public static bool matchLost;
-	[NonSerialized]
 	public static bool matchForfeited;
-	[NonSerialized]
 	public static int matchScore;
-	[NonSerialized]
 	public static int bananaCount;
-	[NonSerialized]
 	public static int yellowBananaCount;
-	[NonSerialized]
 	public static int yellowSavedCount;
-	[NonSerialized]
 	public static bool bananaGotTouched;
-	[NonSerialized]
 	public static int monkeyCount;
-	[NonSerialized]
 	public static int spawnTreesActive;
-	[NonSerialized]
 	public static int monkeysDefeated;
-	[NonSerialized]
 	public static int monkeysTotal;
-	[NonSerialized]
 	public static int allMonkeysInMatch;
-	[NonSerialized]
 	public static int monkeyDefeatTarget;
 	// -1 is no monkey type, so the first kill starts no combo.
-	[NonSerialized]
 	public static int lastMonkeyKilled = -1;
-	[NonSerialized]
 	public static int killComboCount;
-	[NonSerialized]
 	public static int coconutsThrown;
-	[NonSerialized]
 	public static int coconutMonkeyHitCount;
-	[NonSerialized]
 	public static int foundLevelSecret;
-	[NonSerialized]
 	public static bool crateUsed;
-	[NonSerialized]
 	public static bool disableCoconuts;
-	[NonSerialized]
 	public static bool disablePause;
-	[NonSerialized]
 	public static bool isNuking;
-	[NonSerialized]
 	public static bool isTimeWarping;
-	[NonSerialized]
 	public static GameObject powerUpGO;
-	[NonSerialized]
 	public static bool perfectPlayerActive;
 	// What the last play earned ("win", "lose", "allmonkey", ...), read by the overworld.
-	[NonSerialized]
 	public static string[] lastPlayAchievements = new string[0];
 
 	// Settings and the overworld.
-	[NonSerialized]
 	public static float musicVolume;
-	[NonSerialized]
 	public static float soundVolume;
-	[NonSerialized]
 	public static float globalMusicScale = 1;
-	[NonSerialized]
 	public static float globalSoundScale = 1;
-	[NonSerialized]
 	public static int vibrationLevel;
-	[NonSerialized]
 	public static AudioSource currentMusic;
-	[NonSerialized]
 	public static bool isProMode;
-	[NonSerialized]
 	public static bool spinnerSpinning;
-	[NonSerialized]
 	public static bool worldSwitching;
 	// Percent of a world's bananas needed to open the next world, indexed by the two-digit world
 	// number (CurrentWorld), so 100 entries.
-	[NonSerialized]
 	public static float[] worldBananasNeeded;
 
 	static GameManager () {

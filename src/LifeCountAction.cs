@@ -7,9 +7,7 @@ using UnityEngine.UI;
 [System.Serializable]
 public class LifeCountAction : MonoBehaviour
 {
-	[System.NonSerialized]
 	public static Text myText;
-	[System.NonSerialized]
 	public static bool needToUpdate;
 	float timer;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 public class MonkCamControl : MonoBehaviour
 {
 	private Vector3 targetRot;
-	[System.NonSerialized]
 	public static Vector2 shaking;
 
 	// Use this for initialization

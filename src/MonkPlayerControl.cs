@@ -9,9 +9,7 @@ public class MonkPlayerControl : MonoBehaviour
 {
 	public bool fire;
 	private float[] fireSpeed;
-	[NonSerialized]
 	public static float fireRecover;
-	[NonSerialized]
 	public static int currentCoconut;
 	public int lastCoconut;
 	public bool disableCoconut;
@@ -33,7 +31,6 @@ public class MonkPlayerControl : MonoBehaviour
 		givePrize = -1;
 	}
 
-	[NonSerialized]
 	public static int[] currentAmmo = new int[7];
 
 	public virtual void Start()

@@ -9,7 +9,6 @@ using System;
 public class OverWorldManager : MonoBehaviour
 {
 	// True while a cutscene plays on the overworld; the player's taps are ignored meanwhile.
-	[NonSerialized]
 	public static bool cinemaing;
 
 	public virtual void Awake () {

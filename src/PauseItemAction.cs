@@ -10,9 +10,7 @@ using System;
 [Serializable]
 public class PauseItemAction : MonoBehaviour
 {
-	[NonSerialized]
 	public static bool noTouchie;
-	[NonSerialized]
 	public static bool trashMode;
 
 	public void UpdateItems () {

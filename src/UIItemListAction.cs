@@ -3,7 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class UIItemListAction : MonoBehaviour {
 	
-	[System.NonSerialized]
 	public static GameObject[] GOList = new GameObject[7];
 	
 	void Awake()

@@ -4,7 +4,6 @@ using UnityEngine;
 public class UILevelEnterAction : MonoBehaviour {
 
 	bool isOutro;
-	[System.NonSerialized]
 	public static bool isYestro;
 	GameObject overWorldManager;
 	OverWorldManager overWorldScript;

@@ -2,11 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class UIPrizeAnnounceAction : MonoBehaviour {
-	[System.NonSerialized]
 	public static int thisItemID;
-    [System.NonSerialized]
     public static int thisItemAmount;
-    [System.NonSerialized]
     public static bool isSpinnerPrize;
 
     int prizeType;
